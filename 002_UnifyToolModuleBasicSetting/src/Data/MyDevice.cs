@@ -1,0 +1,113 @@
+namespace UnifyTool.Module.BasicSetting.Data
+{
+    using System.Collections.Generic;
+    /// <summary>
+    /// A device row carrying UI-bound flags. Each setter raises change notification even when the
+    /// value is unchanged.
+    /// </summary>
+    public class MyDevice : Device
+    {
+        /// <summary>
+        /// Starts as true, so a new device can be checked until something clears the flag.
+        /// </summary>
+        private bool _isAllowCheck = true;
+        private bool _isExists;
+        private bool _isConflict;
+        private int? _conflictId;
+        private bool _indataBase;
+        /// <summary>
+        /// The field is public, so direct writes bypass the ConflictIds setter and raise no change
+        /// notification.
+        /// </summary>
+        public List<string> _conflictIds;
+
+        public bool IsExists
+        {
+            get
+            {
+                return _isExists;
+            }
+            set
+            {
+                _isExists = value;
+                OnPropertyChanged("IsExists");
+            }
+        }
+
+        /// <summary>
+        /// 是否冲突
+        /// </summary>
+        public bool IsConflict
+        {
+            get
+            {
+                return _isConflict;
+            }
+            set
+            {
+                _isConflict = value;
+                OnPropertyChanged("IsConflict");
+            }
+        }
+
+        public bool IsAllowCheck
+        {
+            get
+            {
+                return _isAllowCheck;
+            }
+            set
+            {
+                _isAllowCheck = value;
+                OnPropertyChanged("IsAllowCheck");
+            }
+        }
+
+        /// <summary>
+        /// Null when no conflict id has been assigned.
+        /// </summary>
+        public int? ConflictId
+        {
+            get
+            {
+                return _conflictId;
+            }
+            set
+            {
+                _conflictId = value;
+                OnPropertyChanged("ConflictId");
+            }
+        }
+
+        public bool IndataBase
+        {
+            get
+            {
+                return _indataBase;
+            }
+            set
+            {
+                _indataBase = value;
+                OnPropertyChanged("IndataBase");
+            }
+        }
+
+        /// <summary>
+        /// Starts as null. Changing items inside the list raises no notification; only assigning a
+        /// new list does.
+        /// </summary>
+        public List<string> ConflictIds
+        {
+            get
+            {
+                return _conflictIds;
+            }
+            set
+            {
+                _conflictIds = value; 
+                OnPropertyChanged("ConflictIds"); 
+            }
+        }
+
+    }
+}
