@@ -7,7 +7,6 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Shapes;
 using Honeywell.Style.Resources;
-using Honeywell.Style.TimeLineControls.PrintTimeLineControl;
 
 namespace Honeywell.Style.TimeLineControls
 {
