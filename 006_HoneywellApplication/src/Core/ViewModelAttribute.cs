@@ -6,5 +6,21 @@ namespace Honeywell.Application.Core
     public class ViewModelAttribute : Attribute
     {
         public bool Singleton { get; set; }
+
+        public ViewModelAttribute()
+        {
+        }
+
+        public ViewModelAttribute(bool singleton)
+        {
+            Singleton = singleton;
+        }
+
+        /// <summary>
+        /// Names the view of the view model; the view is found by the name convention all the same.
+        /// </summary>
+        public ViewModelAttribute(Type viewType)
+        {
+        }
     }
 }

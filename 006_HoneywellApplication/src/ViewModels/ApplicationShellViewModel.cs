@@ -441,9 +441,13 @@ namespace Honeywell.Application.ViewModels
             return new ApplicationNavigationMenuViewModel { ShellViewModel = this, ConductorModel = model };
         }
 
+        /// <summary>
+        /// Hands out the caption bar that is shown once it exists, so buttons added through it
+        /// reach the screen.
+        /// </summary>
         protected virtual ApplicationCaptionViewModel GetCaptionViewModel()
         {
-            var captionViewModel = new ApplicationCaptionViewModel
+            var captionViewModel = ApplicationCaption ?? new ApplicationCaptionViewModel
             {
                 DisplayName = new AssemblyInfo(GetType()).Product,
             };

@@ -1,0 +1,23 @@
+using System;
+using System.Reflection;
+
+namespace Honeywell.Application.Helper
+{
+    /// <summary>
+    /// Attributes of the assembly that holds a type.
+    /// </summary>
+    public class AssemblyInfo
+    {
+        private readonly Assembly _assembly;
+
+        public AssemblyInfo(Type type)
+        {
+            _assembly = type.Assembly;
+        }
+
+        /// <summary>
+        /// The AssemblyProduct attribute, or the assembly name when it has none.
+        /// </summary>
+        public string Product => _assembly.GetCustomAttribute<AssemblyProductAttribute>()?.Product ?? _assembly.GetName().Name;
+    }
+}

@@ -1,0 +1,10 @@
+namespace Honeywell.Application.Interfaces
+{
+    /// <summary>
+    /// Message that sends itself through the event aggregator.
+    /// </summary>
+    public interface IEvent
+    {
+        void Publish();
+    }
+}

@@ -1,0 +1,12 @@
+using System.Windows;
+
+namespace Honeywell.Application.Views
+{
+    public partial class BusyView : Window
+    {
+        public BusyView()
+        {
+            InitializeComponent();
+        }
+    }
+}
