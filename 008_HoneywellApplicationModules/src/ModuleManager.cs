@@ -155,7 +155,7 @@ namespace Honeywell.Application.Modules
             {
                 // Files that fail to load as assemblies, or whose types fail to load, are skipped
                 // silently.
-                var assembly = Assembly.LoadFile(module);
+                var assembly = Assembly.LoadFrom(module);
                 // Only assemblies exporting a public module or configurator subclass are kept.
                 if (assembly.GetExportedTypes().Any(t => t.IsSubclassOf(typeof(ApplicationModule)) || t.IsSubclassOf(typeof(ModuleConfigurator))))
                 {
