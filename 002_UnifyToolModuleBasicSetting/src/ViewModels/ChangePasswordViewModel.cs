@@ -10,7 +10,6 @@ using Honeywell.Application.Events;
 
 using Honeywell.Application.Core;
 using UnifyTool.Module.BasicSetting.Views;
-using UnifyTool.Module.BasicSetting.Library;
 using UnifyTool.Module.BasicSetting.Data;
 using System.Threading;
 using System.Windows.Threading;
@@ -149,7 +148,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
         /// Guid, login name, current password. The current password is read from the view here, on
         /// the calling thread, because the worker cannot reach the view.
         /// </summary>
-        private Guid ChangePasswordThread(Guid guid, UnifyTool.Module.BasicSetting.Library.Device dvc)
+        private Guid ChangePasswordThread(Guid guid, Device dvc)
         {
             Thread threadChangPwd = new Thread(ChangePSWD);
             threadChangPwd.Name = dvc.MacAddr;
@@ -177,7 +176,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
         {
             string[] srt = obj as string[];
 
-            UnifyTool.Module.BasicSetting.Library.Device dvc = DeviceList.devList.FirstOrDefault(s => s.MacAddr == srt[0]);
+            Device dvc = DeviceList.devList.FirstOrDefault(s => s.MacAddr == srt[0]);
 
             if (dvc != null)
             {
@@ -192,7 +191,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
                     {
                         // The stored password is replaced only after the device accepts the
                         // change. It is encrypted with the device's upper-case MAC and its IP.
-                        dvc.LoginPSWD = UnifyTool.Module.BasicSetting.Library.Device.Encrypt(srt[1], dvc.MacAddrUpper, dvc.IpAddr);
+                        dvc.LoginPSWD = Device.Encrypt(srt[1], dvc.MacAddrUpper, dvc.IpAddr);
                         LogDetail detail = new LogDetail(dvc, LogInterface.GetInstance().RESULTE_SUCCESS, LogInterface.GetDynamicResByKey("LogChangePSWDSuccessRes"));
                         List<LogDetail> lst = new List<LogDetail>();
                         lst.Add(detail);

@@ -19,7 +19,6 @@ using Honeywell.Style.UiModel;
 
 using DeviceCLR;
 
-using UnifyTool.Module.BasicSetting.Library;
 using UnifyTool.Module.BasicSetting.Data;
 using UnifyTool.Module.BasicSetting.Views;
 using Logger = Honeywell.Component.CLog.Logger;

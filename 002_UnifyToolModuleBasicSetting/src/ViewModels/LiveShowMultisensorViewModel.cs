@@ -2,7 +2,6 @@ using Caliburn.Micro;
 using Honeywell.Application;
 using Honeywell.Application.Core;
 using Honeywell.Application.Interfaces;
-using Honeywell.Security.ISAPI;
 using System;
 using System.ComponentModel;
 using System.Threading;
@@ -12,7 +11,6 @@ using System.Windows.Threading;
 using Honeywell.Style.Interfaces;
 using Honeywell.Style.UiModel;
 using UnifyTool.Module.BasicSetting.Views;
-using Honeywell.Security.DeviceManager;
 
 namespace UnifyTool.Module.BasicSetting.ViewModels
 {
@@ -31,11 +29,11 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
         /// Must be set before the view loads. OnViewLoaded reads its profiles to count streams, and
         /// a null device leaves the count at 0 with nothing played.
         /// </summary>
-        private Honeywell.Security.DeviceManager.Device _liveviewDevice = null;
+        private Device _liveviewDevice = null;
         /// <summary>
         /// SelectedDevice
         /// </summary>
-        public Honeywell.Security.DeviceManager.Device LiveVwDevice
+        public Device LiveVwDevice
         {
             get
             {
