@@ -6,7 +6,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using System.ComponentModel;
-using Device_Manager;
 using System.Security.Cryptography;
 
 namespace UnifyTool.Module.BasicSetting.Data

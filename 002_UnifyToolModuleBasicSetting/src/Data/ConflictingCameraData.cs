@@ -1,4 +1,3 @@
-using Device_Manager;
 using System.Collections.Generic;
 using System.Net.NetworkInformation;
 using System.Net.Sockets;

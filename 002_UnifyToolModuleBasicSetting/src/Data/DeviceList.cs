@@ -44,10 +44,7 @@ namespace UnifyTool.Module.BasicSetting.Data
             {
                 _devList = value;
 
-                // Invoked without a null check. Assigning devList before any handler is attached
-                // throws NullReferenceException, and the new list is already stored when that
-                // happens.
-                DataRefresh();
+                DataRefresh?.Invoke();
             }
         }
 

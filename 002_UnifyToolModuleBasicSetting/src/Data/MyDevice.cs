@@ -109,5 +109,30 @@ namespace UnifyTool.Module.BasicSetting.Data
             }
         }
 
+        /// <summary>
+        /// The Remove VA columns: the "vaGuid;deviceGuid" tag of the device's package shown in
+        /// each of the ten package columns (null where the device lacks it), and whether it has
+        /// one in columns 2 to 10.
+        /// </summary>
+        public string first_id { get; set; }
+        public string second_id { get; set; }
+        public string three_id { get; set; }
+        public string four_id { get; set; }
+        public string five_id { get; set; }
+        public string six_id { get; set; }
+        public string seven_id { get; set; }
+        public string eight_id { get; set; }
+        public string nine_id { get; set; }
+        public string ten_id { get; set; }
+
+        public bool is_second_id { get; set; }
+        public bool is_three_id { get; set; }
+        public bool is_four_id { get; set; }
+        public bool is_five_id { get; set; }
+        public bool is_six_id { get; set; }
+        public bool is_seven_id { get; set; }
+        public bool is_eight_id { get; set; }
+        public bool is_nine_id { get; set; }
+        public bool is_ten_id { get; set; }
     }
 }

@@ -11,7 +11,6 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Controls;
-using UnifyTool.Module.BasicSetting.Controls;
 using UnifyTool.Module.BasicSetting.Data;
 using UnifyTool.Module.BasicSetting.Log;
 using UnifyTool.Module.BasicSetting.Views;

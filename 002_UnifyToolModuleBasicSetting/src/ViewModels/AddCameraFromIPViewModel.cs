@@ -12,7 +12,6 @@ using System.Windows;
 using System.Windows.Controls;
 using UnifyTool.Module.BasicSetting.Data;
 using UnifyTool.Module.BasicSetting.Log;
-using UnifyTool.Module.BasicSetting.Tools;
 using UnifyTool.Module.BasicSetting.Views;
 
 namespace UnifyTool.Module.BasicSetting.ViewModels
@@ -975,7 +974,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
                     }
                 }
                 IDialogManager dg = IoC.Get<IDialogManager>();
-                BaseDialogView<ConflictingCameraViewModel> ba = dg.ShowCustomDialog<ConflictingCameraViewModel>(LogInterface.GetDynamicResByKey("AddCameraIPDiscoverTip"));
+                var ba = dg.ShowCustomDialog<ConflictingCameraViewModel>(LogInterface.GetDynamicResByKey("AddCameraIPDiscoverTip"));
                 if (ba.Result.Equals(DialogResult.SUCCESS))
                 {
                     foreach (MyDevice item in DeviceList.ResolvedevList)

@@ -14,7 +14,6 @@ using System.Threading;
 using Honeywell.Application.Events;
 using UnifyTool.Module.BasicSetting.Data;
 using System.Runtime.Remoting;
-using UnifyTool.Module.BasicSetting.Properties;
 using UnifyTool.Module.BasicSetting.Log;
 
 

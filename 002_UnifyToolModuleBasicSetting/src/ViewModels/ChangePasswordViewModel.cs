@@ -16,7 +16,6 @@ using System.Windows.Threading;
 
 using UnifyTool.Module.BasicSetting.Log;
 
-using Logger = Honeywell.Component.CLog.Logger;
 namespace UnifyTool.Module.BasicSetting.ViewModels
 {
     /// <summary>

@@ -3,8 +3,6 @@ using Honeywell.Application;
 using Honeywell.Application.Core;
 using Honeywell.Application.Helper;
 using Honeywell.Application.Interfaces;
-using Honeywell.Application.Themes;
-using Honeywell.Style.Shell.Core.ViewModels;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;

@@ -21,7 +21,6 @@ using DeviceCLR;
 
 using UnifyTool.Module.BasicSetting.Data;
 using UnifyTool.Module.BasicSetting.Views;
-using Logger = Honeywell.Component.CLog.Logger;
 using UnifyTool.Module.BasicSetting.Log;
 
 namespace UnifyTool.Module.BasicSetting.ViewModels

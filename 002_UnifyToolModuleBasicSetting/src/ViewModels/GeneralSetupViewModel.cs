@@ -255,7 +255,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
         private void SetDevcparam(object obj)
         {
             List<LogDetail> lstDetail = new List<LogDetail>();
-            int retSuccess = LogInterface.GetInstance().RESULTE_SUCCESS;
+            var retSuccess = LogInterface.GetInstance().RESULTE_SUCCESS;
             string[] strs = (obj as string).Split(new char[] { ';' });
             LogDetail detail;
             // The MAC is looked up again here, and the parameters are applied to the first device

@@ -22,20 +22,6 @@ using UnifyTool.Module.BasicSetting.Data;
 
 namespace UnifyTool.Module.BasicSetting.ViewModels
 {
-    public class ParamMultisensor
-    {
-        public Guid TaskId { get; set; }
-        public int Id { get; set; }
-        public Device device { get; set; }
-        public bool isLast { get; set; }
-    }
-    public class KeyValueMultisensor
-    {
-        public string Channel { get; set; }
-        public string Key { get; set; }
-        public string Value { get; set; }
-        public int TabIndex { get; set; }
-    }
     [ViewModel]
     public class ImportCameraFileViewModel : Caliburn.Micro.Screen, IDialogScreen
     {

@@ -8,11 +8,8 @@ using Caliburn.Micro;
 
 using Honeywell.Application;
 using Honeywell.Application.Interfaces;
-using Honeywell.Application.Logger;
 
 using System.Xml.Serialization;
-using Honeywell.Style.Common;
-using Honeywell.Style.Enums;
 using Honeywell.Style.Interfaces;
 using Honeywell.Style.UiModel;
 

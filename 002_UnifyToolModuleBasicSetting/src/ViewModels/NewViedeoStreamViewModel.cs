@@ -21,7 +21,6 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
     using System.Windows.Threading;
     using UnifyTool.Module.BasicSetting.Data;
     using UnifyTool.Module.BasicSetting.Log;
-    using UnifyTool.Module.BasicSetting.Services;
     using UnifyTool.Module.BasicSetting.Views;
 
     /// <summary>

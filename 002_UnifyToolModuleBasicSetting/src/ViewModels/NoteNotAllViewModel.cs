@@ -3,7 +3,6 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
     using System;
     using System.Windows;
     using System.Windows.Controls;
-    using UnifyTool.Module.BasicSetting.Services;
     using Caliburn.Micro;
     using System.ComponentModel;
     using Honeywell.Application;

@@ -18,16 +18,11 @@ using Caliburn.Micro;
 using System.Windows.Interop;
 using System.Windows;
 using System.Windows.Controls;
-using UnifyTool.Module.BasicSetting.Controls;
 using UnifyTool.Module.BasicSetting.Data;
 using Honeywell.Application;
-using UnifyTool.Module.BasicSetting.Controls.ResButton;
 using UnifyTool.Module.BasicSetting.Views;
 using Control = System.Windows.Controls.Control;
 using UnifyTool.Module.BasicSetting.Log;
-using CPassword = UnifyTool.Module.BasicSetting.Controls.CPassword;
-using Honeywell.Flyin;
-using UnifyTool.Module.BasicSetting.Utils;
 
 namespace UnifyTool.Module.BasicSetting.ViewModels
 {

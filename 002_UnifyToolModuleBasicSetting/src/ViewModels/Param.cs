@@ -1,5 +1,4 @@
 using System;
-using UnifyTool.Common;
 
 namespace UnifyTool.Module.BasicSetting.ViewModels
 {

@@ -7,8 +7,6 @@ using Honeywell.Application.Interfaces;
 using Honeywell.Application.UiModels;
 using Honeywell.Application.ViewModels;
 using Honeywell.Style.UiModel;
-using UnifyTool.Module.BasicSetting.Utils;
-using UnifyTool.Module.BasicSetting.Controls;
 using UnifyTool.Module.BasicSetting.Data;
 
 namespace UnifyTool.Module.BasicSetting.ViewModels

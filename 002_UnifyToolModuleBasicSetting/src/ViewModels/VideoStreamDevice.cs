@@ -10,7 +10,6 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
     using System.Windows;
     using System.Windows.Controls;
     using System.Windows.Threading;
-    using UnifyTool.Module.BasicSetting.Services;
 
 	/// <summary>
 	/// Device extended with settings for three stream slots: unsuffixed, "1" and "2". No setter

@@ -4,11 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
-using UnifyTool.Module.BasicSetting.Controls;
-using UnifyTool.Module.BasicSetting.Models;
-using UnifyTool.Framework.Global;
-using UnifyTool.Framework.Enums;
-using UnifyTool.Module.BasicSetting.Helpers;
 
 namespace UnifyTool.Module.BasicSetting.Views
 {

@@ -9,7 +9,6 @@ using Honeywell.Application.Events;
 using System.Windows.Controls.Primitives;
 using System.Windows.Media.Animation;
 using System.Windows.Threading;
-using UnifyTool.Module.BasicSetting.Control;
 using UnifyTool.Module.BasicSetting.Data;
 using System.Net.NetworkInformation;
 using Caliburn.Micro;

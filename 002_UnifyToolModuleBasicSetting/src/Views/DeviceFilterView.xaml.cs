@@ -1,4 +1,3 @@
-using Honeywell.Application.Controls;
 using System;
 using System.Net;
 using System.Linq;

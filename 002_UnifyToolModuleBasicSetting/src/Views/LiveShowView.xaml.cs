@@ -1,11 +1,9 @@
 using Caliburn.Micro;
-using SDK.Net;
 using System;
 using UnifyTool.Module.BasicSetting.Windows;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using UnifyTool.Module.BasicSetting.Models;
 using System.ComponentModel;
 
 namespace UnifyTool.Module.BasicSetting.Views

@@ -7,7 +7,6 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
 using UnifyTool.Module.BasicSetting.ViewModels;
-using static UnifyTool.Module.BasicSetting.ViewModels.NetworkLoadDeviceViewModel;
 
 namespace UnifyTool.Module.BasicSetting.Views
 {

@@ -5,8 +5,6 @@ using Honeywell.Style.UiModel;
 using System.Windows.Controls;
 using System.Windows;
 using UnifyTool.Module.BasicSetting.Log;
-using Honeywell.Style.Commands;
-using Honeywell.Style.IconManage;
 using System.CodeDom.Compiler;
 
 namespace UnifyTool.Module.Maintenance.ViewModels

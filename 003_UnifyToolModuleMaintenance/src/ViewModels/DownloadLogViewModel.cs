@@ -11,7 +11,6 @@ using Caliburn.Micro;
 using Honeywell.Application;
 using Honeywell.Application.Core;
 using Honeywell.Application.Interfaces;
-using Honeywell.Application.Services.ShellService;
 using Honeywell.Style.UiModel;
 using UnifyTool.Module.BasicSetting;
 using UnifyTool.Module.BasicSetting.Data;
@@ -73,6 +72,7 @@ namespace UnifyTool.Module.Maintenance.ViewModels
         protected override void OnViewReady(object view)
         {
             base.OnViewReady(view);
+            OnLoaded();
         }
         #endregion
         public void OnLoaded()
@@ -237,19 +237,5 @@ namespace UnifyTool.Module.Maintenance.ViewModels
                 lDevice.LastOperate = "BtnDownloadLogs";
             }
         }
-    }
-
-    /// <summary>
-    /// DownloadLogFile is the target folder and DownloadLogName the full file path. Guid matches
-    /// Device.Guid, and TaskId is the log entry the result goes under.
-    /// </summary>
-    public class DownloadLogParam
-    {
-        public Guid TaskId { get; set; }
-        public string Guid { get; set; }
-
-        public string DownloadLogName { get; set; }
-
-        public string DownloadLogFile { get; set; }
     }
 }

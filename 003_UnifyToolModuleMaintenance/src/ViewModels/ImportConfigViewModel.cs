@@ -169,7 +169,7 @@ namespace UnifyTool.Module.Maintenance.ViewModels
                 thdPer.Start();
             }
 
-            if (taskResult == "Failed")
+            if (taskResult == LogInterface.GetInstance().RESULTE_FAIL)
             {
                 LogInterface.GetDynamicResByKey("LogFailedDueOfflineRes");
             }

@@ -972,8 +972,8 @@ namespace UnifyTool.Module.Maintenance.ViewModels
             {
                 return;
             }
-            string strEvt = string.IsNullOrEmpty(Device.EventName) ? "N/A" : Device.EventName;
-            // The folder opens only when the last device event was a log download and this device
+            string strEvt = string.IsNullOrEmpty(devcitem.LastOperate) ? "N/A" : devcitem.LastOperate;
+            // The folder opens only when this device's last operation was a log download and it
             // has downloaded logs. A failure to start Explorer is ignored.
             if(strEvt == "BtnDownloadLogs" && devcitem.IsDownloadLogs)
             {

@@ -184,7 +184,7 @@ namespace UnifyTool.Module.Maintenance.ViewModels
             }
 
             string resultStr = "";
-            if (resulte == "Failed")
+            if (resulte == LogInterface.GetInstance().RESULTE_FAIL)
             {
                 resultStr = LogInterface.GetDynamicResByKey("LogFailedDueOfflineRes");
             }

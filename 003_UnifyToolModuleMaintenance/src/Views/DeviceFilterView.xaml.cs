@@ -5,6 +5,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using UnifyTool.Module.BasicSetting;
+using UnifyTool.Module.Maintenance.ViewModels;
 
 namespace UnifyTool.Module.Maintenance.Views
 {
@@ -93,6 +94,56 @@ namespace UnifyTool.Module.Maintenance.Views
             
         }
 
+        private void isFilterType_Click(object sender, RoutedEventArgs e)
+        {
+            (DataContext as MaintenanceViewModel)?.FiltType(isFilterType.IsChecked == true);
+        }
+
+        private void CamerType_Click(object sender, RoutedEventArgs e)
+        {
+            (DataContext as MaintenanceViewModel)?.CamerType(int.Parse((sender as FrameworkElement).Tag.ToString()));
+        }
+
+        private void DvcStats_Click(object sender, RoutedEventArgs e)
+        {
+            (DataContext as MaintenanceViewModel)?.DeviceStatusChk(DvcStats.IsChecked == true);
+        }
+
+        private void SelectOnline_Click(object sender, RoutedEventArgs e)
+        {
+            (DataContext as MaintenanceViewModel)?.SelectOnline(true);
+        }
+
+        private void UnSelectOnline_Click(object sender, RoutedEventArgs e)
+        {
+            (DataContext as MaintenanceViewModel)?.UnSelectOnline(true);
+        }
+
+        private void SelectLogin_Click(object sender, RoutedEventArgs e)
+        {
+            (DataContext as MaintenanceViewModel)?.SelectLogin(true);
+        }
+
+        private void SelectNLoin_Click(object sender, RoutedEventArgs e)
+        {
+            (DataContext as MaintenanceViewModel)?.SelectNLoin(true);
+        }
+
+        private void IPFilter_Click(object sender, RoutedEventArgs e)
+        {
+            (DataContext as MaintenanceViewModel)?.IPStatusChk(IPFilter.IsChecked == true);
+        }
+
+        private void IpRange_Click(object sender, RoutedEventArgs e)
+        {
+            (DataContext as MaintenanceViewModel)?.FilterAllDevice();
+        }
+
+        private void CancelFilt_Click(object sender, RoutedEventArgs e)
+        {
+            (DataContext as MaintenanceViewModel)?.CancelFilt();
+        }
+
         #region 选项规则控制
         /// <summary>
         /// Attached to the whole UserControl, so it filters typed text for both IP boxes. Only
@@ -144,6 +195,7 @@ namespace UnifyTool.Module.Maintenance.Views
             // Empty text keeps the normal blue border, so only non-empty, unparsable text turns
             // the box red (241,90,79).
             var ip = IPStart.Text;
+            (DataContext as MaintenanceViewModel)?.BegIpTextChanged(ip);
             if (ip.Length > 0)
             {
                 // TryParse also accepts short forms, e.g. "10.1" parses as 10.0.0.1. Colons cannot
@@ -171,12 +223,14 @@ namespace UnifyTool.Module.Maintenance.Views
         private void IPEnd_TextChanged(object sender, TextChangedEventArgs e)
         {
             var ip = IPEnd.Text;
+            (DataContext as MaintenanceViewModel)?.EndTextChanged(ip);
             if (ip.Length > 0)
             {
                 IPAddress address;
                 if (IPAddress.TryParse(ip, out address))
                 {
-                    var startipInt = BitConverter.ToUInt32(System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Reverse(this.startIP.GetAddressBytes())), 0);
+                    // With no valid start address yet, any end address counts as ascending.
+                    var startipInt = this.startIP == null ? 0 : BitConverter.ToUInt32(System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Reverse(this.startIP.GetAddressBytes())), 0);
                     var endipInt = BitConverter.ToUInt32(System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Reverse(address.GetAddressBytes())), 0);
                     // The range must strictly ascend: an end equal to the start is marked red.
                     if (endipInt > startipInt)

@@ -1,5 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
+using UnifyTool.Module.Maintenance.ViewModels;
 
 namespace UnifyTool.Module.Maintenance.Views
 {
@@ -15,6 +16,11 @@ namespace UnifyTool.Module.Maintenance.Views
         public DownloadLogView()
         {
             InitializeComponent();
+        }
+
+        private void DownloadLogName_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            (DataContext as DownloadLogViewModel)?.DownloadLogNameChanged(sender, e);
         }
     }
 }

@@ -19,6 +19,7 @@ using Button = System.Windows.Controls.Button;
 using DataGrid = System.Windows.Controls.DataGrid;
 using System.ComponentModel.Design.Serialization;
 using PropertyDescriptor = System.ComponentModel.PropertyDescriptor;
+using UnifyTool.Module.Maintenance.ViewModels;
 
 namespace UnifyTool.Module.Maintenance.Views
 {
@@ -137,7 +138,7 @@ namespace UnifyTool.Module.Maintenance.Views
             }
             // Every device whose MacAddr equals the hovered row's is visited, so if the list holds
             // duplicates the last one's result is what stays in the resources.
-            foreach (var dvc in Data.DeviceList.devList.Where(s => s.MacAddr.Equals(selectedDev.MacAddr)))
+            foreach (var dvc in DeviceList.devList.Where(s => s.MacAddr.Equals(selectedDev.MacAddr)))
             {
                 // Device.EventName is a static member, so each hover overwrites it for all
                 // devices.
@@ -356,7 +357,7 @@ namespace UnifyTool.Module.Maintenance.Views
             else
             {
                 RemoveSpecificResource("StatusToolTipText2");
-                this.Resources["StatusToolTipText2"] = LogInterface.GetDynamicResByKey("LogUploadFirmwareSuccessRes");
+                this.Resources["StatusToolTipText2"] = LogInterface.GetDynamicResByKey("LogUploadFirmwareFailRes");
             }
         }
 
@@ -533,7 +534,7 @@ namespace UnifyTool.Module.Maintenance.Views
         private void Img1_MouseDown(object sender, MouseButtonEventArgs e)
         {
             var img = sender as Image;
-            foreach (var dvc in Data.DeviceList.devList)
+            foreach (var dvc in DeviceList.devList)
             {
                 // Both sides are compared in upper case, so MAC letters match regardless of case.
                 if (dvc.MacAddrUpper == img.Tag.ToString().ToUpper())
@@ -555,7 +556,7 @@ namespace UnifyTool.Module.Maintenance.Views
         {
             // Looks at every device, not only the hovered row. If any device is logged in, the
             // tooltip text for the live view is set.
-            foreach (var dvc in Data.DeviceList.devList)
+            foreach (var dvc in DeviceList.devList)
             {
                 if (dvc.Logined) //设备已登录
                 {
@@ -565,7 +566,7 @@ namespace UnifyTool.Module.Maintenance.Views
             }
             // If any device in the list is a PTZ device, BasicSetToolTipText2 is set. The cell
             // template binds only BasicSetToolTipText1.
-            foreach (var dvc in Data.DeviceList.devList)
+            foreach (var dvc in DeviceList.devList)
             {
                 if (dvc.IsPTZ) //设备是PTZ
                 {
@@ -578,6 +579,33 @@ namespace UnifyTool.Module.Maintenance.Views
         private void BtnImpDoenload_Click(object sender, RoutedEventArgs e)
         {
 
+        }
+
+        private void liveview_MouseDown(object sender, MouseButtonEventArgs e)
+        {
+            var img = sender as Image;
+            (DataContext as MaintenanceViewModel)?.ShowDevcLiveStream(img, img.Tag.ToString());
+        }
+
+        private void imgProgressStatus_MouseDown(object sender, MouseButtonEventArgs e)
+        {
+            var img = sender as Image;
+            (DataContext as MaintenanceViewModel)?.OpenFolder(img, img.Tag.ToString());
+        }
+
+        private void ChkAll_Click(object sender, RoutedEventArgs e)
+        {
+            (DataContext as MaintenanceViewModel)?.ChkAll(sender, e);
+        }
+
+        private void ChOneData_Click(object sender, RoutedEventArgs e)
+        {
+            (DataContext as MaintenanceViewModel)?.ChOneData(sender, e);
+        }
+
+        private void FindText_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            (DataContext as MaintenanceViewModel)?.FindTextChanged(sender, e);
         }
     }
 }

@@ -18,6 +18,7 @@ using System.Windows.Resources;
 using UnifiedTool.ViewModels;
 using UnifiedTool.Views;
 using UnifyTool.Module.BasicSetting;
+using UnifyTool.Module.BasicSetting.ViewModels;
 
 namespace UnifyTool.ViewModels
 {

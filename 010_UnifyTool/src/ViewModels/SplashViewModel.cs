@@ -7,7 +7,6 @@ using Honeywell.Application.UiModels;
 using UnifyTool.Module.BasicSetting.Log;
 using Honeywell.Style.UiModel;
 using System.Windows;
-using UnifyTool.Module.BasicSetting.NET;
 using UnifyTool.Views;
 using System.IO;
 

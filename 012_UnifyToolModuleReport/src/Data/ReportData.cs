@@ -156,7 +156,7 @@ namespace UnifyTool.Module.Report.Data
             set
             {
                 _strIpStart = value;
-                OnPropertyChanged("IPStart");
+                OnPropertyChanged("StrIpStart");
             }
         }
         public string StrIpEnd
@@ -165,7 +165,7 @@ namespace UnifyTool.Module.Report.Data
             set
             {
                 _strIpEnd = value;
-                OnPropertyChanged("IPEnd");
+                OnPropertyChanged("StrIpEnd");
             }
         }
         public bool SelectOnlineStatus

@@ -17,7 +17,6 @@ using Honeywell.Style.Interfaces;
 using UnifyTool.Module.Report.Data;
 using System.Linq;
 using UnifyTool.Module.BasicSetting.ViewModels;
-using Honeywell.AppModules;
 using System.Windows.Media;
 
 namespace UnifyTool.Module.Report.ViewModels
@@ -824,6 +823,7 @@ namespace UnifyTool.Module.Report.ViewModels
             // Static setting read by the column dialog to choose copy mode. Set it before the
             // dialog opens.
             ColumnSelectionViewModel.DataProcessingType = "Copy";
+            virew.CopySelectDate(m_ReportData.ListDevices.Where(s => s.IsSelected).ToList());
             dialogMgr.ShowCustomDialog<ColumnSelectionViewModel>(StrCaption);
         }
 

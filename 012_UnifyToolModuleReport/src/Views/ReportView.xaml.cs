@@ -10,11 +10,9 @@ using System.Net.NetworkInformation;
 using Honeywell.Application.Interfaces;
 using Caliburn.Micro;
 using UnifyTool.Module.Report.ViewModels;
-using UnifyTool.Module.BasicSetting.Exec;
 using UnifyTool.Module.BasicSetting.Log;
 using UnifyTool.Module.BasicSetting.Data;
 using UnifyTool.Module.BasicSetting;
-using UnifyTool.Module.BasicSetting.Data.BindColumnSource.Element;
 
 namespace UnifyTool.Module.Report.Views
 {
@@ -49,7 +47,25 @@ namespace UnifyTool.Module.Report.Views
         {
             ContextMenu cm = this.FindResource("cmImgButton") as ContextMenu;
             cm.PlacementTarget = sender as System.Windows.Controls.Button;
+            // A menu opened through IsOpen does not inherit the button's DataContext (ReportData),
+            // which the menu's Click handlers read.
+            cm.DataContext = (sender as System.Windows.Controls.Button).DataContext;
             cm.IsOpen = true;
+        }
+
+        private void checkAll_Click(object sender, RoutedEventArgs e)
+        {
+            (DataContext as ReportViewModel)?.ChkAll(sender, e);
+        }
+
+        private void ChOneData_Click(object sender, RoutedEventArgs e)
+        {
+            (DataContext as ReportViewModel)?.ChOneData(sender, e);
+        }
+
+        private void FindText_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            (DataContext as ReportViewModel)?.FindTextChanged(sender, e);
         }
 
         private void ImageMore_MouseDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
@@ -618,7 +634,7 @@ namespace UnifyTool.Module.Report.Views
         /// This builds the flat rows that the column selection dialog copies or exports. It hands
         /// them over through the static ColumnSelectionViewModel.devices.
         /// </summary>
-        private void CopySelectDate(List<Device> devices)
+        internal void CopySelectDate(List<Device> devices)
         {
             List<DeviceReport> idrs = new List<DeviceReport>();
             foreach (var item in devices)
