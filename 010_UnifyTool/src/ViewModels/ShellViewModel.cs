@@ -72,6 +72,7 @@ namespace UnifyTool.ViewModels
         {
             base.OnActivate();
             GetCaptionViewModel().AddCaptionButton(new CaptionButton());
+            IoC.Get<IExceptionHandler>().RegisterHandler<NullReferenceException>(HandleNullReferenceException);
             // 280 matches the expanded width used by the "informcollect" event; 80 is the
             // collapsed width.
             NavigationMenu.DesiredWidth = 280;
@@ -209,8 +210,10 @@ namespace UnifyTool.ViewModels
             _bShowSplash = false;
 
             InitParam();
-            // With the splash, the language is applied after the splash dialog closes, in
-            // ShowSplashWin. Without it, the configured index is loaded directly.
+            // The configured language is loaded first; with the splash, the menu captions follow it
+            // after the splash dialog closes, in ShowSplashWin.
+            string strIndex = Convert.ToString(ConfigurationManager.AppSettings[SHOW_LANGUAGE_INDEX]);
+            LoadLanguageFile(strIndex);
             if (_bShowSplash)
             {
                 new ShowOverlayEvent
@@ -219,11 +222,10 @@ namespace UnifyTool.ViewModels
                     DisableCaption = true,
                 }.Publish();
                 ShowSplashWin();
+                new ShowOverlayEvent { Hide = true }.Publish();
             }
             else
             {
-                string strIndex = Convert.ToString(ConfigurationManager.AppSettings[SHOW_LANGUAGE_INDEX]);
-                LoadLanguageFile(strIndex);
                 ChangeLanguage();
 
             }
