@@ -538,7 +538,7 @@ namespace UnifyTool.Module.Report.Views
 
                 RemoveSpecificResource("StatusToolTipText2");
 
-                Resources["StatusToolTipText2"] = LogInterface.GetDynamicResByKey("LogUploadFirmwareSuccessRes");
+                Resources["StatusToolTipText2"] = LogInterface.GetDynamicResByKey("LogUploadFirmwareFailRes");
             }
         }
 
