@@ -10,6 +10,7 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Data;
 using System.Windows.Input;
+using System.Windows.Media;
 using System.Windows.Threading;
 
 namespace Caliburn.Micro
@@ -147,11 +148,27 @@ namespace Caliburn.Micro
         /// elements on a left mouse click. Parameters take the event arguments, the element or its
         /// DataContext by type.
         /// </summary>
+        /// <summary>
+        /// The view model bound to the nearest view around the element, as an action bubbles up to
+        /// its view's model whatever DataContext the element has.
+        /// </summary>
+        private static object FindBoundModel(DependencyObject element, Type modelType)
+        {
+            for (var current = element; current != null; current = (current is Visual ? VisualTreeHelper.GetParent(current) : null) ?? LogicalTreeHelper.GetParent(current))
+            {
+                object model;
+                if (current is FrameworkElement view && BoundModels.TryGetValue(view, out model) && modelType.IsInstanceOfType(model))
+                    return model;
+            }
+
+            return null;
+        }
+
         private static void AttachAction(FrameworkElement element, MethodInfo method)
         {
             Action<object> invoke = args =>
             {
-                var target = element.DataContext;
+                var target = FindBoundModel(element, method.DeclaringType) ?? element.DataContext;
                 if (!method.DeclaringType.IsInstanceOfType(target))
                     return;
 

@@ -192,7 +192,7 @@ namespace UnifyTool.Module.Security.ViewModels
                     if (rst.Equals(System.Windows.Forms.DialogResult.Cancel)) return;
                     if (string.IsNullOrWhiteSpace(save.FileName)) return;
 
-                    byte[] certificateStream = Convert.FromBase64String(ConfigDataHelper.SettingVals["SecurityValueKey"]);
+                    byte[] certificateStream = File.ReadAllBytes(string.Format("{0}\\{1}.crt", Directory.GetCurrentDirectory(), "CA"));
                     fname = save.FileName;
 
                     if (File.Exists(fname))
@@ -221,7 +221,7 @@ namespace UnifyTool.Module.Security.ViewModels
             string res = LogInterface.GetDynamicResByKey("RemoveCACertifcateRes");
             ReMessageBoxViewModel message = new ReMessageBoxViewModel() { MessageInfo= LogInterface.GetDynamicResByKey("RemoveCACertifcateRemainRes") };
             DialogResult r1 = dialogManager.ShowCustomDialog(res, message).Result;
-            if (r1.Equals(DialogResult.Yes))
+            if (r1.Equals(DialogResult.OK))
             {
                 ConfigDataHelper.SaveSettings("","");
                 try

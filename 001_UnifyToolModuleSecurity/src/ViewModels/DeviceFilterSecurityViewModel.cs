@@ -5,8 +5,6 @@ using Honeywell.Application.Interfaces;
 using System.Windows;
 using System.Windows.Controls;
 using UnifyTool.Module.BasicSetting;
-using UnifyTool.Module.BasicSetting.Constant;
-using UnifyTool.Module.BasicSetting.Interfaces;
 using UnifyTool.Module.BasicSetting.Log;
 using DeviceCLR;
 using UnifyTool.Module.BasicSetting.Data;

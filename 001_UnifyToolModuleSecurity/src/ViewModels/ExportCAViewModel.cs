@@ -88,12 +88,12 @@ namespace UnifyTool.Module.Security.ViewModels
         }
 
         /// <summary>
-        /// Export closes with DialogResult.No, which keeps it apart from Cancel; the parent tells
+        /// Export closes with DialogResult.OK, which keeps it apart from Cancel; the parent tells
         /// the two outcomes apart only by this value.
         /// </summary>
         public void Export()
         {
-            SetDialogResult(DialogResult.No);
+            SetDialogResult(DialogResult.OK);
         }
     }
 }

@@ -5,6 +5,8 @@ using Honeywell.Application.Core;
 using Honeywell.Application.Interfaces;
 using System;
 using System.ComponentModel;
+using System.IO;
+using System.Security.Cryptography.X509Certificates;
 using System.Windows.Controls;
 using UnifyTool.Module.BasicSetting.Log;
 using UnifyTool.Module.Security.Data;
@@ -132,10 +134,14 @@ namespace UnifyTool.Module.Security.ViewModels
         public void Generate()
         {
             // The generated PKCS bytes are Base64-encoded so they can be stored as text. The
-            // dialog closes only when SaveSettings returns true; otherwise it stays open.
+            // dialog closes only when SaveSettings returns true; otherwise it stays open. The CA's
+            // certificate alone is kept as CA.crt for Show detail and the CRT export.
             var certByteToString = Convert.ToBase64String(ONVIFDevice.GeneratePKCS(m_Data.InitializePassWord));
             if(ConfigDataHelper.SaveSettings(m_Data.CertificateName, certByteToString))
-                SetDialogResult(DialogResult.No);
+            {
+                File.WriteAllBytes(string.Format("{0}\\{1}.crt", Directory.GetCurrentDirectory(), "CA"), new X509Certificate2(Convert.FromBase64String(certByteToString), m_Data.InitializePassWord).Export(X509ContentType.Cert));
+                SetDialogResult(DialogResult.OK);
+            }
         }
     }
 }

@@ -6,6 +6,7 @@ using Honeywell.Application.Interfaces;
 using System;
 using System.ComponentModel;
 using System.IO;
+using System.Security.Cryptography.X509Certificates;
 using System.Windows.Controls;
 using UnifyTool.Module.Security.Core;
 using UnifyTool.Module.Security.Data;
@@ -148,15 +149,16 @@ namespace UnifyTool.Module.Security.ViewModels
             var strSecutiryName = m_Data.CertificateName;
             // Nothing is saved unless ImportPKCS accepts the bytes with this password; on false
             // the dialog stays open. On success the raw file bytes are stored Base64-encoded under
-            // the certificate name, the same form Generate saves. The dialog closes whatever
-            // SaveSettings returns.
+            // the certificate name, the same form Generate saves, and the CA's certificate alone
+            // as CA.crt. The dialog closes whatever SaveSettings returns.
             bool isSuss = ONVIFDevice.ImportPKCS(byFile, InitializePassWord);
             if (isSuss) {
                 var certByteToString = Convert.ToBase64String(byFile);
                 ConfigDataHelper.SaveSettings(strSecutiryName, certByteToString);//证书验证结果保存
+                File.WriteAllBytes(string.Format("{0}\\{1}.crt", Directory.GetCurrentDirectory(), "CA"), new X509Certificate2(byFile, InitializePassWord).Export(X509ContentType.Cert));
 
                 if (isSuss)
-                    SetDialogResult(DialogResult.No);
+                    SetDialogResult(DialogResult.OK);
             }
                 
         }

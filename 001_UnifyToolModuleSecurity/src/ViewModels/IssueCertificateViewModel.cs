@@ -123,6 +123,7 @@ namespace UnifyTool.Module.Security.ViewModels
                     // and four-digit year with no separators. Non-numeric text leaves the previous
                     // preview.
                     int ValidPeriod = 0;
+                    m_Data.CAValidPeriod = textbox.Text;
                     if (int.TryParse(textbox.Text, out ValidPeriod))
                     {
                         DateTime ExpiryDate = DateTime.Now.AddDays(ValidPeriod);

@@ -10,13 +10,10 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Media;
 using System.Windows.Threading;
-using DeviceManager.CLR;
 using Honeywell.Application;
 using Honeywell.Application.Core;
 using Honeywell.Application.Helper;
 using Honeywell.Application.Interfaces;
-using Honeywell.Style.CWEs;
-using Honeywell.Style.Common;
 using Honeywell.Style.Interfaces;
 using Honeywell.Style.UiModel;
 using UnifyTool.Module.BasicSetting;
@@ -25,10 +22,6 @@ using UnifyTool.Module.BasicSetting.Log;
 using Microsoft.Win32;
 using UnifyTool.Module.BasicSetting.ViewModels;
 using Caliburn.Micro;
-using Honeywell.Application.Structure;
-using Honeywell.Style.UiModel.IPConfig;
-using UnifyTool.Module.BasicSetting.Utils;
-using Honeywell.Application.Core.ViewModels;
 
 namespace UnifyTool.Module.Security.ViewModels
 {
@@ -192,6 +185,8 @@ namespace UnifyTool.Module.Security.ViewModels
             this.m_SecurityData.IsFilterType = false;
             this.m_SecurityData.IsFilterStatus = false;
             this.m_SecurityData.IsIPStatus = false;
+            this.m_SecurityData.CertificateState = "";
+            this.m_SecurityData.ONVIFState = "";
             FilterAllDevice();
         }
 
@@ -946,7 +941,7 @@ namespace UnifyTool.Module.Security.ViewModels
                 {
                     var note = new NoteNotAllViewModel();
                     note.ShowInfoMessage = dialogContent;
-                    if (dlg.ShowCustomDialog(dialogTitle, note).Result != DialogResult.Yes)
+                    if (dlg.ShowCustomDialog(dialogTitle, note).Result != DialogResult.OK)
                         return;
                 }
             }

@@ -1,5 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
+using UnifyTool.Module.Security.ViewModels;
 
 namespace UnifyTool.Module.Security.Views
 {
@@ -51,6 +52,73 @@ namespace UnifyTool.Module.Security.Views
         private void DvcStatus_Checked(object sender, RoutedEventArgs e)
         {
 
+        }
+
+        /// <summary>
+        /// The security screen's view model. This panel lies in the screen's grid, whose
+        /// DataContext is the screen's data, so the model is the screen view's DataContext.
+        /// </summary>
+        private SecurityViewModel Model
+        {
+            get
+            {
+                DependencyObject parent = this;
+                while (parent != null && !(parent is SecurityView))
+                {
+                    parent = LogicalTreeHelper.GetParent(parent);
+                }
+                return (parent as SecurityView)?.DataContext as SecurityViewModel;
+            }
+        }
+
+        private void CancelFilt_Click(object sender, RoutedEventArgs e)
+        {
+            Model?.CancelFilt();
+        }
+
+        private void isFilterType_Click(object sender, RoutedEventArgs e)
+        {
+            Model?.FiltType(isFilterType.IsChecked == true);
+        }
+
+        private void CamerType_Click(object sender, RoutedEventArgs e)
+        {
+            Model?.CamerType(sender, (sender as RadioButton).Tag as string);
+        }
+
+        private void DvcStats_Click(object sender, RoutedEventArgs e)
+        {
+            Model?.DeviceStatusChk(DvcStats.IsChecked == true);
+        }
+
+        private void OnvifType_Click(object sender, RoutedEventArgs e)
+        {
+            Model?.OnvifType(sender, (sender as RadioButton).Tag as string);
+        }
+
+        private void IPFilter_Click(object sender, RoutedEventArgs e)
+        {
+            Model?.IPStatusChk(IPFilter.IsChecked == true);
+        }
+
+        private void IpRange1_Click(object sender, RoutedEventArgs e)
+        {
+            Model?.SelectAllIp(true);
+        }
+
+        private void IpRange_Click(object sender, RoutedEventArgs e)
+        {
+            Model?.SelectAllIp(false);
+        }
+
+        private void IPStart_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            Model?.BegIpTextChanged(IPStart.Text);
+        }
+
+        private void IPEnd_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            Model?.EndTextChanged(IPEnd.Text);
         }
 
         /// <summary>

@@ -7,7 +7,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using UnifyTool.Module.Security.ViewModels;
-using UnifyTool.Module.BasicSetting.Constant;
 using UnifyTool.Module.BasicSetting.Log;
 using UnifyTool.Module.BasicSetting.Data;
 using UnifyTool.Module.BasicSetting;
@@ -51,6 +50,41 @@ namespace UnifyTool.Module.Security.Views
 
         }
 
+
+        private void Filter_Click(object sender, RoutedEventArgs e)
+        {
+            ImageMore_MouseDown(sender, null);
+        }
+
+        private void UserControl_Loaded(object sender, RoutedEventArgs e)
+        {
+            (DataContext as SecurityViewModel)?.OnLoaded();
+        }
+
+        private void HTTPSetbtn_Click(object sender, RoutedEventArgs e)
+        {
+            (DataContext as SecurityViewModel)?.HTTPset(sender, e);
+        }
+
+        private void Protocol_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
+        {
+            (DataContext as SecurityViewModel)?.HTTPset(sender, e);
+        }
+
+        private void Find_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            (DataContext as SecurityViewModel)?.FindTextChanged(sender, e);
+        }
+
+        private void ChkAll_Click(object sender, RoutedEventArgs e)
+        {
+            (DataContext as SecurityViewModel)?.ChkAll(sender, e);
+        }
+
+        private void ChOneData_Click(object sender, RoutedEventArgs e)
+        {
+            (DataContext as SecurityViewModel)?.ChOneData(sender, e);
+        }
 
         private void imgAuthenticate_MouseEnter(object sender, MouseEventArgs e)
         {
