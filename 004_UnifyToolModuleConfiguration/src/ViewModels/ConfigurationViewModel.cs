@@ -26,7 +26,6 @@ using UnifyTool.Module.BasicSetting.ViewModels;
 using System.Windows.Threading;
 using System.Timers;
 using Honeywell.Application.Helper;
-using UnifyTool.Module.BasicSetting.Setting;
 using System.Xml.Linq;
 using System.Windows.Media;
 using UnifyTool.Module.BasicSetting.Log;
@@ -518,10 +517,23 @@ namespace UnifyTool.Module.Configuration.ViewModels
                 vmMultisensor.FourMotion = "4号";
                 vmMotion = vmMultisensor;
             }
+            else if (tokens != null && tokens.Length > 1)
+            {
+                // Two or three tokens: one editor per channel, each with its token's rules.
+                var vmMultiCh = new MotionRegionMultiChTabViewModel(motionDevice, MotionRegionType.Video);
+                vmMultiCh.SetTokens(tokens);
+                vmMultiCh.FirstMotionView.RuleNames = motionDevice.GetMotionRuleName(tokens[0]);
+                vmMultiCh.SecondMotionView.RuleNames = motionDevice.GetMotionRuleName(tokens[1]);
+                if (tokens.Length > 2)
+                {
+                    vmMultiCh.ThirdMotionView.RuleNames = motionDevice.GetMotionRuleName(tokens[2]);
+                }
+                vmMultiCh.SelectedIndex = 0;
+                vmMotion = vmMultiCh;
+            }
             else
             {
-                // With fewer than four tokens, the first one is used. With none, the token stays
-                // empty.
+                // With one token, it is used. With none, the token stays empty.
                 string token = "";
                 if (tokens != null && tokens.Length > 0)
                 {
@@ -529,7 +541,7 @@ namespace UnifyTool.Module.Configuration.ViewModels
                 }
                 string[] ruleNames = motionDevice.GetMotionRuleName(token);
                 string[] cellRuleNames = motionDevice.GetCellMotionRuleName();
-                System.Nullable<bool> isVvtkFirmware = IsVVTKFirmware(motionDevice.FirmwareVersion);
+                System.Nullable<bool> isVvtkFirmware = motionDevice.IsVVTKFirmware(motionDevice.FirmwareVersion);
 
                 // Six rule names are cut to the first five unless the firmware is known to start
                 // with "HW". Unknown firmware (null) is cut as well.
@@ -553,9 +565,17 @@ namespace UnifyTool.Module.Configuration.ViewModels
                     cellRuleNames = trimmedNames;
                 }
 
-                // When both kinds of rules are available, the tabbed view opens. Otherwise a
+                // The maker's own firmware keeps its smart motion rules in the in-house analytics:
+                // the in-house editor loads those of the token's rules that it holds. Otherwise,
+                // when both kinds of rules are available, the tabbed view opens, and else a
                 // single view shows cell motion if present, else the smart motion rules.
-                if (ruleNames[0] != null && cellRuleNames[0] != null)
+                if (isVvtkFirmware == false)
+                {
+                    var vmInhouse = new MotionRegionInhouseViewModel { CurrentDevice = motionDevice, Token = token, ViewType = MotionRegionType.SmartMotion };
+                    vmInhouse.RuleNames = ruleNames.Select(n => n != null && motionDevice.GetSMMotionRuleByName(n) != null ? n : null).ToArray();
+                    vmMotion = vmInhouse;
+                }
+                else if (ruleNames[0] != null && cellRuleNames[0] != null)
                 {
                     vmMotion = new MotionRegionTabViewModel(motionDevice)
                     {
@@ -574,6 +594,7 @@ namespace UnifyTool.Module.Configuration.ViewModels
                     }
                     else
                     {
+                        vmRegion.ViewType = MotionRegionType.Video;
                         vmRegion.RuleNames = ruleNames;
                     }
                     vmRegion.Token = token;
@@ -585,32 +606,6 @@ namespace UnifyTool.Module.Configuration.ViewModels
         }
 
 
-        /// <summary>
-        /// Three-way result: null for null or blank input, false when the trimmed version starts
-        /// with "HW" (case-sensitive), and true otherwise. For example, "HW2.1" gives false and
-        /// "V3.0" gives true.
-        /// </summary>
-        public System.Nullable<bool> IsVVTKFirmware(string firmwareVersion)
-        {
-            System.Nullable<bool> isVVTKFirmware = null;
-            if (firmwareVersion != null)
-            {
-                string subString = firmwareVersion.Trim().Length > 0 ? firmwareVersion.Trim().Substring(0, 2) : null;
-                if (subString != null)
-                {
-                    if (subString.Equals("HW"))
-                    {
-                        isVVTKFirmware = false;
-                    }
-                    else
-                    {
-                        isVVTKFirmware = true;
-                    }
-                }
-            }
-            return isVVTKFirmware;
-
-        }
 
 
 

@@ -24,13 +24,10 @@ using System.Windows.Media.TextFormatting;
 using UnifyTool.Module.BasicSetting;
 using UnifyTool.Module.BasicSetting.Data;
 using UnifyTool.Module.BasicSetting.Log;
-using UnifyTool.Module.Configuration.Commands;
 using UnifyTool.Module.Configuration.Views;
 using UnifyTool.Module.Maintenance;
-using UnifyTool.Module.Maintenance.Helper;
 using UnifyTool.Module.Maintenance.ViewModels;
 using UnifyTool.Module.Maintenance.Views;
-using Application = Honeywell.Application.Core.Application;
 
 namespace UnifyTool.Module.Configuration.ViewModels
 {
@@ -636,27 +633,6 @@ namespace UnifyTool.Module.Configuration.ViewModels
             // Position 2 holds MACADDRESSUPPER. First throws if no listed device has this MAC.
             Device theDevice =DeviceList.devList.First(s => s.MacAddrUpper == dtRow[2].ToString());
 
-            if (theDevice != null)
-            {
-                //for recording Device's quantity
-                int count = 1;
-
-                // The count goes up on every Checked event for the device, including checking the
-                // same package again after unchecking it. ExportFile writes this number into the
-                // log.
-                if (ExportLicenses.TryGetValue(theDevice, out count))
-                {
-                    count++;
-
-                    ExportLicenses[theDevice] = count;
-                }
-                else
-                {
-                    ExportLicenses.Add(theDevice, 1);
-                }
-               
-
-            }
 
 
             if (dtRow != null)
@@ -690,6 +666,20 @@ namespace UnifyTool.Module.Configuration.ViewModels
                     if (!strBldr.ToString().Contains(strMap))
                     {
                         strBldr.AppendLine(strMap);
+
+                        // The count goes up for each package line added for the device. ExportFile
+                        // writes this number into the log.
+                        int count = 1;
+                        if (ExportLicenses.TryGetValue(theDevice, out count))
+                        {
+                            count++;
+
+                            ExportLicenses[theDevice] = count;
+                        }
+                        else
+                        {
+                            ExportLicenses.Add(theDevice, 1);
+                        }
                     }
                     break;
                 default:

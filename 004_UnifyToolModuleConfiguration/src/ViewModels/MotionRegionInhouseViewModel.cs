@@ -3,13 +3,13 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using Caliburn.Micro;
-using Stream.CLR;
 using UnifyTool.Module.Configuration.Views;
 using UnifyTool.Module.Maintenance.Views;
 using Honeywell.Application.Core;
 using System.Windows;
 using System.Windows.Shapes;
 using UnifyTool.Module.BasicSetting;
+using UnifyTool.Module.BasicSetting.Views;
 using UnifyTool.Module.BasicSetting.Log;
 using System.Windows.Input;
 using System.Runtime.InteropServices;
@@ -18,8 +18,6 @@ using Honeywell.Application.Interfaces;
 using System.ComponentModel;
 using System.Windows.Threading;
 using System.Reflection;
-using DeviceManager.CLR;
-using UnifyTool.Module.Configuration.Controls;
 using System.Windows.Controls;
 
 using System.Windows.Media;
@@ -123,8 +121,8 @@ namespace UnifyTool.Module.Configuration.ViewModels
         public bool bisexit = false;
 
 
-        private MMTimer _showImgTimer;
-        private ImageVideoPool _showImgPool;
+        private MediaPlyTimer _showImgTimer;
+        private ImgBufVideoPool _showImgPool;
 
         private StreamCLR.OnRGBDataReady dtRgbData;
         private long test_cur_tick;
@@ -2174,7 +2172,7 @@ namespace UnifyTool.Module.Configuration.ViewModels
             _locView = GetView(null) as MotionRegionInhouseView;
             _locView.DataContext = this;
             //显示区
-            _showImgPool = new ImageVideoPool();
+            _showImgPool = new ImgBufVideoPool();
 
             // The firmware kind sets the editing mode. For VVTK firmware the nickname box is
             // disabled and ShowCurPoly enables the thumbs zone by zone. Otherwise names can be

@@ -78,9 +78,10 @@ namespace UnifyTool.Module.Configuration.ViewModels
 
             MotionDetectionView.CurrentDevice = device;
             SmartMotionView.CurrentDevice = device;
-            // Only the motion-detection view gets a ViewType here; the smart-motion view keeps its
-            // default.
+            // The motion-detection view reads and writes the cell motion rules, the smart-motion
+            // view the rules of its token.
             _motionDetectionView.ViewType = MotionRegionType.CellMotion;
+            _smartMotionView.ViewType = MotionRegionType.Video;
             _motionDetectionView.IsTabSubView = true;
             _smartMotionView.IsTabSubView = true;
             _motionDetectionView.DialogParent = this;

@@ -16,6 +16,7 @@ using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.Windows.Threading;
 using UnifyTool.Module.BasicSetting;
+using UnifyTool.Module.BasicSetting.Views;
 using UnifyTool.Module.BasicSetting.Log;
 using UnifyTool.Module.Configuration.Views;
 using Brush = System.Windows.Media.Brush;
@@ -193,10 +194,15 @@ namespace UnifyTool.Module.Configuration.ViewModels
         private int setCurPointCount;
         private bool _bIsShow;
         public string Token;
+        /// <summary>
+        /// The stream (index of the device's profiles) shown behind the zones; a channel editor of
+        /// a multichannel camera shows its channel's first stream.
+        /// </summary>
+        public int CurShowIndex;
         private long _start;
         public bool bisexit;
-        private MMTimer _showImgTimer;
-        private ImageVideoPool _showImgPool;
+        private MediaPlyTimer _showImgTimer;
+        private ImgBufVideoPool _showImgPool;
         private int _sensdata;
         private Visibility _itemsizeshow;
         private int _itemsize;
@@ -1668,9 +1674,9 @@ namespace UnifyTool.Module.Configuration.ViewModels
             _locView = GetView() as MotionRegionView;
             _locView.DataContext = this;
 
-            _showImgTimer = new MMTimer();
+            _showImgTimer = new MediaPlyTimer();
             _showImgTimer.Timer += TimShow;
-            _showImgPool = new ImageVideoPool();
+            _showImgPool = new ImgBufVideoPool();
 
             // A nullable flag. Each branch below tests true and false separately, so a null result
             // takes neither branch and leaves the name box as the XAML set it. The same pattern
@@ -2593,10 +2599,18 @@ namespace UnifyTool.Module.Configuration.ViewModels
                     // Stays -1 when ifVVTK is null, because no device call is made, and is then
                     // logged as a failure. 0 means success.
                     var applyMotionRuleLog = -1;
-                    // In this mode every named zone modifies an existing rule; none is created.
+                    // In this mode every named zone modifies an existing rule of the view's kind;
+                    // none is created.
                     if (ifVVTK != null && (bool)ifVVTK == true)
                     {
-                        CurrentDevice.ModifyMotionRule(Token, motionRegion, out applyMotionRuleLog);
+                        if (ViewType == MotionRegionType.Video)
+                        {
+                            CurrentDevice.ModifyMotionRule(Token, motionRegion, out applyMotionRuleLog);
+                        }
+                        else
+                        {
+                            CurrentDevice.ModifyCellMotionRule(motionRegion, ref applyMotionRuleLog);
+                        }
                     }
                     else if (ifVVTK != null && (bool)ifVVTK == false)
                     {
@@ -3937,8 +3951,9 @@ namespace UnifyTool.Module.Configuration.ViewModels
         }
 
         /// <summary>
-        /// Delayed start after the view is shown. Loads the rules, restarts live channel 0 into
-        /// _showhwnd and re-enables frame drawing, then stops its timer so it runs only once.
+        /// Delayed start after the view is shown. Loads the rules, restarts live stream
+        /// CurShowIndex into _showhwnd and re-enables frame drawing, then stops its timer so it
+        /// runs only once.
         /// </summary>
         private void Timer_Tick(object sender, EventArgs e)
         {
@@ -3953,11 +3968,11 @@ namespace UnifyTool.Module.Configuration.ViewModels
 
             if (_currentDevice != null)
             {
-                // Stops channel 0 before starting it again with this view's panel handle, with a 1
+                // Stops the stream before starting it again with this view's panel handle, with a 1
                 // ms pause in between.
-                _currentDevice.StopPlayLiveVm(0);
+                _currentDevice.StopPlayLiveVm(CurShowIndex);
                 Thread.Sleep(1);
-                _currentDevice.StartPlayLiveVW(0, _showhwnd);
+                _currentDevice.StartPlayLiveVW(CurShowIndex, _showhwnd);
                 _bIsShow = true;
 
                 bisexit = false;
@@ -4028,7 +4043,7 @@ namespace UnifyTool.Module.Configuration.ViewModels
         /// and Height in device-independent units equal the pixel size, so the size comparison is
         /// exact.
         /// </summary>
-        public WriteableBitmap GetWriteableBitmap(BitmapDecodeInfo bitmapInfo, out bool newBitmap)
+        public WriteableBitmap GetWriteableBitmap(BmpDecodeInfo bitmapInfo, out bool newBitmap)
         {
             if ((_drawBitmap == null) || (_drawBitmap.Width != bitmapInfo.CurSize.Width) || (_drawBitmap.Height != bitmapInfo.CurSize.Height))
             {

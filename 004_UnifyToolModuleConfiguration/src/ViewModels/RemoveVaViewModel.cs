@@ -11,6 +11,7 @@ using System.Threading;
 using System.Windows;
 using System.Windows.Controls;
 using UnifyTool.Module.BasicSetting;
+using UnifyTool.Module.BasicSetting.Data;
 using UnifyTool.Module.BasicSetting.Log;
 using UnifyTool.Module.Configuration.Data;
 using UnifyTool.Module.Configuration.Views;
@@ -83,7 +84,7 @@ namespace UnifyTool.Module.Configuration.ViewModels
             // is copied into a MyDevice for the grid.
             lock (Discover.lockObj)
             {
-                foreach (var one in Data.DeviceList.devList)
+                foreach (var one in BasicSetting.Data.DeviceList.devList)
                 {
                     // Only devices that are motion-selected and logged in are listed.
                     if (one.IsMotionSelected && one.Logined)
@@ -133,7 +134,7 @@ namespace UnifyTool.Module.Configuration.ViewModels
                                         m_Data.ThreeName_Visibility = Visibility.Visible;
                                         break;
                                     case 4:
-                                        myDevice.four_id = va.GUID + "&&" + myDevice.Guid;
+                                        myDevice.four_id = va.GUID + ";" + myDevice.Guid;
                                         m_Data.FourName = va.Name;
                                         myDevice.is_four_id = true;
                                         m_Data.FourName_Visibility = Visibility.Visible;
@@ -220,26 +221,26 @@ namespace UnifyTool.Module.Configuration.ViewModels
 
         public void Remove()
         {
-            m_Data.GuidList.OrderBy(x => x.devicGuid);
+            m_Data.GuidList = m_Data.GuidList.OrderBy(x => x.devicGuid).ToList();
             // All per-device results are attached as details to this one log entry, through
             // TaskId.
-            Guid TaskId = LogInterface.GetInstance().AddLogToSys(LogInterface.GetInstance().RESULTE_SUCCESS,
+            Guid TaskId = LogInterface.GetInstance().AddLogToSys(LogInterface.GetDynamicResByKey("RemoveVAPackageRes"),
            "Success", "Remove VA-package has started sucessfully.");
             string deviceGuid = string.Empty;
             foreach (var one in m_Data.GuidList)
             {
-                // A Param is queued only when the device GUID differs from the previous entry's.
+                // A Param is queued for every chosen package.
+                Param p = new Param();
+                p.devicGuid = one.devicGuid;
+                p.vaGuid = one.vaGuid;
+                p.TaskId = TaskId;
+                myQueue.Enqueue(p);
                 if (string.IsNullOrEmpty(deviceGuid) || !one.devicGuid.Equals(deviceGuid))
                 {
                     deviceGuid = one.devicGuid;
-                    Param p = new Param();
-                    p.devicGuid = deviceGuid;
-                    p.vaGuid = one.vaGuid;
-                    p.TaskId = TaskId;
-                    myQueue.Enqueue(p);
                     // The device's progress is reset to 0 and tagged as a removal before any
                     // worker starts.
-                    Device _Devic = Data.DeviceList.devList.FirstOrDefault(x => x.Guid.Equals(deviceGuid));
+                    Device _Devic = BasicSetting.Data.DeviceList.devList.FirstOrDefault(x => x.Guid.Equals(deviceGuid));
                     if (null != _Devic)
                     {
                         _Devic.ProgressFrom = "RemoveVaPackage";
@@ -290,7 +291,7 @@ namespace UnifyTool.Module.Configuration.ViewModels
             Param mgr = obj as Param;
             // If no device with this GUID exists any more, nothing is logged and
             // IsRemoveVaFinished is left unchanged.
-            Device device = Data.DeviceList.devList.FirstOrDefault(s => s.Guid == mgr.devicGuid);
+            Device device = BasicSetting.Data.DeviceList.devList.FirstOrDefault(s => s.Guid == mgr.devicGuid);
             if (null != device)
             {
                 // A return value of 0 counts as success. ProgressResult is set only on success.

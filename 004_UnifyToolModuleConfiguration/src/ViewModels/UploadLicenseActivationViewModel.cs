@@ -1,12 +1,9 @@
 using Caliburn.Micro;
 using Honeywell.Application;
 using Honeywell.Application.Core;
-using Honeywell.Application.Enums;
 using Honeywell.Application.Helper;
 using Honeywell.Application.Interfaces;
 using Honeywell.Application.ViewModels;
-using Honeywell.Style.CustomControls;
-using Honeywell.Style.Helper;
 using Honeywell.Style.Interfaces;
 using Honeywell.Style.UiModel;
 using System.Runtime.CompilerServices;
@@ -365,7 +362,7 @@ namespace UnifyTool.Module.Configuration.ViewModels
             basview.ColReadiness.Visibility = System.Windows.Visibility.Collapsed;
             // Where is lazy, so the device filter is evaluated inside the task when it is
             // enumerated, not at this line.
-            var slectedDevice = UnifyTool.Module.BasicSetting.Data.DeviceList.devList.Where(s => s.IsSelected == true && s.Status.Equals(true) && s.Logined.Equals(true) && s.IsSameSubnet.Equals(true));
+            var slectedDevice = UnifyTool.Module.BasicSetting.Data.DeviceList.devList.Where(s => s.IsMotionSelected == true && s.Status.Equals(true) && s.Logined.Equals(true) && s.IsSameSubnet.Equals(true));
             if (slectedDevice != null)
             {
                 // Starts the busy indicator, which polls bWait every 2 seconds. It can therefore
@@ -394,13 +391,13 @@ namespace UnifyTool.Module.Configuration.ViewModels
                 // value from the last one. The skipped label below uses the same predicate as this
                 // first pass.
                 CSVDataList.Where(s => s.IsReadyForUpload.Equals(false) || (s.IsSelected.Equals(false) && (s.LicenseCurrentStatus.Equals(-402) || s.LicenseCurrentStatus.Equals(-401) || s.LicenseCurrentStatus.Equals(-403)))).ToList().ForEach(s => s.LicenseFinalStatus = 301);
-                CSVDataList.Where(s => !s.LicenseCurrentStatus.Equals(0) && s.IsSelected.Equals(true) && (!s.LicenseCurrentStatus.Equals(-402) || !s.LicenseCurrentStatus.Equals(-401) || !s.LicenseCurrentStatus.Equals(-403))).ToList().ForEach(s => s.LicenseFinalStatus = 303);
-                CSVDataList.Where(s => s.LicenseCurrentStatus.Equals(0) && s.IsSelected.Equals(true) && (!s.LicenseCurrentStatus.Equals(-402) || !s.LicenseCurrentStatus.Equals(-401) || !s.LicenseCurrentStatus.Equals(-403))).ToList().ForEach(s => s.LicenseFinalStatus = 302);
+                CSVDataList.Where(s => !s.LicenseCurrentStatus.Equals(0) && s.IsSelected.Equals(true) && (!s.LicenseCurrentStatus.Equals(-402) && !s.LicenseCurrentStatus.Equals(-401) && !s.LicenseCurrentStatus.Equals(-403))).ToList().ForEach(s => s.LicenseFinalStatus = 303);
+                CSVDataList.Where(s => s.LicenseCurrentStatus.Equals(0) && s.IsSelected.Equals(true) && (!s.LicenseCurrentStatus.Equals(-402) && !s.LicenseCurrentStatus.Equals(-401) && !s.LicenseCurrentStatus.Equals(-403))).ToList().ForEach(s => s.LicenseFinalStatus = 302);
                 SkippedLicenseLabel = string.Format("{0}", CSVDataList.Where(s => s.IsReadyForUpload.Equals(false) || (s.IsSelected.Equals(false) && (s.LicenseCurrentStatus.Equals(-402) || s.LicenseCurrentStatus.Equals(-401) || s.LicenseCurrentStatus.Equals(-403)))).Count());
-                UploadingFaileddLicenseLabel = string.Format("{0}", CSVDataList.Where(s => !s.LicenseCurrentStatus.Equals(0) && (!s.LicenseCurrentStatus.Equals(-402) || !s.LicenseCurrentStatus.Equals(-401) || !s.LicenseCurrentStatus.Equals(-403))).Count());
+                UploadingFaileddLicenseLabel = string.Format("{0}", CSVDataList.Where(s => !s.LicenseCurrentStatus.Equals(0) && (!s.LicenseCurrentStatus.Equals(-402) && !s.LicenseCurrentStatus.Equals(-401) && !s.LicenseCurrentStatus.Equals(-403))).Count());
                 // Succeeded counts rows whose current status is 0. For example, two entries
                 // returning 0 give "2".
-                UploadingSucceedLicenseLabel = string.Format("{0}", CSVDataList.Where(s => s.LicenseCurrentStatus.Equals(0) && (!s.LicenseCurrentStatus.Equals(-402) || !s.LicenseCurrentStatus.Equals(-401) || !s.LicenseCurrentStatus.Equals(-403))).Count());
+                UploadingSucceedLicenseLabel = string.Format("{0}", CSVDataList.Where(s => s.LicenseCurrentStatus.Equals(0) && (!s.LicenseCurrentStatus.Equals(-402) && !s.LicenseCurrentStatus.Equals(-401) && !s.LicenseCurrentStatus.Equals(-403))).Count());
                 // A second log entry is added once uploading is done, separate from the one
                 // created in the constructor.
                 LogInterface.GetInstance().AddLogToSys(LogInterface.GetInstance().TASK_INFO_LICENSE_ACTIVATION_FILE, LogInterface.GetInstance().RESULTE_SUCCESS, LogInterface.GetDynamicResByKey("LogUploadLicenseActivationFileTipRes"));
@@ -434,9 +431,9 @@ namespace UnifyTool.Module.Configuration.ViewModels
                     // The returned status is written to every row with the same MAC and package
                     // id, not only to csvDataItem.
                     CSVDataList.Where(s => s.MACAddress.Equals(dvc.MacAddrUpper) && s.PackageID.Equals(guid) && s.IsValidCSVlicense && s.IsReadyForUpload).ToList().ForEach(s => s.LicenseCurrentStatus = licenseStatus);
-                    // Only a result of 303 is logged as success. Any other value is logged as a
+                    // Only a result of 0 is logged as success. Any other value is logged as a
                     // failure.
-                    if (licenseStatus != 303)
+                    if (licenseStatus != 0)
                     {
                         LogDetail detail = new LogDetail(dvc, LogInterface.GetInstance().RESULTE_FAIL, LogInterface.GetDynamicResByKey("LogUploadLicenseFailedRes"));
                         List<LogDetail> details = new List<LogDetail>();

@@ -11,7 +11,6 @@ using System.Threading.Tasks;
 using Caliburn.Micro;
 using Honeywell.Application.Core;
 using Honeywell.Application.Interfaces;
-using Honeywell.Application.Collection;
 using Honeywell.Style.Interfaces;
 using Honeywell.Style.UiModel;
 using UnifyTool.Module.BasicSetting;
@@ -1021,8 +1020,8 @@ namespace UnifyTool.Module.Configuration.ViewModels
                         isAnyRecordEmpty = true;
                     }
 
-                    // IsValidCSVlicense needs at least one '-' in both the MAC and the package ID,
-                    // plus a non-blank name and licence. Because || short-circuits, AddSafe runs
+                    // IsValidCSVlicense needs at least one '-' in the package ID, plus a non-blank
+                    // name and licence (the MAC is written without separators, as exported). Because || short-circuits, AddSafe runs
                     // only for rows that fail this check, so the dictionary records only files
                     // with at least one such row.
                     CSVDataCollection csvData = new CSVDataCollection()
@@ -1037,7 +1036,7 @@ namespace UnifyTool.Module.Configuration.ViewModels
                         SerialCount = CountLicense,
                         IsReadyForUpload = (IsMacFound && IsPkgFound && !IsPkgActive && !string.IsNullOrWhiteSpace(fields[3])) ? true : false,
                         ToolTipMessage = ToolTipMesage,
-                        IsValidCSVlicense = (fields[0].ToString().Split('-').Count() > 1) && (fields[1].ToString().Split('-').Count() > 1) && !string.IsNullOrWhiteSpace(fields[3]) && !string.IsNullOrWhiteSpace(fields[2])
+                        IsValidCSVlicense = (fields[0].ToString().Split('-').Count() > 0) && (fields[1].ToString().Split('-').Count() > 1) && !string.IsNullOrWhiteSpace(fields[3]) && !string.IsNullOrWhiteSpace(fields[2])
                                              || isValidLicenseFileList.AddSafe(fileName, false)
                     };
                     Device.CSVDataList.Add(csvData);

@@ -142,15 +142,15 @@ namespace UnifyTool.Module.Configuration.ViewModels
         {
             if (string.IsNullOrEmpty(VaName))
                 return;
-            Guid TaskId = LogInterface.GetInstance().AddLogToSys(LogInterface.GetInstance().RESULTE_SUCCESS,
+            Guid TaskId = LogInterface.GetInstance().AddLogToSys(LogInterface.GetDynamicResByKey("UploadVAPackageRes"),
             "Success", LogInterface.GetDynamicResByKey("LogUploadVAStartRes"));
             int count = 0;
 
-            // Devices are chosen by IsSelected and Logined. The same FilePath is queued for each
-            // of them.
-            foreach (var devc in Data.DeviceList.devList)
+            // Devices are chosen by IsMotionSelected (the page's selection) and Logined. The same
+            // FilePath is queued for each of them.
+            foreach (var devc in BasicSetting.Data.DeviceList.devList)
             {
-                if (devc.IsSelected && devc.Logined)
+                if (devc.IsMotionSelected && devc.Logined)
                 {
                     devc.IsIssueCertificateFinished = false;
                     Param1 p = new Param1();
@@ -158,7 +158,7 @@ namespace UnifyTool.Module.Configuration.ViewModels
                     p.Guid = devc.Guid;
                     p.taskId = TaskId;
                     myQueue.Enqueue(p);
-                    Device _Devic = Data.DeviceList.devList.FirstOrDefault(x => x.Guid.Equals(devc.Guid));
+                    Device _Devic = BasicSetting.Data.DeviceList.devList.FirstOrDefault(x => x.Guid.Equals(devc.Guid));
                     if (null != _Devic)
                     {
                         _Devic.ProgressFrom = "UploadVAPackage";
@@ -199,7 +199,7 @@ namespace UnifyTool.Module.Configuration.ViewModels
         {
             Param1 mgr = obj as Param1;
             // An unknown GUID is skipped silently, with no log entry and no flag change.
-            Device device = Data.DeviceList.devList.FirstOrDefault(s => s.Guid == mgr.Guid);
+            Device device = BasicSetting.Data.DeviceList.devList.FirstOrDefault(s => s.Guid == mgr.Guid);
             if (null != device)
             {
                 // A return value of 0 counts as success. ISUploadVAPackage records the outcome
@@ -207,7 +207,7 @@ namespace UnifyTool.Module.Configuration.ViewModels
                 if (device.UploadVAPackage(mgr.packageFile) == 0)
                 {
                     device.ProgressResult = 0;
-                    LogDetail log = new LogDetail(device, LogInterface.GetInstance().RESULTE_SUCCESS, LogInterface.GetDynamicResByKey("LogUploadVAStartRes"));
+                    LogDetail log = new LogDetail(device, LogInterface.GetInstance().RESULTE_SUCCESS, LogInterface.GetDynamicResByKey("LogUploadVASuccessRes"));
                     List<LogDetail> logs = new List<LogDetail>();
                     logs.Add(log);
                     LogInterface.GetInstance().AddLogDetails(mgr.taskId, logs);

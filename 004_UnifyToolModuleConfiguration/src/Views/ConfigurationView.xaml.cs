@@ -15,6 +15,7 @@ using Honeywell.Application;
 using Honeywell.Application.Interfaces;
 using UnifyTool.Module.BasicSetting;
 using UnifyTool.Module.BasicSetting.Log;
+using UnifyTool.Module.BasicSetting.ViewModels;
 using UnifyTool.Module.Configuration.ViewModels;
 using UnifyTool.Module.Maintenance.Views;
 
@@ -271,6 +272,21 @@ where T : Visual
 
             }
             this.labinfo.Content = string.Format("{0}  selected {1} total", bCount, this.libResult.Items.Count);
+        }
+
+        private void chkOneData_Click(object sender, RoutedEventArgs e)
+        {
+            (DataContext as ConfigurationViewModel)?.ChOneData(sender, e);
+        }
+
+        private void checkAll_Click(object sender, RoutedEventArgs e)
+        {
+            (DataContext as ConfigurationViewModel)?.ChkAll(sender, e);
+        }
+
+        private void License_MouseEnter(object sender, MouseEventArgs e)
+        {
+            (DataContext as ConfigurationViewModel)?.GetLicenseInfo(sender, e);
         }
 
         private void Img4_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)

@@ -1,9 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using UnifyTool.Module.Configuration.Models;
-using UnifyTool.Module.Configuration.ViewModels.MotionVM;
-using UnifyTool.Module.BasicSetting.Models;
-using Honeywell.Application.Utilities;
 using ModConf = global::UnifyTool.Module.Configuration;
 
 namespace UnifyTool.Module.Configuration.Views

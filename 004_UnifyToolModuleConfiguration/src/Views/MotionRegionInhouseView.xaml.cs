@@ -3,17 +3,13 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using System.Windows.Shapes;
-using UnifyTool.Module.Configuration.Models;
-using UnifyTool.Module.Configuration.ViewModels.MotionVM;
+using UnifyTool.Module.Configuration.ViewModels;
 using System.Windows.Threading;
 using Microsoft.VisualBasic.Devices;
-using Stream;
 using System.Drawing;
-using UnifyTool.Module.BasicSetting.Models;
 using System.Net.NetworkInformation;
 using Honeywell.Application;
 using ModConfiguration = global::UnifyTool.Module.Configuration;
-using Mconfiguration = global::UnifyTool.Module.Configuration.ViewModels.MotionVM;
 
 namespace UnifyTool.Module.Configuration.Views
 {
@@ -58,7 +54,7 @@ namespace UnifyTool.Module.Configuration.Views
         /// <param name="e">The <see cref="MouseButtonEventArgs"/> instance containing the event data.</param>
         private void canvasDrawingArea_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
-
+            (DataContext as MotionRegionInhouseViewModel)?.DrawingArea_MouseLeftButtonDown(sender, e);
         }
 
         #endregion
@@ -71,7 +67,17 @@ namespace UnifyTool.Module.Configuration.Views
         /// <param name="e">The <see cref="MouseButtonEventArgs"/> instance containing the event data.</param>
         private void canvasDrawingArea_MouseRightButtonDown(object sender, MouseButtonEventArgs e)
         {
+            (DataContext as MotionRegionInhouseViewModel)?.DrawingArea_MouseRightButtonDown(sender, e);
+        }
 
+        private void canvasDrawingArea_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
+        {
+            (DataContext as MotionRegionInhouseViewModel)?.DrawingArea_MouseLeftButtonUp(sender, e);
+        }
+
+        private void canvasDrawingArea_MouseMove(object sender, MouseEventArgs e)
+        {
+            (DataContext as MotionRegionInhouseViewModel)?.DrawingArea_MouseMove(sender, e);
         }
 
         #endregion
@@ -240,12 +246,46 @@ namespace UnifyTool.Module.Configuration.Views
         /// <param name="e">The <see cref="System.Windows.Input.MouseEventArgs"/> instance containing the event data.</param>
         private void SizeSld_MouseEnter(object sender, System.Windows.Input.MouseEventArgs e)
         {
+            (DataContext as MotionRegionInhouseViewModel)?.SizeSld_MouseEnter(sender, e);
+        }
+
+        private void SizeSld_MouseLeave(object sender, System.Windows.Input.MouseEventArgs e)
+        {
+            (DataContext as MotionRegionInhouseViewModel)?.SizeSld_MouseLeave(sender, e);
         }
 
         #endregion
         #region OKClick
         private void CboSelRegion_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
+            (DataContext as MotionRegionInhouseViewModel)?.SelectionChanged(sender, e);
+        }
+
+        private void chkDetect_Click(object sender, RoutedEventArgs e)
+        {
+            (DataContext as MotionRegionInhouseViewModel)?.ChOneData(sender, e);
+        }
+
+        private void curName_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            (DataContext as MotionRegionInhouseViewModel)?.CurNameTextChanged(sender, e);
+        }
+
+        /// <summary>
+        /// A tab change (not one of the combo boxes inside the tabs) switches between the object
+        /// boxes and the zones.
+        /// </summary>
+        private void tabs_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            if (e.OriginalSource == tabs)
+            {
+                (DataContext as MotionRegionInhouseViewModel)?.ChTag(tabs.SelectedItem, ((TabItem)tabs.SelectedItem).Tag.ToString());
+            }
+        }
+
+        private void UserControl_Unloaded(object sender, RoutedEventArgs e)
+        {
+            (DataContext as MotionRegionInhouseViewModel)?.UserControl_Unloaded(sender, e);
         }
 
         /// <summary>
@@ -266,6 +306,7 @@ namespace UnifyTool.Module.Configuration.Views
         /// <param name="e">The <see cref="System.Windows.RoutedEventArgs"/> instance containing the event data.</param>
         private void RadioButton_Checked(object sender, RoutedEventArgs e)
         {
+            (DataContext as MotionRegionInhouseViewModel)?.ChOneModel(sender, ((RadioButton)sender).Tag.ToString());
         }
         #endregion
         #region ControlEvents

@@ -1,5 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
+using UnifyTool.Module.Configuration.ViewModels;
 
 namespace UnifyTool.Module.Configuration.Views
 {
@@ -43,6 +44,12 @@ namespace UnifyTool.Module.Configuration.Views
         {
             var thisControl = sender as ComboBox;
             ShowSelectedMotionView(thisControl.SelectedIndex);
+            (DataContext as MotionRegionMultiChTabViewModel).SelectedIndex = thisControl.SelectedIndex;
+        }
+
+        private void UserControl_Unloaded(object sender, RoutedEventArgs e)
+        {
+            (DataContext as MotionRegionMultiChTabViewModel)?.UserControl_Unloaded(sender, e);
         }
     }
 }

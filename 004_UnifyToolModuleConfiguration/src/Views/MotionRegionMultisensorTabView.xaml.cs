@@ -1,5 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
+using UnifyTool.Module.Configuration.ViewModels;
 
 namespace UnifyTool.Module.Configuration.Views
 {
@@ -12,6 +13,11 @@ namespace UnifyTool.Module.Configuration.Views
         {
             InitializeComponent();
 
+        }
+
+        private void UserControl_Unloaded(object sender, RoutedEventArgs e)
+        {
+            (DataContext as MotionRegionMultisensorTabViewModel)?.UserControl_Unloaded(sender, e);
         }
        
     }

@@ -1,4 +1,5 @@
 using System.Windows.Controls;
+using UnifyTool.Module.Configuration.ViewModels;
 
 namespace UnifyTool.Module.Configuration.Views
 {
@@ -10,6 +11,11 @@ namespace UnifyTool.Module.Configuration.Views
         public MotionRegionTabView()
         {
             InitializeComponent();
+        }
+
+        private void UserControl_Unloaded(object sender, System.Windows.RoutedEventArgs e)
+        {
+            (DataContext as MotionRegionTabViewModel)?.UserControl_Unloaded(sender, e);
         }
     }
 }

@@ -3,6 +3,7 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using System.Windows.Shapes;
+using UnifyTool.Module.Configuration.ViewModels;
 
 namespace UnifyTool.Module.Configuration.Views
 {
@@ -20,9 +21,35 @@ namespace UnifyTool.Module.Configuration.Views
 
         private void canvasDrawingArea_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
+            (DataContext as MotionRegionViewModel)?.DrawingArea_MouseLeftButtonDown(sender, e);
         }
         private void canvasDrawingArea_MouseRightButtonDown(object sender, MouseButtonEventArgs e)
         {
+            (DataContext as MotionRegionViewModel)?.DrawingArea_MouseRightButtonDown(sender, e);
+        }
+        private void canvasDrawingArea_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
+        {
+            (DataContext as MotionRegionViewModel)?.DrawingArea_MouseLeftButtonUp(sender, e);
+        }
+        private void canvasDrawingArea_MouseMove(object sender, MouseEventArgs e)
+        {
+            (DataContext as MotionRegionViewModel)?.DrawingArea_MouseMove(sender, e);
+        }
+        private void chkDetect_Click(object sender, RoutedEventArgs e)
+        {
+            (DataContext as MotionRegionViewModel)?.ChOneData(sender, e);
+        }
+        private void curName_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            (DataContext as MotionRegionViewModel)?.CurNameTextChanged(sender, e);
+        }
+        private void SizeSld_MouseLeave(object sender, MouseEventArgs e)
+        {
+            (DataContext as MotionRegionViewModel)?.SizeSld_MouseLeave(sender, e);
+        }
+        private void UserControl_Unloaded(object sender, RoutedEventArgs e)
+        {
+            (DataContext as MotionRegionViewModel)?.UserControl_Unloaded(sender, e);
         }
 
       
@@ -149,6 +176,7 @@ namespace UnifyTool.Module.Configuration.Views
 
         private void SizeSld_MouseEnter(object sender, MouseEventArgs e)
         {
+            (DataContext as MotionRegionViewModel)?.SizeSld_MouseEnter(sender, e);
         }
 
         /// <summary>
@@ -156,6 +184,7 @@ namespace UnifyTool.Module.Configuration.Views
         /// </summary>
         private void CboSelRegion_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
+            (DataContext as MotionRegionViewModel)?.SelectionChanged(sender, e);
         }
     }
 }

@@ -1,6 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
+using UnifyTool.Module.Configuration.ViewModels;
 
 namespace UnifyTool.Module.Configuration.Views
 {
@@ -12,6 +13,16 @@ namespace UnifyTool.Module.Configuration.Views
         public RemoveVaView()
         {
             InitializeComponent();
+        }
+
+        private void UserControl_Loaded(object sender, RoutedEventArgs e)
+        {
+            (DataContext as RemoveVaViewModel)?.OnLoaded();
+        }
+
+        private void ChoiceGUID_Click(object sender, RoutedEventArgs e)
+        {
+            (DataContext as RemoveVaViewModel)?.ChoiceGUID(sender, (sender as CheckBox).Tag as string);
         }
     }
 }

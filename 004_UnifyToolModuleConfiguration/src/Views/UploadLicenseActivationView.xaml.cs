@@ -6,6 +6,7 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
 using UnifyTool.Module.BasicSetting.Log;
+using UnifyTool.Module.Configuration.ViewModels;
 
 namespace UnifyTool.Module.Configuration.Views
 {
@@ -34,6 +35,16 @@ namespace UnifyTool.Module.Configuration.Views
         public UploadLicenseActivationView()
         {
             InitializeComponent();
+        }
+
+        private void checkAll_Click(object sender, RoutedEventArgs e)
+        {
+            (DataContext as UploadLicenseActivationViewModel)?.ChkAll(sender, e);
+        }
+
+        private void chkOneData_Click(object sender, RoutedEventArgs e)
+        {
+            (DataContext as UploadLicenseActivationViewModel)?.ChOneData(sender, e);
         }
     }
 }
