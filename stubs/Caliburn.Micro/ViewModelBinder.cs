@@ -53,7 +53,7 @@ namespace Caliburn.Micro
 
         /// <summary>
         /// Sets the view's DataContext, binds its named elements, attaches the view to the screen
-        /// and raises OnViewLoaded when the view is loaded, then OnViewReady.
+        /// and raises OnViewLoaded each time the view is loaded, then OnViewReady.
         /// </summary>
         public static void Bind(object viewModel, DependencyObject view, object context)
         {
@@ -77,18 +77,16 @@ namespace Caliburn.Micro
 
             screen.AttachView(element, context);
             if (element.IsLoaded)
-            {
                 RaiseLoaded(screen, element);
-                return;
-            }
 
-            RoutedEventHandler loaded = null;
-            loaded = (sender, e) =>
+            // Each time the view is shown again (loaded into a window anew), the screen hears of it
+            // again, while the view stays bound to it.
+            element.Loaded += (sender, e) =>
             {
-                element.Loaded -= loaded;
-                RaiseLoaded(screen, element);
+                object current;
+                if (BoundModels.TryGetValue(element, out current) && ReferenceEquals(current, screen))
+                    RaiseLoaded(screen, element);
             };
-            element.Loaded += loaded;
         }
 
         private static void RaiseLoaded(Screen screen, FrameworkElement element)

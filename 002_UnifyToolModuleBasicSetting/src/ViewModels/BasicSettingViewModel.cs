@@ -37,7 +37,11 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
             PropertyChanged?.Invoke(this,new PropertyChangedEventArgs(propertyName));
         }
 
-        private BasicSettingView basview;
+        /// <summary>
+        /// The camera grid of the page showing this view model: BasicSettingView's, or that of
+        /// another page built on it (Camera Manager), found by its name.
+        /// </summary>
+        private DataGrid libResult;
         private bool bWait;
         private System.Timers.Timer scanTimer = new System.Timers.Timer(500d);
 
@@ -110,20 +114,20 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
         {
             get { return _SelectAll; }
             // Pushes the value into the checkAll box of the result list on the UI thread. Invoke
-            // is synchronous and throws while basview is still null, that is, before OnLoaded.
+            // is synchronous and throws while libResult is still null, that is, before OnLoaded.
             set
             {
                 _SelectAll = value;
                 System.Action a = new System.Action((delegate
                 {
-                    CheckBox checkbox = GetVisualChild<CheckBox>(basview.libResult, v => v.Name == "checkAll");
+                    CheckBox checkbox = GetVisualChild<CheckBox>(libResult, v => v.Name == "checkAll");
                     if (checkbox != null)
                     {
                         checkbox.IsChecked = _SelectAll;
                     }
 
                 }));
-                basview.libResult.Dispatcher.Invoke(a);
+                libResult.Dispatcher.Invoke(a);
             }
         }
 
@@ -141,6 +145,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
         protected override void OnViewLoaded(object view)
         {
             base.OnViewLoaded(view);
+            OnLoaded();
         }
 
         protected override void OnViewReady(object view)
@@ -151,18 +156,21 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
         }
 
         /// <summary>
-        /// Assigns basview, which SelectAll and the dispatching progress handler need, and builds
-        /// the first filtered list.
+        /// Assigns libResult, which SelectAll and the dispatching progress handler need, and builds
+        /// the first filtered list. The add dialogs' Back (DeviceList.OpenAdvance) reopens their
+        /// settings through OpenAdvance, attached once for all pages.
         /// </summary>
         public void OnLoaded()
         {
             BusyScreenIndicator busyscreen = new BusyScreenIndicator(this, LogInterface.GetDynamicResByKey("ScanningNetworkRes"), false);
             busyscreen.Dispose();
-            basview = this.GetView(null) as BasicSettingView;
+            libResult = (this.GetView(null) as FrameworkElement).FindName("libResult") as DataGrid;
 
             IsSmNetShow = Visibility.Visible;
             IsSubnetShow = Visibility.Collapsed;
             DeviceList.DataRefresh += RefreshData;
+            DeviceList.OpenAdvanceSetting -= OpenAdvance;
+            DeviceList.OpenAdvanceSetting += OpenAdvance;
             FilterAllDevice();
         }
 
@@ -227,14 +235,14 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
         }
 
         /// <summary>
-        /// The add dialog follows only when the settings dialog returns OK.
+        /// The add dialog follows only when the settings dialog returns Yes (its Discover).
         /// </summary>
         public void AutoDiscoverSet(object sender, EventArgs e)
         {
             var windowsManager = IoC.Get<IDialogManager>();
             string titleName = "Add Camera - Auto Discover";
             var GotoAdvancedSet = windowsManager.ShowCustomDialog<AdSettingAutoDisViewModel>(titleName);
-            if (GotoAdvancedSet.Result.Equals(DialogResult.OK))
+            if (GotoAdvancedSet.Result.Equals(DialogResult.Yes))
             {
                 IoC.Get<IDialogManager>()
                     .ShowCustomDialog<AddCameraAutoDiscoverViewModel>(titleName);
@@ -285,17 +293,17 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
 
         /// <summary>
         /// State 0 opens auto discovery, 1 address entry, and anything else import from file. The
-        /// add dialog opens only when the settings dialog returns OK; otherwise the settings
-        /// dialog's CloseAction runs.
+        /// add dialog opens only when the settings dialog gives its go-ahead (Yes for auto
+        /// discovery, OK for the others); otherwise the settings dialog's CloseAction runs.
         /// </summary>
-        private void OpenAdvance(int state)
+        private static void OpenAdvance(int state)
         {
             if (state == 0)
             {
                 IDialogManager windowsManager = IoC.Get<IDialogManager>();
                 string titleName = "Add Camera - Auto Discover";
                 var GotoAdvancedSet = windowsManager.ShowCustomDialog<AdSettingAutoDisViewModel>(titleName);
-                if (GotoAdvancedSet.Result.Equals(DialogResult.OK))
+                if (GotoAdvancedSet.Result.Equals(DialogResult.Yes))
                 {
                     IoC.Get<IDialogManager>()
                         .ShowCustomDialog<AddCameraAutoDiscoverViewModel>(titleName);
@@ -464,7 +472,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
 
 
             // OK starts the countdown and re-check; the list is refiltered either way.
-            if (windowsManager.ShowCustomDialog<IpAssignmentViewModel>("IP Assignment").Result == DialogResult.OK)
+            if ((IPSameSubnet == 2 ? windowsManager.ShowCustomDialog<DiffNtIpAssignViewModel>("IP Assignment") : windowsManager.ShowCustomDialog<IpAssignmentViewModel>("IP Assignment")).Result == DialogResult.OK)
             {
                 WaitScanAsyncSecond(15);
             }
@@ -666,7 +674,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
         /// <summary>
         /// 1 means all selected devices are on the same subnet, 2 none, 0 mixed. UpdateSelected
         /// resets and recomputes it, and the right-click address path sets 1 or 2 for its one
-        /// device.
+        /// device. With 2 the IP assignment opens the different-subnet dialog.
         /// </summary>
         public Int32 IPSameSubnet = 1;
         public void ShowIPAssignmentDialog(IDialogManager dlg)
@@ -680,7 +688,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
             {
             }
 
-            if (dlg.ShowCustomDialog<IpAssignmentViewModel>(title).Result ==
+            if ((IPSameSubnet == 2 ? dlg.ShowCustomDialog<DiffNtIpAssignViewModel>(title) : dlg.ShowCustomDialog<IpAssignmentViewModel>(title)).Result ==
                 DialogResult.OK)
             {
                 WaitScanAsyncSecond(15);
@@ -791,7 +799,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
 
                 if (CountSelected > 1)
                 {
-                    int devs = DeviceList.devList.Where(s => s.IsFactoryDefault.Equals(true)).Count();
+                    int devs = DeviceList.devList.Where(s => s.IsSelected && s.IsFactoryDefault.Equals(true)).Count();
                     if (!CountSelected.Equals(devs))
                     {
                         NoteNotAllViewModel mypopup = new NoteNotAllViewModel();
@@ -1243,7 +1251,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
 
 
             // Select-all follows the listed devices only. Setting SelectAll marshals to the view's
-            // dispatcher, so basview must already be set.
+            // dispatcher, so libResult must already be set.
             if (CountSelected == _ListDevices.Count && CountSelected > 0)
             {
                 SelectAll = true;
@@ -1437,13 +1445,21 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
 
         #region Menu
         /// <summary>
-        /// Created when the class is first used, so Application.Current and its resources must
-        /// exist by then. The public constructor can still create other instances.
+        /// The page last shown (activated), Basic Setup or Camera Manager, so the dialogs act on
+        /// the page in front of the user. Until a page is shown it is an instance of its own,
+        /// created when the class is first used, so Application.Current and its resources must
+        /// exist by then.
         /// </summary>
         private static BasicSettingViewModel m_basicSetViewMdl = new BasicSettingViewModel();
         public static BasicSettingViewModel GetInstance()
         {
             return m_basicSetViewMdl;
+        }
+
+        protected override void OnActivate()
+        {
+            base.OnActivate();
+            m_basicSetViewMdl = this;
         }
 
         public void SelectTab(TabHeader header)
@@ -1845,7 +1861,8 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
         }
 
         /// <summary>
-        /// Writes the field without notification. Only FilterOneDevice reads IsSmSubnet.
+        /// Writes the field without notification; the address filter of FilterAllDevice and
+        /// FilterOneDevice reads IsSmSubnet.
         /// </summary>
         public void SelectSameSubnet(bool bisSmSubnet)
         {
@@ -2034,9 +2051,19 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
                         }
                     }
 
-                    // CheckAllIp means no range limit even while the address filter is on.
+                    // The address filter keeps the devices of the chosen subnet (same or different,
+                    // as in FilterOneDevice). CheckAllIp means no range limit even while it is on.
                     if (IsIPStatus)
                     {
+                        if (IsSmSubnet != item.IsSameSubnet)
+                        {
+                            if (item.IsSelected)
+                            {
+                                item.IsSelected = false;
+                            }
+                            continue;
+                        }
+
                         if (!CheckAllIp)
                         {
                             var devIP =
@@ -2174,8 +2201,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
 
         /// <summary>
         /// Applies the same tests as FilterAllDevice to one device but only deselects it; nothing
-        /// is hidden. Its address test also deselects a device whose subnet differs from
-        /// IsSmSubnet, and it checks the range only in same-subnet mode.
+        /// is hidden. Its address test checks the range only in same-subnet mode.
         /// </summary>
         public void FilterOneDevice(ref Device devc)
         {
@@ -2471,7 +2497,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
                         bool flag4 = dev.IsSelected.Equals(true) && dev.Status.Equals(true) && dev.Logined.Equals(false) &&
                                      dev.IsSameSubnet.Equals(true);
 
-                        if ((flag2 || flag3) && flag4)
+                        if (flag2 || flag3 || flag4)
                         {
                             if (!dev.IsSelected)
                             {
@@ -2912,7 +2938,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
                     this.FilterAllDevice();
                 }
             }));
-            basview.libResult.Dispatcher.Invoke(a);
+            libResult.Dispatcher.Invoke(a);
 
         }
 

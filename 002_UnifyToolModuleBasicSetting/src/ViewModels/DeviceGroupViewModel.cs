@@ -687,11 +687,12 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
             {
                 var logId = LogInterface.GetInstance().AddLogToSys(LogInterface.GetInstance().Video_Stream, "Success", LogInterface.GetDynamicResByKey("NotifyDevSuccSetRes"));
                 List<Device> DevcList = new List<Device>();
-                // Saving to all cameras takes every camera of this model, whether or not it is
-                // ticked. The single-camera path uses the MAC of the first edit.
+                // Saving to all cameras takes every ticked camera of this model, the rows the scan
+                // read (the writes fall back to their values). The single-camera path uses the MAC
+                // of the first edit.
                 if (SaveAllDevice)
                 {
-                    DevcList = DeviceList.devList.FindAll(x => { return x.Model == this.Name; });
+                    DevcList = DeviceList.devList.FindAll(x => { return x.Model == this.Name && x.IsSelected; });
                 }
                 else
                 { 

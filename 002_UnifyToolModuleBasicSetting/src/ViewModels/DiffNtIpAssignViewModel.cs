@@ -124,7 +124,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
             base.OnViewLoaded(view);
             viewT = GetView() as DiffNtIpAssignView;
             bool bfind = false;
-            foreach (Device device in Discover.GetInstance().devList)
+            foreach (Device device in DeviceList.devList)
             {
                 if (device.IsSelected && !device.IsSameSubnet)
                 {
@@ -217,7 +217,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
 
             if (m_ipAssignmentData.IsDhcp)
             {
-                foreach (Device device in Discover.GetInstance().devList)
+                foreach (Device device in DeviceList.devList)
                 {
                     if (device.IsSelected && !device.IsSameSubnet)
                     {
@@ -258,7 +258,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
                     var startIntValue = BitConverter.ToUInt32(ipStart.GetAddressBytes().Reverse().ToArray(), 0);
 
                     int i = 0;
-                    foreach (Device device in Discover.GetInstance().devList)
+                    foreach (Device device in DeviceList.devList)
                     {
                         if (device.IsSelected && !device.IsSameSubnet)
                         {
@@ -310,7 +310,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
                         {
                             var stn = -1;
                             // Matched by upper-case MAC. First throws if no device matches.
-                            Device device = Discover.GetInstance().devList.First(s => s.MacAddrUpper == dvc.MacAddrUpper);
+                            Device device = DeviceList.devList.First(s => s.MacAddrUpper == dvc.MacAddrUpper);
                             if (device != null)
                             {
                                 device.LoginName = viewT.Username.Text;
@@ -356,7 +356,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
             // The whole run is logged once, with one detail per device.
             LogInterface.GetInstance().AddLogToSys(LogInterface.GetInstance().TASK_INFO_IP_ASSIGN, resultTemp, resultTemp_Add, lst);
             //DNS set
-            foreach (Device deviceTemp in Discover.GetInstance().devList)
+            foreach (Device deviceTemp in DeviceList.devList)
             {
                 // DNS goes to every selected device, including those on the same subnet. Under
                 // DHCP both servers are cleared.
@@ -393,7 +393,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
 
         /// <summary>
         /// Applies the edited addresses from ListDevices, with the gateway and subnet from the
-        /// form. It uses SetNetworkConfig, and every device is logged with a success result.
+        /// form, through the different-subnet call as Apply does, and logs each result.
         /// </summary>
         public void Apply2()
         {
@@ -409,15 +409,23 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
                 ntwork._subnetMask = m_ipAssignmentData.SubNet;
                 dvc.NetWorkCFG = ntwork;
 
-                Device deviceTemp = Discover.GetInstance().devList.First(s => s.MacAddrUpper == dvc.MacAddrUpper);
-                deviceTemp.SetNetworkConfig(dvc.NetWorkCFG);
-                LogDetail detail = new LogDetail(dvc, LogInterface.GetInstance().RESULTE_SUCCESS, "Set the device IP " + dvc.IpAddr);
-                lst.Add(detail);
+                Device deviceTemp = DeviceList.devList.First(s => s.MacAddrUpper == dvc.MacAddrUpper);
+                deviceTemp.LoginName = viewT.Username.Text;
+                if (deviceTemp.SetDiffSubnetCfg(Discover.GetInstance().CurrIP, Discover.GetInstance().GetMacByIPConfigByIp(Discover.GetInstance().CurrIP),
+                                                false, dvc.IpAddr, m_ipAssignmentData.SubNet, m_ipAssignmentData.Gateway, viewT.passwordBox.Password) == 0)
+                {
+                    lst.Add(new LogDetail(dvc, LogInterface.GetInstance().RESULTE_SUCCESS, "Set the device IP " + dvc.IpAddr));
+                }
+                else
+                {
+                    lst.Add(new LogDetail(dvc, LogInterface.GetInstance().RESULTE_FAIL, LogInterface.GetDynamicResByKey("LogFailSetIPDiffRes")));
+                    resultTemp = LogInterface.GetInstance().RESULTE_FAIL;
+                }
             }
             #endregion
 
             //DNS set
-            foreach (Device deviceTemp in Discover.GetInstance().devList)
+            foreach (Device deviceTemp in DeviceList.devList)
             {
                 if (deviceTemp.IsSelected)
                 {
@@ -438,7 +446,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
             }
 
             var resultTemp_Add = "";
-            if (resultTemp == "Failed")
+            if (resultTemp == LogInterface.GetInstance().RESULTE_FAIL)
             {
                 resultTemp_Add = LogInterface.GetDynamicResByKey("LogFailSetIPDiffRes");
             }

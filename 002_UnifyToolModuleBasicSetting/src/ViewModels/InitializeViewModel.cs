@@ -164,8 +164,8 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
         public void Apply()
         {
             // Workers look devices up in this same list, so it is the list as it stood when Apply
-            // ran.
-            Datas = DeviceList.devList;
+            // ran: the add-camera dialog's (Discover's) when it opened this dialog, else the page's.
+            Datas = Device.EventName == "InitializeNew" ? Discover.GetInstance(false).devList : DeviceList.devList;
 
             // One task entry is logged as success before any device is tried; its id goes to every
             // worker so per-device details group under it.

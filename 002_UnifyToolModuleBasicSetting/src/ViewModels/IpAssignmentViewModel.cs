@@ -21,7 +21,8 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
     /// IP with subnet mask and gateway, and their DNS servers. Cameras that are not logged in, or
     /// are on another subnet, are reached with the user and password asked for on the credential
     /// screens; cameras on another subnet may be skipped instead. An address already held by
-    /// another camera is shown on the conflict screen and nothing is sent.
+    /// another camera is shown on the conflict screen, where the addresses can be edited, and
+    /// nothing is sent until they are free.
     /// </summary>
     [ViewModel]
     public class IpAssignmentViewModel : Screen, IDialogScreen
@@ -32,6 +33,17 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
         /// The screen shown below the address form.
         /// </summary>
         private FrameworkElement formScreen;
+        /// <summary>
+        /// The devices of the run, and for a static range one copy of each (same index) carrying
+        /// its MAC and planned address, which the conflict list shows and edits.
+        /// </summary>
+        private List<Device> devices = new List<Device>();
+        private List<Device> planned = new List<Device>();
+        /// <summary>
+        /// The user and password of the screen that ran the assignment; null from the DNS screen.
+        /// </summary>
+        private string user;
+        private string pwd;
 
         public IDialogParentScreen DialogParent { get; set; }
 
@@ -195,12 +207,15 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
 
         /// <summary>
         /// Checks the form and the addresses, then assigns and closes. A static range needs a
-        /// start IP, subnet mask and gateway; an address another camera holds shows the conflict
-        /// list instead, and nothing is sent.
+        /// start IP, subnet mask and gateway; when an address of the range is not free, the
+        /// conflict list is shown instead and nothing is sent until Apply2.
         /// </summary>
         private void Run(string user, string pwd)
         {
-            List<Device> devices = SelectedDevices();
+            this.user = user;
+            this.pwd = pwd;
+            devices = SelectedDevices();
+            planned = new List<Device>();
             if (!m_ipAssignmentData.IsDhcp)
             {
                 IPAddress ipStart, mask, gateway;
@@ -212,52 +227,77 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
                     return;
                 }
 
-                List<Device> planned = new List<Device>();
-                bool conflict = false;
                 for (int i = 0; i < devices.Count; i++)
                 {
                     Device deviceTemp = new Device();
                     deviceTemp.HostName = devices[i].HostName;
                     deviceTemp.MacAddr = devices[i].MacAddr;
                     deviceTemp.IpAddr = AddressAt(ipStart, i);
-                    Device deviceIpTemp = Discover.GetInstance().FindDevcByIP(deviceTemp.IpAddr);
-                    if (deviceIpTemp != null && deviceIpTemp.MacAddrUpper != deviceTemp.MacAddrUpper)
-                    {
-                        deviceTemp.IpConflict = true;
-                        conflict = true;
-                    }
                     planned.Add(deviceTemp);
                 }
-                if (conflict)
+                if (CheckIPConflict())
                 {
                     view.libResult.ItemsSource = planned;
-                    view.ExInfo.Visibility = Visibility.Visible;
-                    view.OKInfo.Visibility = Visibility.Hidden;
-                    view.Apply2.IsEnabled = false;
                     ShowScreen(view.ipflict);
                     return;
                 }
             }
 
-            Assign(devices, user, pwd);
+            Assign();
             SetDialogResult(DialogResult.OK);
         }
 
         /// <summary>
-        /// Sends the address (DHCP, or the next address of the range) and then the DNS servers to
-        /// each device, and logs the run once with one detail per device. A device on this subnet
-        /// gets its network configuration directly; one on another subnet through the
-        /// different-subnet call, with the password given.
+        /// Assigns the addresses of the conflict list, as edited there.
         /// </summary>
-        private void Assign(List<Device> devices, string user, string pwd)
+        public void Apply2()
+        {
+            Assign();
+            SetDialogResult(DialogResult.OK);
+        }
+
+        /// <summary>
+        /// Gives a row of the conflict list the address edited in it, and checks the list again.
+        /// </summary>
+        public void IpEditOK_Click(Device row, string ip)
+        {
+            row.IpAddr = ip.Trim();
+            CheckIPConflict();
+        }
+
+        /// <summary>
+        /// Marks the planned addresses that can't be used: not an address, held by another known
+        /// device, or planned twice. Apply2 is enabled only when there are none; true when some
+        /// are.
+        /// </summary>
+        private bool CheckIPConflict()
+        {
+            foreach (Device dvc in planned)
+            {
+                IPAddress ip;
+                Device deviceIpTemp = Discover.GetInstance().FindDevcByIP(dvc.IpAddr);
+                dvc.IpConflict = !IPAddress.TryParse(dvc.IpAddr, out ip)
+                    || deviceIpTemp != null && deviceIpTemp.MacAddrUpper != dvc.MacAddrUpper
+                    || planned.Any(d => d != dvc && d.IpAddr == dvc.IpAddr);
+            }
+            bool conflict = planned.Any(d => d.IpConflict);
+            view.ExInfo.Visibility = conflict ? Visibility.Visible : Visibility.Hidden;
+            view.OKInfo.Visibility = conflict ? Visibility.Hidden : Visibility.Visible;
+            view.Apply2.IsEnabled = !conflict;
+            return conflict;
+        }
+
+        /// <summary>
+        /// Sends the address (DHCP, or the device's planned address) and then the DNS servers to
+        /// each device, and logs the run once with one detail per device. A device on this subnet
+        /// gets its network configuration directly, after a login with the user and password
+        /// given when it is not logged in; one on another subnet through the different-subnet
+        /// call, with the password given.
+        /// </summary>
+        private void Assign()
         {
             List<LogDetail> lst = new List<LogDetail>();
             bool failed = false;
-            IPAddress ipStart = null;
-            if (!m_ipAssignmentData.IsDhcp)
-            {
-                ipStart = IPAddress.Parse(m_ipAssignmentData.StarIpAddr);
-            }
 
             for (int i = 0; i < devices.Count; i++)
             {
@@ -266,7 +306,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
                 {
                     continue;
                 }
-                string ip = m_ipAssignmentData.IsDhcp ? "" : AddressAt(ipStart, i);
+                string ip = m_ipAssignmentData.IsDhcp ? "" : planned[i].IpAddr;
                 if (user != null && !device.Logined && device.Login(user, pwd) == 0)
                 {
                     device.LoginName = user;

@@ -92,13 +92,13 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
             if (Device.DeviceCount == 1)
             {
                 // Single select
-                Discover.GetInstance(false).IsSingleDevsChngPwd = true;
+                Discover.GetInstance(false).IsSingleDevsHttps = true;
                 UnifyTool.Module.BasicSetting.ViewModels.BasicSettingViewModel.GetInstance().SingleDeviceHTTPS(string.Empty);
             }
             else if (Device.DeviceCount > 1)
             {
                 // Multiple select
-                Discover.GetInstance(false).IsMultipleDevsChngPwd = true;
+                Discover.GetInstance(false).IsMultipleDevsHttps = true;
                 UnifyTool.Module.BasicSetting.ViewModels.BasicSettingViewModel.GetInstance().MultipleDeviceHTTPS();
 
             }
@@ -220,9 +220,8 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
             // "False", which SetHTTPS compares against "True". A ';' inside the MAC would shift
             // the split fields.
             t.Start(dvc.MacAddr + ";" + guid.ToString() + ";" + isHTTPSOnly);
-            // Dictionary.Add throws ArgumentException if this MAC was already started by this
-            // instance. The thread is already running by then.
-            dicThrds.Add(dvc.MacAddr, t);
+            // The view model is a singleton, so a MAC started by an earlier Apply is replaced.
+            dicThrds[dvc.MacAddr] = t;
             return guid;
         }
 

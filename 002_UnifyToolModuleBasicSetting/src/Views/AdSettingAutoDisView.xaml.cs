@@ -4,6 +4,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
+using UnifyTool.Module.BasicSetting.ViewModels;
 
 namespace UnifyTool.Module.BasicSetting.Views
 {
@@ -241,6 +242,25 @@ namespace UnifyTool.Module.BasicSetting.Views
 
         private void PSWDCurrDH_MouseDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
         {
+        }
+
+        /// <summary>
+        /// The login user and password and the confirmation go to the view model, which tells
+        /// them apart by the box's name and rechecks Discover.
+        /// </summary>
+        private void Credential_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            (DataContext as AdSettingAutoDisViewModel)?.ConfirmPwdChanged(sender, e);
+        }
+
+        private void HttpNHttps_Checked(object sender, RoutedEventArgs e)
+        {
+            (DataContext as AdSettingAutoDisViewModel)?.HttpNHttps_Checked(sender, e);
+        }
+
+        private void Http_Checked(object sender, RoutedEventArgs e)
+        {
+            (DataContext as AdSettingAutoDisViewModel)?.Http_Checked(sender, e);
         }
 
 

@@ -8,6 +8,7 @@ namespace UnifyTool.Module.BasicSetting.Views
     using System.Windows.Media.Imaging;
     using System;
     using Honeywell.Application;
+    using UnifyTool.Module.BasicSetting.ViewModels;
     /// <summary>
     /// AdSettingIPDisView.xaml 的交互逻辑
     /// </summary>
@@ -308,6 +309,45 @@ namespace UnifyTool.Module.BasicSetting.Views
         private void PSWDCurrDH_MouseDown(object sender, MouseButtonEventArgs e)
         {
 
+        }
+
+        /// <summary>
+        /// The view model takes the view before its OnViewLoaded reads it.
+        /// </summary>
+        private void UserControl_Loaded(object sender, RoutedEventArgs e)
+        {
+            (DataContext as AdSettingIPDisViewModel)?.OnLoaded();
+        }
+
+        /// <summary>
+        /// Address and port boxes go to the view model with their name (start or end); the login
+        /// boxes and the confirmation likewise, which it tells apart by name.
+        /// </summary>
+        private void IpText_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            TextBox box = sender as TextBox;
+            (DataContext as AdSettingIPDisViewModel)?.BegIpTextChanged(box.Name, box.Text);
+        }
+
+        private void PortText_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            TextBox box = sender as TextBox;
+            (DataContext as AdSettingIPDisViewModel)?.BegPortTextChanged(box.Name, box.Text);
+        }
+
+        private void Credential_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            (DataContext as AdSettingIPDisViewModel)?.ConfirmPwdChanged(sender, e);
+        }
+
+        private void HttpNHttps_Checked(object sender, RoutedEventArgs e)
+        {
+            (DataContext as AdSettingIPDisViewModel)?.HttpNHttps_Checked(sender, e);
+        }
+
+        private void Http_Checked(object sender, RoutedEventArgs e)
+        {
+            (DataContext as AdSettingIPDisViewModel)?.Http_Checked(sender, e);
         }
 
         private void CurrPassword_TextChanged(object sender, TextChangedEventArgs e)

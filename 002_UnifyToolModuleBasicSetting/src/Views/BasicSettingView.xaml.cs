@@ -140,10 +140,9 @@ namespace UnifyTool.Module.BasicSetting.Views
 
         }
         /// <summary>
-        /// Selects the clicked device and shows the IP assignment dialog. The handler returns
-        /// early, without a dialog, for a factory-default device, or for a same-subnet device that
-        /// is not logged in. Both branches at the end show the same dialog, so bssSubnet does not
-        /// change the result.
+        /// Selects the clicked device and shows the IP assignment dialog, or the different-subnet
+        /// one for a device on another subnet. The handler returns early, without a dialog, for a
+        /// factory-default device, or for a same-subnet device that is not logged in.
         /// </summary>
         private void Img1_MouseDown(object sender, MouseButtonEventArgs e)
         {
@@ -183,13 +182,14 @@ namespace UnifyTool.Module.BasicSetting.Views
             }
 
             var dialogManager = IoC.Get<IDialogManager>();
+            Device.EventName = "IPAssignment";
             if (bssSubnet)
             {
                 dialogManager.ShowCustomDialog<IpAssignmentViewModel>(LogInterface.GetDynamicResByKey("IpassignRes"));
             }
             else
             {
-                dialogManager.ShowCustomDialog<IpAssignmentViewModel>(LogInterface.GetDynamicResByKey("IpassignRes"));
+                dialogManager.ShowCustomDialog<DiffNtIpAssignViewModel>(LogInterface.GetDynamicResByKey("IpassignRes"));
             }
 
         }
@@ -280,6 +280,14 @@ namespace UnifyTool.Module.BasicSetting.Views
         public void RemoveSpecificResource(string resourcestr)
         {
             this.Resources.Remove(resourcestr);
+        }
+        /// <summary>
+        /// Opens the live view of the row's camera; the image's Tag holds its Guid.
+        /// </summary>
+        private void liveview_MouseDown(object sender, MouseButtonEventArgs e)
+        {
+            Image image = sender as Image;
+            (DataContext as BasicSettingViewModel)?.ShowDevcLiveStream(image, image.Tag.ToString());
         }
         /// <summary>
         /// These keys are shared by every row. The text therefore depends on whether any device in
@@ -1013,6 +1021,40 @@ namespace UnifyTool.Module.BasicSetting.Views
             ContextMenu contextMenu = this.FindResource("AddCameraButton") as ContextMenu;
             contextMenu.PlacementTarget = (sender as Button);
             contextMenu.IsOpen = true;
+        }
+
+        /// <summary>
+        /// The items of the AddCameraButton menu name the page's add method in their Tag.
+        /// </summary>
+        private void AddCamera1_Click(object sender, RoutedEventArgs e)
+        {
+            var viewModel = DataContext as BasicSettingViewModel;
+            switch ((sender as MenuItem).Tag as string)
+            {
+                case "AutoDiscoverSet":
+                    viewModel.AutoDiscoverSet(sender, e);
+                    break;
+                case "IPAddressSet":
+                    viewModel.IPAddressSet(sender, e);
+                    break;
+                case "FromFileSet":
+                    viewModel.FromFileSet(sender, e);
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// The header box selects or clears every listed camera, a row's box its camera (Tag is
+        /// its Guid); the page recounts the selection.
+        /// </summary>
+        private void CheckAll_Click(object sender, RoutedEventArgs e)
+        {
+            (DataContext as BasicSettingViewModel).ChkAll(sender, e);
+        }
+
+        private void ChOneData_Click(object sender, RoutedEventArgs e)
+        {
+            (DataContext as BasicSettingViewModel).ChOneData(sender, e);
         }
 
 

@@ -1,6 +1,7 @@
 using System;
 using System.Net;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows;
@@ -18,6 +19,76 @@ namespace UnifyTool.Module.BasicSetting.Views
         public DeviceFilterView()
         {
             this.InitializeComponent();
+        }
+
+        /// <summary>
+        /// The panel lies in the page's grid, so its DataContext is the view model of the page
+        /// that hosts it. The pages share the filter method names; a page without the method is
+        /// left as it is.
+        /// </summary>
+        private void CallPage(string name, params object[] args)
+        {
+            MethodInfo method = DataContext?.GetType().GetMethod(name, args.Select(a => a.GetType()).ToArray());
+            if (method != null)
+            {
+                method.Invoke(DataContext, args);
+            }
+        }
+
+        private void FindText_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            CallPage("FindTextChanged", sender, e);
+        }
+
+        private void CancelFilt_Click(object sender, RoutedEventArgs e)
+        {
+            CallPage("CancelFilt");
+        }
+
+        private void isFilterType_Click(object sender, RoutedEventArgs e)
+        {
+            CallPage("FiltType", isFilterType.IsChecked == true);
+        }
+
+        /// <summary>
+        /// The button's Tag names the method: CamerTypeNull, CamerTypeHon or CamerType.
+        /// </summary>
+        private void CamerType_Click(object sender, RoutedEventArgs e)
+        {
+            CallPage((string)((RadioButton)sender).Tag);
+        }
+
+        private void DvcStats_Click(object sender, RoutedEventArgs e)
+        {
+            CallPage("DeviceStatusChk", DvcStats.IsChecked == true);
+        }
+
+        private void SelectStatus_Click(object sender, RoutedEventArgs e)
+        {
+            CallPage("SelectStatus", sender, ((RadioButton)sender).Tag);
+        }
+
+        private void IPFilter_Click(object sender, RoutedEventArgs e)
+        {
+            CallPage("IPStatusChk", IPFilter.IsChecked == true);
+        }
+
+        /// <summary>
+        /// All addresses or the range: the choice is bound, and the list is filtered again.
+        /// </summary>
+        private void IpRange_Click(object sender, RoutedEventArgs e)
+        {
+            CallPage("IPStatusChk", IPFilter.IsChecked == true);
+        }
+
+        private void SameSubnet_Click(object sender, RoutedEventArgs e)
+        {
+            CallPage("SelectSameSubnet", true);
+        }
+
+        private void DiffSubnet_Click(object sender, RoutedEventArgs e)
+        {
+            CallPage("SelectDiffSubnet", false);
         }
 
         private void DvcStatus_Checked(object sender, RoutedEventArgs e)
@@ -85,12 +156,15 @@ namespace UnifyTool.Module.BasicSetting.Views
         }
 
         /// <summary>
-        /// Handles text input for the whole control. Only digits and dots get through, so text
-        /// fields other than the IP boxes are limited as well. Pasted text does not raise this
-        /// event.
+        /// Handles text input for the whole control. Only digits and dots get through, except in
+        /// the search box, which takes names and models. Pasted text does not raise this event.
         /// </summary>
         public void IP_PreviewTextInput(object sender, TextCompositionEventArgs e)
         {
+            if (e.OriginalSource == FindText)
+            {
+                return;
+            }
             string s = e.Text;
             switch (s)
             {
@@ -125,10 +199,11 @@ namespace UnifyTool.Module.BasicSetting.Views
         private void IPStart_TextChanged(object sender, TextChangedEventArgs e)
         {
             string ipStr = IPStart.Text;
+            CallPage("BegIpTextChanged", ipStr);
             if (ipStr.Length > 0)
             {
-                // On failure TryParse sets startIP to null, and IPEnd_TextChanged then
-                // dereferences it.
+                // On failure TryParse sets startIP to null; IPEnd_TextChanged then compares
+                // with 0.
                 if (System.Net.IPAddress.TryParse(ipStr, out startIP))
                 {
                     IPStart.BorderBrush = new SolidColorBrush(Color.FromRgb(69, 167, 234));
@@ -144,6 +219,7 @@ namespace UnifyTool.Module.BasicSetting.Views
         private void IPEnd_TextChanged(object sender, TextChangedEventArgs e)
         {
             var ipEndStr = IPEnd.Text;
+            CallPage("EndTextChanged", ipEndStr);
             IPAddress ipEnd;
             if (ipEndStr.Length > 0)
             {
@@ -152,7 +228,7 @@ namespace UnifyTool.Module.BasicSetting.Views
                     uint _startIp;
                     uint _endIp;
                     //_startIP 和 _endIP 大小端对调
-                    _startIp = BitConverter.ToUInt32(startIP.GetAddressBytes().Reverse().ToArray(), 0);
+                    _startIp = startIP == null ? 0 : BitConverter.ToUInt32(startIP.GetAddressBytes().Reverse().ToArray(), 0);
                     _endIp = BitConverter.ToUInt32(ipEnd.GetAddressBytes().Reverse().ToArray(), 0);
                     //判断IpEnd是否大于Ipstart
                     if (_endIp > _startIp)

@@ -1,4 +1,5 @@
 using System;
+using Caliburn.Micro;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
@@ -51,11 +52,18 @@ namespace UnifyTool.Module.BasicSetting.Views
             InitializeComponent();
             model = new DeviceGroupViewModel(Names);
             this.DataContext = model;
+            // Built in code by the stream dialog, so the view is bound here: Apply, Restore and
+            // SaveAllDevice reach the model by name, and the model finds this view.
+            ViewModelBinder.Bind(model, this, null);
             // The first five columns stay fixed while stream columns scroll.
             DataShow.FrozenColumnCount = 5;
         }
 
-       
+        private void UserControl_Loaded(object sender, RoutedEventArgs e)
+        {
+            model.OnLoaded();
+        }
+
         private void Exper_Expanded(object sender, RoutedEventArgs e)
         {
             model.ExperExpanded(sender, e);

@@ -113,14 +113,14 @@ namespace UnifyTool.Module.BasicSetting.Views
 
         public event RoutedEventHandler Hidden;
 
-        private void OpenSetup_Click(object sender, MouseButtonEventArgs e)
+        private void OpenSetup_Click(object sender, RoutedEventArgs e)
         {
-            // Tag is bound to the row's Model, so the dialog opens for that model; each click
+            // Tag is bound to the row's MacAddrUpper, the camera the dialog looks up; each click
             // builds a fresh view model.
-            string modelName = ((Image)sender).Tag.ToString();
+            string mac = ((Button)sender).Tag.ToString();
 
             IDialogManager windowManager = IoC.Get<IDialogManager>();
-            DeviceMultisensorViewModel bsVm = new DeviceMultisensorViewModel(modelName);
+            DeviceMultisensorViewModel bsVm = new DeviceMultisensorViewModel(mac);
             windowManager.ShowCustomDialog(LogInterface.GetDynamicResByKey("VideoStRes"), bsVm);
         }
     }

@@ -19,6 +19,39 @@ namespace UnifyTool.Module.BasicSetting.Views
             DataShow.FrozenColumnCount = 2;
         }
 
+        private void UserControl_Loaded(object sender, RoutedEventArgs e)
+        {
+            (DataContext as DeviceMultisensorViewModel)?.OnLoaded();
+        }
+
+        /// <summary>
+        /// The cells' controls hand their changes to the view model; their Name says which value
+        /// and their Tag which channel.
+        /// </summary>
+        private void Cb_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            (DataContext as DeviceMultisensorViewModel)?.cb_SelectionChanged(sender, e);
+        }
+
+        /// <summary>
+        /// A bitrate is taken when the box is left: the rows are rebuilt after each change, so
+        /// every keystroke would leave the box.
+        /// </summary>
+        private void Bitrate_LostFocus(object sender, RoutedEventArgs e)
+        {
+            (DataContext as DeviceMultisensorViewModel)?.Bitrate_TextChanged(sender, e);
+        }
+
+        private void Dynamic_Click(object sender, RoutedEventArgs e)
+        {
+            (DataContext as DeviceMultisensorViewModel)?.SkipInit(sender, e);
+        }
+
+        private void Radio_Click(object sender, RoutedEventArgs e)
+        {
+            (DataContext as DeviceMultisensorViewModel)?.Radio_SelectionChanged(sender, e);
+        }
+
         private void CheckAll1_Checked(object sender, RoutedEventArgs e)
         {
         }

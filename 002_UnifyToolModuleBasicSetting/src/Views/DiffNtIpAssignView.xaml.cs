@@ -6,6 +6,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using UnifyTool.Module.BasicSetting.Data;
+using UnifyTool.Module.BasicSetting.ViewModels;
 
 namespace UnifyTool.Module.BasicSetting.Views
 {
@@ -83,6 +84,11 @@ namespace UnifyTool.Module.BasicSetting.Views
             Grid grid = img.Parent as Grid;
             ipEdit.Tag = img.Tag;
             ipEdit.IpEditOK.Tag = img.Tag;
+            // The edited text and the OK go to the view model, which takes them for the row
+            // whose MAC is the Tag.
+            var viewModel = DataContext as DiffNtIpAssignViewModel;
+            ipEdit.IpEdit.TextChanged += (s, a) => viewModel?.IpEdit_TextChanged(s);
+            ipEdit.IpEditOK.Click += (s, a) => viewModel?.IpEditOK_Click(s);
             ipEdit.IpEdit.Text = grid.Tag.ToString();
             grid.Children.Add(ipEdit);
             ipEdit.SetValue(Grid.ColumnProperty, 0);

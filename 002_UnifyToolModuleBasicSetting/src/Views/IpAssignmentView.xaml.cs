@@ -7,6 +7,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Interop;
 using System.Windows.Media;
+using UnifyTool.Module.BasicSetting.ViewModels;
 
 namespace UnifyTool.Module.BasicSetting.Views
 {
@@ -137,6 +138,7 @@ namespace UnifyTool.Module.BasicSetting.Views
             tmpIpEdit.IpEditOK.Tag = img.Tag;
 
             tmpIpEdit.IpEdit.Text = grid.Tag.ToString();
+            tmpIpEdit.IpEditOK.Click += (s, a) => (DataContext as IpAssignmentViewModel)?.IpEditOK_Click(img.Tag as Device, tmpIpEdit.IpEdit.Text);
 
             grid.Children.Add(tmpIpEdit);
             tmpIpEdit.SetValue(Grid.ColumnProperty, 0);

@@ -177,8 +177,18 @@ namespace UnifyTool.Module.BasicSetting.Views
         private void UserControl_Unloaded(object sender, RoutedEventArgs e)
         {
             // The full-screen window is closed with this view so it does not stay open after the
-            // pane goes.
+            // pane goes, and the stream stops.
             FrmFullView.Close();
+            (DataContext as ViewModels.LiveShowMultisensorViewModel)?.OnUnLoaded();
+        }
+
+        /// <summary>
+        /// A channel's stream button: its Tag is the stream index, 2n for channel n+1 main and
+        /// 2n+1 for its sub stream.
+        /// </summary>
+        private void Stream_MouseDown(object sender, MouseButtonEventArgs e)
+        {
+            (DataContext as ViewModels.LiveShowMultisensorViewModel)?.Stream(sender, (string)((FrameworkElement)sender).Tag);
         }
 
         #region 流

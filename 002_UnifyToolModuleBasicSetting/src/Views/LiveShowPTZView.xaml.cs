@@ -182,8 +182,23 @@ namespace UnifyTool.Module.BasicSetting.Views
         private void UserControl_Unloaded(object sender, RoutedEventArgs e)
         {
             // Closing makes the window unusable, so a control that loads again after this cannot
-            // show full screen.
+            // show full screen. The stream stops with the view.
             FrmFullView.Close();
+            (DataContext as ViewModels.LiveShowPTZViewModel)?.OnUnLoaded();
+        }
+
+        /// <summary>
+        /// Zoom and focus run while the button is held: the Tag names the view model's pair of
+        /// methods, Tag + "MD" on press and Tag + "MU" on release.
+        /// </summary>
+        private void Ptz_Press(object sender, MouseButtonEventArgs e)
+        {
+            DataContext?.GetType().GetMethod(((FrameworkElement)sender).Tag + "MD")?.Invoke(DataContext, null);
+        }
+
+        private void Ptz_Release(object sender, MouseButtonEventArgs e)
+        {
+            DataContext?.GetType().GetMethod(((FrameworkElement)sender).Tag + "MU")?.Invoke(DataContext, null);
         }
 
         private void Image_MouseDown(object sender, MouseButtonEventArgs e)

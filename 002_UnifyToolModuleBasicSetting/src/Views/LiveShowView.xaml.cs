@@ -150,8 +150,10 @@ namespace UnifyTool.Module.BasicSetting.Views
 
         private void UserControl_Unloaded(object sender, RoutedEventArgs e)
         {
-            // Close the full-screen window with the view so it does not outlive it.
+            // Close the full-screen window with the view so it does not outlive it, and stop the
+            // stream.
             FrmFullView.Close();
+            (DataContext as ViewModels.LiveShowViewModel)?.OnUnLoaded();
         }
 
         private void Image_MouseDown(object sender, MouseButtonEventArgs e)

@@ -3,6 +3,7 @@ using System.Text.RegularExpressions;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
+using UnifyTool.Module.BasicSetting.ViewModels;
 
 namespace UnifyTool.Module.BasicSetting.Views
 {
@@ -33,6 +34,16 @@ namespace UnifyTool.Module.BasicSetting.Views
             InitializeComponent();
             // Apply stays disabled until the port box holds a non-empty, digits-only value.
             Apply.IsEnabled = false;
+        }
+
+        private void HttpNHttps_Checked(object sender, RoutedEventArgs e)
+        {
+            (DataContext as ONVIFHTTPViewModel)?.HttpNHttps_Checked(sender, e);
+        }
+
+        private void Http_Checked(object sender, RoutedEventArgs e)
+        {
+            (DataContext as ONVIFHTTPViewModel)?.Http_Checked(sender, e);
         }
 
         private void PortNumber_PreviewTextInput(object sender, System.Windows.Input.TextCompositionEventArgs e)

@@ -52,5 +52,23 @@ namespace UnifyTool.Module.BasicSetting.Views
         {
 
         }
+
+        /// <summary>
+        /// The search boxes and the task check boxes hand their events to the view model.
+        /// </summary>
+        private void FindLog_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            (DataContext as UserLogViewModel)?.FindTextChanged(sender, e);
+        }
+
+        private void FindDetail_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            (DataContext as UserLogViewModel)?.FindDetailChanged(sender, e);
+        }
+
+        private void ChOneData_Click(object sender, RoutedEventArgs e)
+        {
+            (DataContext as UserLogViewModel)?.ChOneData(sender, e);
+        }
     }
 }

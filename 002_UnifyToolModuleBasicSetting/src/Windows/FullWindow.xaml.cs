@@ -1,3 +1,5 @@
+using System;
+using System.Linq;
 using System.Windows;
 using System.Windows.Input;
 using UnifyTool.Module.BasicSetting.Views;
@@ -20,6 +22,12 @@ namespace UnifyTool.Module.BasicSetting.Windows
         /// </summary>
         public bool? ShowDialog(UserPlayerView player)
         {
+            // The player fills the window; its view gives it back its own size when it takes it
+            // again. The video is a Windows Forms panel, so a double click on it reaches the
+            // window only through the player's event.
+            player.Width = double.NaN;
+            player.Height = double.NaN;
+            player.ctrBasePlayerDoubleClickEvent += Player_DoubleClick;
             playerHost.Children.Add(player);
             return ShowDialog();
         }
@@ -29,7 +37,16 @@ namespace UnifyTool.Module.BasicSetting.Windows
         /// </summary>
         public void ClearControl()
         {
+            foreach (UserPlayerView player in playerHost.Children.OfType<UserPlayerView>())
+            {
+                player.ctrBasePlayerDoubleClickEvent -= Player_DoubleClick;
+            }
             playerHost.Children.Clear();
+        }
+
+        private void Player_DoubleClick(object sender, EventArgs e)
+        {
+            Hide();
         }
 
         private void Window_KeyDown(object sender, KeyEventArgs e)

@@ -23,12 +23,12 @@ namespace UnifyTool.Module.CameraManage.Core
             string sModuleName = "Camera Manager";
             // Header and tooltip share the same text through providers that are invoked later, not
             // a copied string.
-            MenuItem CameraManagerMenu =
+            NavigationMenuItem CameraManagerMenu =
                 _menuService.RegisterMenuItem<CameraManageViewModel>(
-                    headerProvider: () => sModuleName,
-                    toolTipProvider: new ToolTipInfo(contentProvider: () => sModuleName),
+                    caption: () => sModuleName,
+                    toolTip: new ToolTipInfo(toolTip: () => sModuleName),
                     menuIcon: FontIcons.TestIcon.CameraManagerIcon,
-                    imageIndex: "0001");
+                    menuId: "0001");
             // Sets this entry's position among the navigation menu items after registration
             // returns it.
             CameraManagerMenu.Index = 101;

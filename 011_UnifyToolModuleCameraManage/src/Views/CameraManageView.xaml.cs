@@ -212,6 +212,15 @@ namespace UnifyTool.Module.CameraManage.Views
         {
             this.Resources.Remove(resourcestr);
         }
+        /// <summary>
+        /// Opens the live view of the row's camera; the image's Tag holds its Guid.
+        /// </summary>
+        private void liveview_MouseDown(object sender, MouseButtonEventArgs e)
+        {
+            Image image = sender as Image;
+            (DataContext as BasicSettingViewModel)?.ShowDevcLiveStream(image, image.Tag.ToString());
+        }
+
         private void liveview_MouseEnter(object sender, MouseEventArgs e)
         {    
             // This tooltip is set when any device in the list is logged in, not only this row's
@@ -857,9 +866,38 @@ namespace UnifyTool.Module.CameraManage.Views
             obj.PlacementTarget = sender as Button;
             obj.IsOpen = true;
         }
+        /// <summary>
+        /// The items of the AddCameraButton menu name the page's add method in their Tag.
+        /// </summary>
         private void AddCamera1_Click(object sender, RoutedEventArgs e)
         {
+            BasicSettingViewModel viewModel = DataContext as BasicSettingViewModel;
+            switch ((sender as MenuItem).Tag as string)
+            {
+                case "AutoDiscoverSet":
+                    viewModel.AutoDiscoverSet(sender, e);
+                    break;
+                case "IPAddressSet":
+                    viewModel.IPAddressSet(sender, e);
+                    break;
+                case "FromFileSet":
+                    viewModel.FromFileSet(sender, e);
+                    break;
+            }
+        }
 
+        /// <summary>
+        /// The header box selects or clears every listed camera, a row's box its camera (Tag is
+        /// its Guid); the page recounts the selection.
+        /// </summary>
+        private void CheckAll_Click(object sender, RoutedEventArgs e)
+        {
+            (DataContext as BasicSettingViewModel).ChkAll(sender, e);
+        }
+
+        private void ChOneData_Click(object sender, RoutedEventArgs e)
+        {
+            (DataContext as BasicSettingViewModel).ChOneData(sender, e);
         }
 
         private void CheckAll_Checked(object sender, RoutedEventArgs e)

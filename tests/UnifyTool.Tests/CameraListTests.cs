@@ -1,0 +1,165 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Caliburn.Micro;
+using Honeywell.Application.Interfaces;
+using Honeywell.Style.UiModel;
+using UnifyTool.Module.BasicSetting;
+using UnifyTool.Module.BasicSetting.Data;
+using UnifyTool.Module.CameraManage.Core;
+using Xunit;
+
+namespace UnifyTool.Tests
+{
+    /// <summary>
+    /// The camera list and the ways to add cameras (002 DeviceList and the searches the add
+    /// dialogs start; 011 Camera Manager). The page and the dialogs hold WPF views, so under Mono
+    /// each job starts from the DeviceList settings their dialogs leave.
+    /// </summary>
+    [Collection("IoC")]
+    public class CameraListTests : IDisposable
+    {
+        private readonly string folder = Path.Combine(Path.GetTempPath(), "cameras-" + Guid.NewGuid().ToString("N"));
+
+        public CameraListTests()
+        {
+            Directory.CreateDirectory(folder);
+            File.WriteAllLines(Path.Combine(folder, "cameras.txt"), new[]
+            {
+                "192.0.2.30, 02:00:00:00:00:30, CAM-100, 1.2.3, lobby, admin, Secret12",
+                "192.0.2.31, 02:00:00:00:00:31, CAM-200, 2.0.1, gate, admin, Secret12, , , Acme",
+                "192.0.2.40, 02:00:00:00:00:40, CAM-300, 3.0.0, yard, admin, Secret12",
+            });
+            Environment.SetEnvironmentVariable("UNIFYTOOL_CAMERAS", Path.Combine(folder, "cameras.txt"));
+            Discover.GetInstance(true).CurrIP = "192.0.2.5";
+        }
+
+        public void Dispose()
+        {
+            DeviceList.ScanType = 0;
+            DeviceList.ChkIP = false;
+            DeviceList.ChkPort = false;
+            DeviceList.StartIP = DeviceList.EndIP = DeviceList.StartPort = DeviceList.EndPort = null;
+            Discover.GetInstance().SetFilter(null);
+            Discover.GetInstance(true).CurrIP = "";
+            Environment.SetEnvironmentVariable("UNIFYTOOL_CAMERAS", null);
+            Directory.Delete(folder, true);
+        }
+
+        /// <summary>
+        /// Runs a new search as the add dialogs start it and returns the addresses found.
+        /// </summary>
+        private static string[] Search()
+        {
+            var discover = Discover.GetInstance(true);
+            var finished = new ManualResetEventSlim();
+            Discover.DiscoverFinished done = () => finished.Set();
+            discover.ScanNetworkFinished += done;
+            try
+            {
+                Assert.True(discover.StartDiscover());
+                Assert.True(finished.Wait(TimeSpan.FromSeconds(10)));
+            }
+            finally
+            {
+                discover.ScanNetworkFinished -= done;
+            }
+            return discover.devList.Select(d => d.IpAddr).OrderBy(ip => ip).ToArray();
+        }
+
+        private class MenuService : IMenuService
+        {
+            public readonly List<string> Items = new List<string>();
+            public readonly List<NavigationMenuItem> MenuItems = new List<NavigationMenuItem>();
+
+            public NavigationMenuItem RegisterMenuItem<T>(Func<string> caption, ToolTipInfo toolTip, MenuIcon menuIcon = null, string menuId = null, NavigationMenuItem parentMenuItem = null) where T : Screen
+            {
+                Items.Add(typeof(T).FullName + " " + menuId + " " + caption() + " " + toolTip.Tooltip + " " + (menuIcon as ResourceIcon)?.ResourceName);
+                MenuItems.Add(new NavigationMenuItem { Id = menuId });
+                return MenuItems[MenuItems.Count - 1];
+            }
+
+            public void RefreshMenuItems()
+            {
+            }
+
+            public bool IsCollapsible()
+            {
+                return false;
+            }
+        }
+
+        [Fact]
+        public void CameraManagerIsMenu0001()
+        {
+            var menu = new MenuService();
+
+            new CameraManageModule(menu).Activate();
+
+            Assert.Equal(new[] { "UnifyTool.Module.CameraManage.ViewModels.CameraManageViewModel 0001 Camera Manager Camera Manager CameraManagerIcon" }, menu.Items);
+            Assert.Equal(101, menu.MenuItems[0].Index);
+        }
+
+        [Fact]
+        public void AutoDiscoveryFindsTheChosenBrand()
+        {
+            // AdSettingAutoDis leaves the brand in DeviceList.FilterBrand; the add dialog's scan
+            // hands it to Discover.
+            Discover.GetInstance().SetFilter("Non-Honeywell");
+            Assert.Equal(new[] { "192.0.2.31" }, Search());
+
+            Discover.GetInstance().SetFilter("Honeywell");
+            Assert.Equal(new[] { "192.0.2.30", "192.0.2.40" }, Search());
+
+            Discover.GetInstance().SetFilter("All");
+            Assert.Equal(3, Search().Length);
+        }
+
+        [Fact]
+        public void AddingByAddressFindsOnlyTheRangeAndPorts()
+        {
+            // As AdSettingIPDis leaves them: a range .30-.35, port 80 (the cameras answer on it).
+            DeviceList.ScanType = 1;
+            DeviceList.StartIP = "192.0.2.30";
+            DeviceList.EndIP = "192.0.2.35";
+            DeviceList.ChkIP = true;
+            DeviceList.StartPort = "80";
+            Assert.Equal(new[] { "192.0.2.30", "192.0.2.31" }, Search());
+
+            // Without the range box only the start address is asked.
+            DeviceList.ChkIP = false;
+            Assert.Equal(new[] { "192.0.2.30" }, Search());
+
+            // A port range the cameras don't answer on finds none.
+            DeviceList.StartPort = "443";
+            DeviceList.EndPort = "450";
+            DeviceList.ChkPort = true;
+            Assert.Empty(Search());
+        }
+
+        [Fact]
+        public void BackReopensTheSettingsOfItsDialogOnly()
+        {
+            var states = new List<int>();
+            DeviceList.OpenAdvanceSettingDelegate reopen = state => states.Add(state);
+            DeviceList.OpenAdvanceSetting += reopen;
+            try
+            {
+                DeviceList.OpenAdvance = 1;
+                DeviceList.OpenAdvance = 2;
+                // Only 0 (auto discovery), 1 (address) and 2 (file) open a dialog.
+                DeviceList.OpenAdvance = 3;
+                DeviceList.OpenAdvance = -1;
+            }
+            finally
+            {
+                DeviceList.OpenAdvanceSetting -= reopen;
+            }
+
+            Assert.Equal(new[] { 1, 2 }, states);
+            Assert.Equal(2, DeviceList.OpenAdvance);
+        }
+    }
+}
