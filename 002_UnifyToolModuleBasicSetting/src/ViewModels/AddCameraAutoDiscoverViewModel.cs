@@ -70,6 +70,12 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
 			virew = GetView() as AddCameraAutoDiscoverView;
 			Discover.GetInstance().ScanNetworkOrRefreshFinished += Discover_ScanNetworkOrRefreshFinished;
 			Discover.GetInstance().ScanNetworkFinished += Discover_ScanNetworkFinished;
+			// The closed dialog lets go of the discovery events, so a later scan doesn't reach it.
+			virew.Unloaded += (sender, e) =>
+			{
+				Discover.GetInstance().ScanNetworkOrRefreshFinished -= Discover_ScanNetworkOrRefreshFinished;
+				Discover.GetInstance().ScanNetworkFinished -= Discover_ScanNetworkFinished;
+			};
 			ScanBlock();
 		}
 

@@ -63,10 +63,15 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
 			// while scanning.
 			DeviceList.ScanType = 2;
 			this.virew = (this.GetView(null) as AddCameraFromFileView);
-			// The handlers are added on every load and never removed here, so loading the view
-			// twice would deliver each event twice.
+			// The handlers are added on every load and removed when the view unloads, so the closed
+			// dialog hears no later upload.
 			Discover.GetInstance(false).ScanFileNetworkOrRefreshFinished += new Discover.DiscoverFinishedHandler(this.Discover_ScanNetworkOrRefreshFinished);
 			Discover.GetInstance(false).ScanFileNetworkFinished += new Discover.DiscoverFinished(this.Discover_ScanNetworkFinished);
+			this.virew.Unloaded += (sender, e) =>
+			{
+				Discover.GetInstance(false).ScanFileNetworkOrRefreshFinished -= new Discover.DiscoverFinishedHandler(this.Discover_ScanNetworkOrRefreshFinished);
+				Discover.GetInstance(false).ScanFileNetworkFinished -= new Discover.DiscoverFinished(this.Discover_ScanNetworkFinished);
+			};
 			this.ScanBlock();
 		}
 

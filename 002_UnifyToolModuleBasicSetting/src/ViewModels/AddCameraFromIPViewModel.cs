@@ -68,10 +68,15 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
         {
             DeviceList.ScanType = 1;
             virew = GetView() as AddCameraFromIPView;
-            // These subscriptions are added on every OnLoaded, and nothing in this class removes
-            // them.
+            // These subscriptions are added on every OnLoaded; the closed dialog lets go of them, so a
+            // later scan doesn't reach it.
             Discover.GetInstance().ScanNetworkOrRefreshFinished += Discover_ScanNetworkOrRefreshFinished;
             Discover.GetInstance().ScanNetworkFinished += Discover_ScanNetworkFinished;
+            virew.Unloaded += (sender, e) =>
+            {
+                Discover.GetInstance().ScanNetworkOrRefreshFinished -= Discover_ScanNetworkOrRefreshFinished;
+                Discover.GetInstance().ScanNetworkFinished -= Discover_ScanNetworkFinished;
+            };
             ScanBlock();
         }
 
