@@ -1,8 +1,3 @@
-using System;
-using System.Collections.Generic;
-using Caliburn.Micro;
-using Honeywell.Application.Interfaces;
-using Honeywell.Style.UiModel;
 using UnifyTool.Module.BasicSetting.Core;
 using Xunit;
 
@@ -13,32 +8,10 @@ namespace UnifyTool.Tests
     /// </summary>
     public class BasicSettingModuleTests
     {
-        private class MenuService : IMenuService
-        {
-            public readonly List<string> Items = new List<string>();
-            public readonly List<NavigationMenuItem> MenuItems = new List<NavigationMenuItem>();
-
-            public NavigationMenuItem RegisterMenuItem<T>(Func<string> caption, ToolTipInfo toolTip, MenuIcon menuIcon = null, string menuId = null, NavigationMenuItem parentMenuItem = null) where T : Screen
-            {
-                Items.Add(typeof(T).Name + " " + menuId + " " + caption() + " " + toolTip.Tooltip + " " + (menuIcon as ResourceIcon)?.ResourceName);
-                MenuItems.Add(new NavigationMenuItem { Id = menuId });
-                return MenuItems[MenuItems.Count - 1];
-            }
-
-            public void RefreshMenuItems()
-            {
-            }
-
-            public bool IsCollapsible()
-            {
-                return false;
-            }
-        }
-
         [Fact]
         public void ModuleRegistersTheBasicSetupScreenAsMenu0002()
         {
-            var menu = new MenuService();
+            var menu = new RecordingMenuService();
 
             new BasicSettingModule(menu).Activate();
 

@@ -12,7 +12,7 @@ namespace UnifyTool.Tests
     [Collection("IoC")]
     public class CSVDataCollectionTests : IDisposable
     {
-        private readonly string folder = Path.Combine(Path.GetTempPath(), "csvrow-" + Guid.NewGuid().ToString("N"));
+        private readonly SimulatedCameras simulated = new SimulatedCameras("192.0.2.20, 02:00:00:00:00:20, CAM-100, 1.2.3, lobby, admin, Secret12");
 
         /// <summary>
         /// A row whose timer ticks are driven by the test.
@@ -27,21 +27,17 @@ namespace UnifyTool.Tests
 
         public CSVDataCollectionTests()
         {
-            Directory.CreateDirectory(folder);
-            File.WriteAllLines(Path.Combine(folder, "cameras.txt"), new[] { "192.0.2.20, 02:00:00:00:00:20, CAM-100, 1.2.3, lobby, admin, Secret12" });
-            Environment.SetEnvironmentVariable("UNIFYTOOL_CAMERAS", Path.Combine(folder, "cameras.txt"));
             var dev = new Device { MacAddr = "020000000020", IpAddr = "192.0.2.20" };
             Assert.Equal(0, dev.Login("admin", "Secret12"));
-            File.WriteAllText(Path.Combine(folder, "free.pkg"), "Counting,1.0,free");
-            File.WriteAllText(Path.Combine(folder, "eval.pkg"), "Loitering,2.0");
-            Assert.Equal(0, dev.UploadVAPackage(Path.Combine(folder, "free.pkg")));
-            Assert.Equal(0, dev.UploadVAPackage(Path.Combine(folder, "eval.pkg")));
+            File.WriteAllText(Path.Combine(simulated.Folder, "free.pkg"), "Counting,1.0,free");
+            File.WriteAllText(Path.Combine(simulated.Folder, "eval.pkg"), "Loitering,2.0");
+            Assert.Equal(0, dev.UploadVAPackage(Path.Combine(simulated.Folder, "free.pkg")));
+            Assert.Equal(0, dev.UploadVAPackage(Path.Combine(simulated.Folder, "eval.pkg")));
         }
 
         public void Dispose()
         {
-            Environment.SetEnvironmentVariable("UNIFYTOOL_CAMERAS", null);
-            Directory.Delete(folder, true);
+            simulated.Dispose();
         }
 
         [Fact]

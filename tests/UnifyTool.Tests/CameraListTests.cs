@@ -1,11 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Threading;
-using Caliburn.Micro;
-using Honeywell.Application.Interfaces;
-using Honeywell.Style.UiModel;
 using UnifyTool.Module.BasicSetting;
 using UnifyTool.Module.BasicSetting.Data;
 using UnifyTool.Module.CameraManage.Core;
@@ -21,18 +17,13 @@ namespace UnifyTool.Tests
     [Collection("IoC")]
     public class CameraListTests : IDisposable
     {
-        private readonly string folder = Path.Combine(Path.GetTempPath(), "cameras-" + Guid.NewGuid().ToString("N"));
+        private readonly SimulatedCameras simulated = new SimulatedCameras(
+            "192.0.2.30, 02:00:00:00:00:30, CAM-100, 1.2.3, lobby, admin, Secret12",
+            "192.0.2.31, 02:00:00:00:00:31, CAM-200, 2.0.1, gate, admin, Secret12, , , Acme",
+            "192.0.2.40, 02:00:00:00:00:40, CAM-300, 3.0.0, yard, admin, Secret12");
 
         public CameraListTests()
         {
-            Directory.CreateDirectory(folder);
-            File.WriteAllLines(Path.Combine(folder, "cameras.txt"), new[]
-            {
-                "192.0.2.30, 02:00:00:00:00:30, CAM-100, 1.2.3, lobby, admin, Secret12",
-                "192.0.2.31, 02:00:00:00:00:31, CAM-200, 2.0.1, gate, admin, Secret12, , , Acme",
-                "192.0.2.40, 02:00:00:00:00:40, CAM-300, 3.0.0, yard, admin, Secret12",
-            });
-            Environment.SetEnvironmentVariable("UNIFYTOOL_CAMERAS", Path.Combine(folder, "cameras.txt"));
             Discover.GetInstance(true).CurrIP = "192.0.2.5";
         }
 
@@ -44,8 +35,7 @@ namespace UnifyTool.Tests
             DeviceList.StartIP = DeviceList.EndIP = DeviceList.StartPort = DeviceList.EndPort = null;
             Discover.GetInstance().SetFilter(null);
             Discover.GetInstance(true).CurrIP = "";
-            Environment.SetEnvironmentVariable("UNIFYTOOL_CAMERAS", null);
-            Directory.Delete(folder, true);
+            simulated.Dispose();
         }
 
         /// <summary>
@@ -69,32 +59,10 @@ namespace UnifyTool.Tests
             return discover.devList.Select(d => d.IpAddr).OrderBy(ip => ip).ToArray();
         }
 
-        private class MenuService : IMenuService
-        {
-            public readonly List<string> Items = new List<string>();
-            public readonly List<NavigationMenuItem> MenuItems = new List<NavigationMenuItem>();
-
-            public NavigationMenuItem RegisterMenuItem<T>(Func<string> caption, ToolTipInfo toolTip, MenuIcon menuIcon = null, string menuId = null, NavigationMenuItem parentMenuItem = null) where T : Screen
-            {
-                Items.Add(typeof(T).FullName + " " + menuId + " " + caption() + " " + toolTip.Tooltip + " " + (menuIcon as ResourceIcon)?.ResourceName);
-                MenuItems.Add(new NavigationMenuItem { Id = menuId });
-                return MenuItems[MenuItems.Count - 1];
-            }
-
-            public void RefreshMenuItems()
-            {
-            }
-
-            public bool IsCollapsible()
-            {
-                return false;
-            }
-        }
-
         [Fact]
         public void CameraManagerIsMenu0001()
         {
-            var menu = new MenuService();
+            var menu = new RecordingMenuService("{5} {1} {2} {3} {4}");
 
             new CameraManageModule(menu).Activate();
 

@@ -1,8 +1,8 @@
 using System;
-using System.IO;
 using DeviceCLR;
 using UnifyTool.Module.BasicSetting;
 using Xunit;
+using static UnifyTool.Tests.SimulatedCameras;
 
 namespace UnifyTool.Tests
 {
@@ -14,38 +14,21 @@ namespace UnifyTool.Tests
     [Collection("IoC")]
     public class CameraSettingsTests : IDisposable
     {
-        private readonly string folder = Path.Combine(Path.GetTempPath(), "settings-" + Guid.NewGuid().ToString("N"));
+        private readonly SimulatedCameras simulated = new SimulatedCameras(
+            "192.0.2.20, 02:00:00:00:00:20, CAM-100, 1.2.3, lobby, admin, Secret12",
+            "192.0.2.21, 02:00:00:00:00:21, CAM-200, 2.0.1, gate, admin, Secret12",
+            "192.0.2.22, 02:00:00:00:00:22, CAM-300, 2.0.1, yard, admin, ",
+            "198.51.100.30, 02:00:00:00:00:30, CAM-400, 2.0.1, remote, admin, Secret12");
 
         public CameraSettingsTests()
         {
-            Directory.CreateDirectory(folder);
-            File.WriteAllLines(Path.Combine(folder, "cameras.txt"), new[]
-            {
-                "192.0.2.20, 02:00:00:00:00:20, CAM-100, 1.2.3, lobby, admin, Secret12",
-                "192.0.2.21, 02:00:00:00:00:21, CAM-200, 2.0.1, gate, admin, Secret12",
-                "192.0.2.22, 02:00:00:00:00:22, CAM-300, 2.0.1, yard, admin, ",
-                "198.51.100.30, 02:00:00:00:00:30, CAM-400, 2.0.1, remote, admin, Secret12",
-            });
-            Environment.SetEnvironmentVariable("UNIFYTOOL_CAMERAS", Path.Combine(folder, "cameras.txt"));
             Discover.GetInstance().CurrIP = "192.0.2.5";
         }
 
         public void Dispose()
         {
             Discover.GetInstance().CurrIP = "";
-            Environment.SetEnvironmentVariable("UNIFYTOOL_CAMERAS", null);
-            Directory.Delete(folder, true);
-        }
-
-        /// <summary>
-        /// A camera as the page holds it after authentication (password encrypted in LoginPSWD).
-        /// </summary>
-        private static Device LoggedIn(string mac, string ip)
-        {
-            var dev = new Device { MacAddr = mac, IpAddr = ip, LoginName = "admin" };
-            Assert.Equal(0, dev.Login("admin", "Secret12"));
-            dev.LoginPSWD = Device.Encrypt("Secret12", dev.MacAddrUpper, dev.IpAddr);
-            return dev;
+            simulated.Dispose();
         }
 
         /// <summary>
@@ -81,7 +64,7 @@ namespace UnifyTool.Tests
         public void ChangePasswordLeavesOnlyTheNewPasswordWorking()
         {
             // ChangePasswordViewModel.ChangePSWD: login with the current password, then the new one.
-            var dev = LoggedIn("020000000020", "192.0.2.20");
+            var dev = LoggedIn("020000000020", "192.0.2.20", false);
             Assert.Equal(0, dev.Login(dev.LoginName, "Secret12"));
             Assert.Equal(0, dev.ModifyPassword("Changed7pass!"));
             dev.LoginPSWD = Device.Encrypt("Changed7pass!", dev.MacAddrUpper, dev.IpAddr);
@@ -124,7 +107,7 @@ namespace UnifyTool.Tests
         public void GeneralSetupReachesTheCamera()
         {
             // GeneralSetupViewModel.SetDevcparam, section by section, then the host name edit.
-            var dev = LoggedIn("020000000020", "192.0.2.20");
+            var dev = LoggedIn("020000000020", "192.0.2.20", false);
             Assert.Equal(0, dev.SetVideoFormate(true));
             Assert.True(dev.GetVideoFormate());
 
@@ -159,7 +142,7 @@ namespace UnifyTool.Tests
         public void HttpsSettingsReachEachSelectedCamera()
         {
             // ONVIFHTTPViewModel.SetHTTPS per camera with "HTTPS only" on port 443.
-            foreach (var dev in new[] { LoggedIn("020000000020", "192.0.2.20"), LoggedIn("020000000021", "192.0.2.21") })
+            foreach (var dev in new[] { LoggedIn("020000000020", "192.0.2.20", false), LoggedIn("020000000021", "192.0.2.21", false) })
             {
                 Assert.Equal(0, dev.SetHttpsSettings(new HttpsMode { port = 443, mode = 1, onvifMode = 1, streamMode = 1 }, dev.MacAddr));
                 Assert.True(dev.IsOnVifMode);

@@ -6,6 +6,7 @@ using DeviceCLR;
 using UnifyTool.Module.BasicSetting;
 using UnifyTool.Module.Configuration.ViewModels;
 using Xunit;
+using static UnifyTool.Tests.SimulatedCameras;
 
 namespace UnifyTool.Tests
 {
@@ -16,40 +17,27 @@ namespace UnifyTool.Tests
     [Collection("IoC")]
     public class ConfigurationTests : IDisposable
     {
-        private readonly string folder = Path.Combine(Path.GetTempPath(), "config-" + Guid.NewGuid().ToString("N"));
+        private readonly SimulatedCameras simulated = new SimulatedCameras(
+            "192.0.2.20, 02:00:00:00:00:20, CAM-100, 1.2.3, lobby, admin, Secret12",
+            "192.0.2.22, 02:00:00:00:00:22, MULTI-400, 1.0.7, yard, admin, Secret12, , 4",
+            "192.0.2.24, 02:00:00:00:00:24, CAM-300, HW1.0.2, hall, admin, Secret12");
 
         public ConfigurationTests()
         {
-            Directory.CreateDirectory(folder);
-            File.WriteAllLines(Path.Combine(folder, "cameras.txt"), new[]
-            {
-                "192.0.2.20, 02:00:00:00:00:20, CAM-100, 1.2.3, lobby, admin, Secret12",
-                "192.0.2.22, 02:00:00:00:00:22, MULTI-400, 1.0.7, yard, admin, Secret12, , 4",
-                "192.0.2.24, 02:00:00:00:00:24, CAM-300, HW1.0.2, hall, admin, Secret12",
-            });
-            File.WriteAllText(Path.Combine(folder, "counting.pkg"), "Counting,1.0");
-            File.WriteAllText(Path.Combine(folder, "loitering.pkg"), "Loitering,2.0");
-            Environment.SetEnvironmentVariable("UNIFYTOOL_CAMERAS", Path.Combine(folder, "cameras.txt"));
+            File.WriteAllText(Package("counting.pkg"), "Counting,1.0");
+            File.WriteAllText(Package("loitering.pkg"), "Loitering,2.0");
             Discover.GetInstance().CurrIP = "192.0.2.5";
         }
 
         public void Dispose()
         {
             Discover.GetInstance().CurrIP = "";
-            Environment.SetEnvironmentVariable("UNIFYTOOL_CAMERAS", null);
-            Directory.Delete(folder, true);
-        }
-
-        private static Device LoggedIn(string mac, string ip)
-        {
-            var dev = new Device { MacAddr = mac, IpAddr = ip, LoginName = "admin" };
-            Assert.Equal(0, dev.Login("admin", "Secret12", true));
-            return dev;
+            simulated.Dispose();
         }
 
         private string Package(string name)
         {
-            return Path.Combine(folder, name);
+            return Path.Combine(simulated.Folder, name);
         }
 
         private static Point[] Square(float left, float top, float size)

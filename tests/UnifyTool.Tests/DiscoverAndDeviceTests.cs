@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Threading;
 using DeviceCLR;
@@ -18,18 +17,13 @@ namespace UnifyTool.Tests
     [Collection("IoC")]
     public class DiscoverAndDeviceTests : IDisposable
     {
-        private readonly string folder = Path.Combine(Path.GetTempPath(), "discover-" + Guid.NewGuid().ToString("N"));
+        private readonly SimulatedCameras simulated = new SimulatedCameras(
+            "# IP, MAC, model, firmware, host name, user, password",
+            "192.0.2.20, 02:00:00:00:00:20, CAM-100, 1.2.3, lobby, admin, Secret12",
+            "192.0.2.21, 02:00:00:00:00:21, CAM-200, 2.0.1, gate, admin, ");
 
         public DiscoverAndDeviceTests()
         {
-            Directory.CreateDirectory(folder);
-            File.WriteAllLines(Path.Combine(folder, "cameras.txt"), new[]
-            {
-                "# IP, MAC, model, firmware, host name, user, password",
-                "192.0.2.20, 02:00:00:00:00:20, CAM-100, 1.2.3, lobby, admin, Secret12",
-                "192.0.2.21, 02:00:00:00:00:21, CAM-200, 2.0.1, gate, admin, ",
-            });
-            Environment.SetEnvironmentVariable("UNIFYTOOL_CAMERAS", Path.Combine(folder, "cameras.txt"));
             DeviceList.ScanType = 0;
             Discover.GetInstance(true).CurrIP = "192.0.2.5";
             Discover.GetInstance().SetFilter(null);
@@ -38,8 +32,7 @@ namespace UnifyTool.Tests
         public void Dispose()
         {
             Discover.GetInstance(true).CurrIP = "";
-            Environment.SetEnvironmentVariable("UNIFYTOOL_CAMERAS", null);
-            Directory.Delete(folder, true);
+            simulated.Dispose();
         }
 
         /// <summary>

@@ -10,6 +10,7 @@ using UnifyTool.Module.BasicSetting;
 using UnifyTool.Module.BasicSetting.Data;
 using UnifyTool.Module.Maintenance.ViewModels;
 using Xunit;
+using static UnifyTool.Tests.SimulatedCameras;
 
 namespace UnifyTool.Tests
 {
@@ -20,41 +21,24 @@ namespace UnifyTool.Tests
     [Collection("IoC")]
     public class MaintenanceTests : IDisposable
     {
-        private readonly string folder = Path.Combine(Path.GetTempPath(), "maint-" + Guid.NewGuid().ToString("N"));
+        private readonly SimulatedCameras simulated = new SimulatedCameras(
+            "192.0.2.20, 02:00:00:00:00:20, CAM-100, 1.2.3, lobby, admin, Secret12",
+            "192.0.2.21, 02:00:00:00:00:21, CAM-200, 2.0.1, gate, admin, Secret12");
 
         public MaintenanceTests()
         {
-            Directory.CreateDirectory(folder);
-            File.WriteAllLines(Path.Combine(folder, "cameras.txt"), new[]
-            {
-                "192.0.2.20, 02:00:00:00:00:20, CAM-100, 1.2.3, lobby, admin, Secret12",
-                "192.0.2.21, 02:00:00:00:00:21, CAM-200, 2.0.1, gate, admin, Secret12",
-            });
-            Environment.SetEnvironmentVariable("UNIFYTOOL_CAMERAS", Path.Combine(folder, "cameras.txt"));
             Discover.GetInstance().CurrIP = "192.0.2.5";
         }
 
         public void Dispose()
         {
             Discover.GetInstance().CurrIP = "";
-            Environment.SetEnvironmentVariable("UNIFYTOOL_CAMERAS", null);
-            Directory.Delete(folder, true);
-        }
-
-        /// <summary>
-        /// The first camera, logged in as the program holds it (password encrypted in LoginPSWD).
-        /// </summary>
-        private static Device LoggedInCamera()
-        {
-            var dev = new Device { MacAddr = "020000000020", IpAddr = "192.0.2.20", LoginName = "admin" };
-            dev.LoginPSWD = Device.Encrypt("Secret12", dev.MacAddrUpper, dev.IpAddr);
-            Assert.Equal(0, dev.Login("admin", "Secret12", true));
-            return dev;
+            simulated.Dispose();
         }
 
         private string WriteFile(string name, params string[] lines)
         {
-            string path = Path.Combine(folder, name);
+            string path = Path.Combine(simulated.Folder, name);
             File.WriteAllLines(path, lines);
             return path;
         }
@@ -90,7 +74,7 @@ namespace UnifyTool.Tests
         [Fact]
         public void RefreshStatusLogsInAgainWithTheStoredPasswordOnly()
         {
-            var dev = LoggedInCamera();
+            var dev = LoggedIn("020000000020", "192.0.2.20");
             Assert.Equal(0, dev.GetStateDevice());
             Assert.Equal(0, dev.ReLogin(""));
 
@@ -102,7 +86,7 @@ namespace UnifyTool.Tests
         [Fact]
         public void FirmwareUpgradeChangesTheVersionAndMarksTheDevice()
         {
-            var dev = LoggedInCamera();
+            var dev = LoggedIn("020000000020", "192.0.2.20");
 
             int result = new FirmwareUpgradeViewModel().UpgradeFirmware(dev, WriteFile("cam100.bin", "CAM-100,1.3.0"));
 
@@ -116,7 +100,7 @@ namespace UnifyTool.Tests
         [Fact]
         public void FirmwareOfAnotherModelIsRefused()
         {
-            var dev = LoggedInCamera();
+            var dev = LoggedIn("020000000020", "192.0.2.20");
 
             int result = new FirmwareUpgradeViewModel().UpgradeFirmware(dev, WriteFile("cam200.bin", "CAM-200,2.1.0"));
 
@@ -129,21 +113,21 @@ namespace UnifyTool.Tests
         [Fact]
         public void DownloadLogsWritesATarIntoTheChosenFolderOnly()
         {
-            var dev = LoggedInCamera();
-            string file = Path.Combine(folder, dev.MacAddrUpper + "_" + dev.Model + "_" + DateTime.Now.ToString("yyyyMMddHHmmss") + "_log.tar");
+            var dev = LoggedIn("020000000020", "192.0.2.20");
+            string file = Path.Combine(simulated.Folder, dev.MacAddrUpper + "_" + dev.Model + "_" + DateTime.Now.ToString("yyyyMMddHHmmss") + "_log.tar");
 
             Assert.Equal(0, dev.DownloadLogs(file));
             byte[] tar = File.ReadAllBytes(file);
             Assert.Equal("system.log", Encoding.ASCII.GetString(tar, 0, 10));
             Assert.Equal("ustar", Encoding.ASCII.GetString(tar, 257, 5));
 
-            Assert.NotEqual(0, dev.DownloadLogs(Path.Combine(folder, "missing", "x_log.tar")));
+            Assert.NotEqual(0, dev.DownloadLogs(Path.Combine(simulated.Folder, "missing", "x_log.tar")));
         }
 
         [Fact]
         public void ImportConfigurationNeedsTheBackupPassword()
         {
-            var dev = LoggedInCamera();
+            var dev = LoggedIn("020000000020", "192.0.2.20");
             string hash;
             using (var sha = SHA256.Create())
             {
@@ -160,7 +144,7 @@ namespace UnifyTool.Tests
         [Fact]
         public void RebootAndRestoreSettingsKeepTheCameraReachableWithTheDefaultPassword()
         {
-            var dev = LoggedInCamera();
+            var dev = LoggedIn("020000000020", "192.0.2.20");
             Assert.Equal(0, dev.Reboot());
             Assert.Equal(0, dev.Reset());
 
@@ -174,7 +158,7 @@ namespace UnifyTool.Tests
         [Fact]
         public void FactoryDefaultLeavesTheCameraToBeInitialized()
         {
-            var dev = LoggedInCamera();
+            var dev = LoggedIn("020000000020", "192.0.2.20");
 
             Assert.Equal(0, dev.FactoryDefault());
 

@@ -1,13 +1,10 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
-using Caliburn.Micro;
 using DeviceCLR;
-using Honeywell.Application.Interfaces;
-using Honeywell.Style.UiModel;
 using UnifyTool.Module.BasicSetting;
 using UnifyTool.Module.Security.Core;
 using Xunit;
+using static UnifyTool.Tests.SimulatedCameras;
 
 namespace UnifyTool.Tests
 {
@@ -18,61 +15,27 @@ namespace UnifyTool.Tests
     [Collection("IoC")]
     public class SecurityTests : IDisposable
     {
-        private readonly string folder = Path.Combine(Path.GetTempPath(), "sec-" + Guid.NewGuid().ToString("N"));
+        private readonly SimulatedCameras simulated = new SimulatedCameras(
+            "192.0.2.30, 02:00:00:00:00:30, CAM-100, HW1.2.3, lobby, admin, Secret12",
+            "192.0.2.31, 02:00:00:00:00:31, CAM-200, HW2.0.1, gate, admin, Secret12");
         private readonly string settings = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Security.ini");
 
         public SecurityTests()
         {
-            Directory.CreateDirectory(folder);
-            File.WriteAllLines(Path.Combine(folder, "cameras.txt"), new[]
-            {
-                "192.0.2.30, 02:00:00:00:00:30, CAM-100, HW1.2.3, lobby, admin, Secret12",
-                "192.0.2.31, 02:00:00:00:00:31, CAM-200, HW2.0.1, gate, admin, Secret12",
-            });
-            Environment.SetEnvironmentVariable("UNIFYTOOL_CAMERAS", Path.Combine(folder, "cameras.txt"));
             Discover.GetInstance().CurrIP = "192.0.2.5";
         }
 
         public void Dispose()
         {
             Discover.GetInstance().CurrIP = "";
-            Environment.SetEnvironmentVariable("UNIFYTOOL_CAMERAS", null);
-            Directory.Delete(folder, true);
+            simulated.Dispose();
             File.Delete(settings);
-        }
-
-        private static Device LoggedInCamera(string ip, string mac)
-        {
-            var dev = new Device { MacAddr = mac, IpAddr = ip, LoginName = "admin" };
-            dev.LoginPSWD = Device.Encrypt("Secret12", dev.MacAddrUpper, dev.IpAddr);
-            Assert.Equal(0, dev.Login("admin", "Secret12", true));
-            return dev;
-        }
-
-        private class MenuService : IMenuService
-        {
-            public readonly List<string> Items = new List<string>();
-
-            public NavigationMenuItem RegisterMenuItem<T>(Func<string> caption, ToolTipInfo toolTip, MenuIcon menuIcon = null, string menuId = null, NavigationMenuItem parentMenuItem = null) where T : Screen
-            {
-                Items.Add(typeof(T).Name + " " + menuId + " " + (menuIcon as ResourceIcon)?.ResourceName);
-                return new NavigationMenuItem { Id = menuId };
-            }
-
-            public void RefreshMenuItems()
-            {
-            }
-
-            public bool IsCollapsible()
-            {
-                return false;
-            }
         }
 
         [Fact]
         public void ModuleRegistersTheSecurityScreenAsMenu0006()
         {
-            var menu = new MenuService();
+            var menu = new RecordingMenuService("{0} {1} {4}");
 
             new SecurityModule(menu).Activate();
 
@@ -121,8 +84,8 @@ namespace UnifyTool.Tests
             ConfigDataHelper.SaveSettings("SiteA", Convert.ToBase64String(ONVIFDevice.GeneratePKCS("CaPass12")));
             ConfigDataHelper.GetSettings();
             byte[] pkcs = Convert.FromBase64String(ConfigDataHelper.SettingVals["SecurityValueKey"]);
-            var lobby = LoggedInCamera("192.0.2.30", "020000000030");
-            var gate = LoggedInCamera("192.0.2.31", "020000000031");
+            var lobby = LoggedIn("020000000030", "192.0.2.30");
+            var gate = LoggedIn("020000000031", "192.0.2.31");
             Assert.Equal("", lobby.CertificateState);
 
             Assert.NotEqual(0, lobby.SignCertificate(pkcs, "Wrong123", 365));
@@ -134,7 +97,7 @@ namespace UnifyTool.Tests
             Assert.Equal("1", lobby.CertificateState);
             Assert.Equal("0", gate.CertificateState);
             Assert.Equal(DateTime.Now.AddDays(365).ToString("yyyy-MM-dd"), lobby.CertificateValidityPeriod.Substring(13));
-            Assert.Equal("1", LoggedInCamera("192.0.2.30", "020000000030").CertificateState);
+            Assert.Equal("1", LoggedIn("020000000030", "192.0.2.30").CertificateState);
         }
     }
 }

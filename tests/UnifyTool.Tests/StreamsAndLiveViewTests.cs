@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Concurrent;
-using System.IO;
 using System.Linq;
 using System.Threading;
 using DeviceCLR;
@@ -18,31 +17,20 @@ namespace UnifyTool.Tests
     [Collection("IoC")]
     public class StreamsAndLiveViewTests : IDisposable
     {
-        private readonly string folder = Path.Combine(Path.GetTempPath(), "streams-" + Guid.NewGuid().ToString("N"));
-
-        public StreamsAndLiveViewTests()
-        {
-            Directory.CreateDirectory(folder);
-            File.WriteAllLines(Path.Combine(folder, "cameras.txt"), new[]
-            {
-                "192.0.2.20, 02:00:00:00:00:20, CAM-100, 1.2.3, lobby, admin, Secret12",
-                "192.0.2.23, 02:00:00:00:00:23, CAM-100, 1.2.3, hall, admin, Secret12",
-                "192.0.2.24, 02:00:00:00:00:24, PTZ-200, 2.0.1, gate, admin, Secret12, ptz",
-                "192.0.2.25, 02:00:00:00:00:25, MULTI-400, 1.0.7, yard, admin, Secret12, , 3",
-            });
-            Environment.SetEnvironmentVariable("UNIFYTOOL_CAMERAS", Path.Combine(folder, "cameras.txt"));
-        }
+        private readonly SimulatedCameras simulated = new SimulatedCameras(
+            "192.0.2.20, 02:00:00:00:00:20, CAM-100, 1.2.3, lobby, admin, Secret12",
+            "192.0.2.23, 02:00:00:00:00:23, CAM-100, 1.2.3, hall, admin, Secret12",
+            "192.0.2.24, 02:00:00:00:00:24, PTZ-200, 2.0.1, gate, admin, Secret12, ptz",
+            "192.0.2.25, 02:00:00:00:00:25, MULTI-400, 1.0.7, yard, admin, Secret12, , 3");
 
         public void Dispose()
         {
-            Environment.SetEnvironmentVariable("UNIFYTOOL_CAMERAS", null);
-            Directory.Delete(folder, true);
+            simulated.Dispose();
         }
 
         private static Device LoggedIn(string mac, string ip)
         {
-            var dev = new Device { MacAddr = mac, IpAddr = ip };
-            Assert.Equal(0, dev.Login("admin", "Secret12", true));
+            Device dev = SimulatedCameras.LoggedIn(mac, ip);
             dev.GetProfile();
             return dev;
         }
