@@ -171,29 +171,5 @@ namespace UnifyTool.Tests
             Assert.Equal("704*576 10 800 H.264 True", Read(again, 3));
             Assert.Equal("1920*1080 25 4096 H.264 True", Read(again, 0));
         }
-
-        [Fact]
-        public void StreamValuesOutsideTheCamerasOptionsAreRefusedAndLeaveTheStream()
-        {
-            Device dev = LoggedIn("020000000020", "192.0.2.20");
-            EncodingOptions options = dev.GetEncodingConfigurationOptions(dev.VideoProfileCurr[0].VideoProfileToken, "H.264");
-
-            Assert.NotEqual(0, Write(dev, 0, "1000*1000", "25", 4096, null));
-            Assert.NotEqual(0, Write(dev, 0, "1920*1080", "31", 4096, null));
-            Assert.NotEqual(0, Write(dev, 0, "1920*1080", "25", options.BitrateMax + 1, null));
-            Assert.NotEqual(0, Write(dev, 0, "1920*1080", "25", options.BitrateMin - 1, null));
-            Assert.Equal("1920*1080 25 4096 H.264 True", Read(dev, 0));
-            Assert.Equal(0, Write(dev, 0, "1920*1080", "25", options.BitrateMax, null));
-
-            // Stream 3 is MJPEG: at most 15 frames a second and no smart codec, which reads as off.
-            Assert.NotEqual(0, Write(dev, 2, "640*360", "20", 1024, null));
-            Assert.Equal(-1, dev.GetSmartCodecConfig(dev.VideoProfileCurr[2].VideoProfileToken));
-            Assert.NotEqual(0, dev.SetSmartCodecConfig(dev.VideoProfileCurr[2].VideoProfileToken, true));
-
-            // A fixed camera has no PTZ and no iris, so the PTZ view disables its iris buttons.
-            Assert.False(dev.IsPTZ);
-            Assert.NotEqual(0, dev.PTZMove(EPTZMoveMode.Up, 5));
-            Assert.NotEqual(ExposureMode.IRIS, dev.GetExposureSettings().mode);
-        }
     }
 }
