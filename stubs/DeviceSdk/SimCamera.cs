@@ -168,13 +168,16 @@ namespace DeviceCLR
             Ntp = new NTPCfg { _dhcp = false, _ntpServer = "" };
             NetFailure = new NetworkFailure { bEnable = false, interval = 10, strHostIP = "" };
             Https = new HttpsMode { port = 443, mode = 0, onvifMode = 0, streamMode = 0 };
+            // Each video source holds its fixed five motion windows, and the camera five cell
+            // windows: the motion editor shows five zones and, on firmware not starting with "HW",
+            // modifies these and creates none.
             MotionRules.Clear();
             foreach (string token in MotionTokens)
             {
-                MotionRules[token] = new List<MotionRegion> { FullFrameRule("MotionRule1") };
+                MotionRules[token] = Enumerable.Range(1, 5).Select(n => FullFrameRule("MotionRule" + n)).ToList();
             }
             CellRules.Clear();
-            CellRules.Add(FullFrameRule("CellMotion1"));
+            CellRules.AddRange(Enumerable.Range(1, 5).Select(n => FullFrameRule("CellMotion" + n)));
             SmRules.Clear();
         }
 

@@ -152,6 +152,25 @@ namespace UnifyTool.Tests
         }
 
         [Fact]
+        public void OnNonHwFirmwareEachOfTheFiveZonesIsARuleTheEditorLoadsAndModifies()
+        {
+            var dev = LoggedIn("020000000020", "192.0.2.20");
+            string token = dev.GetMotionToken()[0];
+            int cellResult = -1;
+
+            foreach (string name in dev.GetMotionRuleName(token).Take(5))
+            {
+                dev.ModifyMotionRule(token, dev.GetMotionRuleByName(token, name), out int result);
+                Assert.Equal(0, result);
+            }
+            foreach (string name in dev.GetCellMotionRuleName().Take(5))
+            {
+                dev.ModifyCellMotionRule(dev.GetCellMotionRuleByName(name), ref cellResult);
+                Assert.Equal(0, cellResult);
+            }
+        }
+
+        [Fact]
         public void EachSensorOfAMultisensorCameraKeepsItsOwnRegions()
         {
             var dev = LoggedIn("020000000022", "192.0.2.22");

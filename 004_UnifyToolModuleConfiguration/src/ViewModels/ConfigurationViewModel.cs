@@ -519,14 +519,16 @@ namespace UnifyTool.Module.Configuration.ViewModels
             }
             else if (tokens != null && tokens.Length > 1)
             {
-                // Two or three tokens: one editor per channel, each with its token's rules.
+                // Two or three tokens: one editor per channel, each with its token's rules, cut to
+                // the first five unless the firmware starts with "HW", as for one token below.
+                int ruleCount = motionDevice.IsVVTKFirmware(motionDevice.FirmwareVersion) == false ? 6 : 5;
                 var vmMultiCh = new MotionRegionMultiChTabViewModel(motionDevice, MotionRegionType.Video);
                 vmMultiCh.SetTokens(tokens);
-                vmMultiCh.FirstMotionView.RuleNames = motionDevice.GetMotionRuleName(tokens[0]);
-                vmMultiCh.SecondMotionView.RuleNames = motionDevice.GetMotionRuleName(tokens[1]);
+                vmMultiCh.FirstMotionView.RuleNames = motionDevice.GetMotionRuleName(tokens[0]).Take(ruleCount).ToArray();
+                vmMultiCh.SecondMotionView.RuleNames = motionDevice.GetMotionRuleName(tokens[1]).Take(ruleCount).ToArray();
                 if (tokens.Length > 2)
                 {
-                    vmMultiCh.ThirdMotionView.RuleNames = motionDevice.GetMotionRuleName(tokens[2]);
+                    vmMultiCh.ThirdMotionView.RuleNames = motionDevice.GetMotionRuleName(tokens[2]).Take(ruleCount).ToArray();
                 }
                 vmMultiCh.SelectedIndex = 0;
                 vmMotion = vmMultiCh;

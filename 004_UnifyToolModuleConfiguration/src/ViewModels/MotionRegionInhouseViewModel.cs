@@ -21,6 +21,7 @@ using System.Reflection;
 using System.Windows.Controls;
 
 using System.Windows.Media;
+using System.Windows.Media.Imaging;
 
 namespace UnifyTool.Module.Configuration.ViewModels
 {
@@ -2261,8 +2262,22 @@ namespace UnifyTool.Module.Configuration.ViewModels
             CurSelIndex = 0;
             _locView.cboSelRegion.SelectedIndex = CurSelIndex;
 
-            // Native handle of the video panel; Timer_Tick passes it to StartPlayLiveVW.
+            // Native handle of the video panel. WPF cannot draw the zones over a native window,
+            // so Timer_Tick plays the live video into dtRgbData, which paints it as BackImage.
             _showhwnd = _locView.pl_Content.Handle;
+            dtRgbData = (data, width, height) => _locView.Dispatcher.Invoke(() =>
+            {
+                if (bisexit)
+                {
+                    return;
+                }
+                var bitmap = BackImage?.ImageSource as WriteableBitmap;
+                if (bitmap == null || bitmap.PixelWidth != width || bitmap.PixelHeight != height)
+                {
+                    BackImage = new ImageBrush(bitmap = new WriteableBitmap(width, height, 96, 96, PixelFormats.Bgr32, null));
+                }
+                bitmap.WritePixels(new Int32Rect(0, 0, width, height), data, width * 4, 0);
+            });
 
             //显示视频的时候会卡，所以设置慢点显示;
             
@@ -4929,7 +4944,7 @@ namespace UnifyTool.Module.Configuration.ViewModels
 
         /// <summary>
         /// Runs once. After the 1000 ms check passes, it loads the rules, restarts the live video
-        /// in _showhwnd and disables its own timer.
+        /// into dtRgbData and disables its own timer.
         /// </summary>
         private void Timer_Tick(object sender, EventArgs e)
         {
@@ -4942,7 +4957,7 @@ namespace UnifyTool.Module.Configuration.ViewModels
                     //先关闭显示，然后再开始显示;
                     this._currentDevice.StopPlayLiveVm(0);
                     System.Threading.Thread.Sleep(1);
-                    this._currentDevice.StartPlayLiveVW(0,_showhwnd);
+                    this._currentDevice.StartPlayLiveVW(0, dtRgbData);
                     this._bIsShow = true;
                     bisexit = false;
                 }

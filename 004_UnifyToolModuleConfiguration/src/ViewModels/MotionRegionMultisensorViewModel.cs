@@ -14,6 +14,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
+using System.Windows.Media.Imaging;
 using UnifyTool.Module.BasicSetting;
 using UnifyTool.Module.BasicSetting.Views;
 using UnifyTool.Module.BasicSetting.Log;
@@ -607,6 +608,16 @@ namespace UnifyTool.Module.Configuration.ViewModels
             }
         }
         private IntPtr _showhwnd;
+        private StreamCLR.OnRGBDataReady dtRgbData;
+        private ImageBrush _backImg;
+        /// <summary>
+        /// The live picture, shown under the zones.
+        /// </summary>
+        public ImageBrush BackImage
+        {
+            get { return _backImg; }
+            set { _backImg = value; OnPropertyChanged("BackImage"); }
+        }
         private PointCollection _linePoints;
         public PointCollection Points
         {
@@ -1455,8 +1466,22 @@ namespace UnifyTool.Module.Configuration.ViewModels
             CurActIndex = -1;
             CurSelIndex = 0;
             locView.cboSelRegion.SelectedIndex = CurSelIndex;
-            // Live video is played into this window handle.
+            // Native handle of the video panel. WPF cannot draw the zones over a native window,
+            // so Timer_Tick plays the live video into dtRgbData, which paints it as BackImage.
             _showhwnd = locView.pl_Content.Handle;
+            dtRgbData = (data, width, height) => locView.Dispatcher.Invoke(() =>
+            {
+                if (bisexit)
+                {
+                    return;
+                }
+                var bitmap = BackImage?.ImageSource as WriteableBitmap;
+                if (bitmap == null || bitmap.PixelWidth != width || bitmap.PixelHeight != height)
+                {
+                    BackImage = new ImageBrush(bitmap = new WriteableBitmap(width, height, 96, 96, PixelFormats.Bgr32, null));
+                }
+                bitmap.WritePixels(new Int32Rect(0, 0, width, height), data, width * 4, 0);
+            });
 
             // As a tab sub-view the timer is not started here; OnShowView starts it instead.
             if (!IsTabSubView)
@@ -2991,7 +3016,7 @@ namespace UnifyTool.Module.Configuration.ViewModels
 
         /// <summary>
         /// Acts once: after at least 1000 ms since _start it loads the zones, restarts live video
-        /// for CurShowIndex in the panel and stops the timer. Earlier ticks do nothing.
+        /// for CurShowIndex into dtRgbData and stops the timer. Earlier ticks do nothing.
         /// </summary>
         private void Timer_Tick(object sender, EventArgs e)
         {
@@ -3002,7 +3027,7 @@ namespace UnifyTool.Module.Configuration.ViewModels
                 if (_currentDevice != null)
                 {
                     _currentDevice.StopPlayLiveVm(CurShowIndex, _showhwnd);
-                    _currentDevice.StartPlayLiveVW(CurShowIndex, _showhwnd);
+                    _currentDevice.StartPlayLiveVW(CurShowIndex, dtRgbData);
                     _bIsShow = true;
                     bisexit = false;
                 }

@@ -1772,8 +1772,8 @@ namespace UnifyTool.Module.Configuration.ViewModels
             CurSelIndex = 0;
             _locView.cboSelRegion.SelectedIndex = CurSelIndex;
 
-            // Native window handle of the content panel; StartPlayLiveVW later renders the live
-            // stream into it.
+            // Native window handle of the content panel. The live stream is not played into it,
+            // since WPF cannot draw the zones over a native window: Timer_Tick hands dtRgbData.
             _showhwnd = _locView.pl_Content.Handle;
             if (!IsTabSubView)
             {
@@ -3952,8 +3952,8 @@ namespace UnifyTool.Module.Configuration.ViewModels
 
         /// <summary>
         /// Delayed start after the view is shown. Loads the rules, restarts live stream
-        /// CurShowIndex into _showhwnd and re-enables frame drawing, then stops its timer so it
-        /// runs only once.
+        /// CurShowIndex with its frames going to OnRGBDataBack (painted as BackImage under the
+        /// zones) and re-enables frame drawing, then stops its timer so it runs only once.
         /// </summary>
         private void Timer_Tick(object sender, EventArgs e)
         {
@@ -3968,11 +3968,11 @@ namespace UnifyTool.Module.Configuration.ViewModels
 
             if (_currentDevice != null)
             {
-                // Stops the stream before starting it again with this view's panel handle, with a 1
-                // ms pause in between.
+                // Stops the stream before starting it again with this view's frame callback, with a
+                // 1 ms pause in between.
                 _currentDevice.StopPlayLiveVm(CurShowIndex);
                 Thread.Sleep(1);
-                _currentDevice.StartPlayLiveVW(CurShowIndex, _showhwnd);
+                _currentDevice.StartPlayLiveVW(CurShowIndex, dtRgbData);
                 _bIsShow = true;
 
                 bisexit = false;
