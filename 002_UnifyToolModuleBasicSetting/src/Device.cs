@@ -777,18 +777,6 @@ namespace UnifyTool.Module.BasicSetting
         }
 
         /// <summary>
-        /// The computer address discovery uses, to tell whether the camera is on its subnet.
-        /// </summary>
-        private static string LocalIP
-        {
-            get
-            {
-                string ip = Discover.GetInstance().CurrIP;
-                return string.IsNullOrEmpty(ip) ? Discover.GetInstance().GetLocalIP() : ip;
-            }
-        }
-
-        /// <summary>
         /// Takes what discovery reports: address, MAC, model, DHCP, subnet and factory default.
         /// </summary>
         internal void Update(DeviceItem item)
@@ -813,8 +801,7 @@ namespace UnifyTool.Module.BasicSetting
         {
             string model, firmware, hostName;
             bool ptz;
-            int channels;
-            if (Session.GetDeviceInformation(out model, out firmware, out hostName, out ptz, out channels))
+            if (Session.GetDeviceInformation(out model, out firmware, out hostName, out ptz))
             {
                 Model = model;
                 FirmwareVersion = firmware;
@@ -927,7 +914,7 @@ namespace UnifyTool.Module.BasicSetting
         /// </summary>
         public int GetStateDevice()
         {
-            DeviceItem item = Session.GetDeviceItem(LocalIP);
+            DeviceItem item = Session.GetDeviceItem(Discover.GetInstance().LocalIP);
             if (item == null)
             {
                 Status = false;
@@ -945,7 +932,7 @@ namespace UnifyTool.Module.BasicSetting
         public void RefreshDevice()
         {
             ONVIFDevice session = Session;
-            DeviceItem item = session.GetDeviceItem(LocalIP);
+            DeviceItem item = session.GetDeviceItem(Discover.GetInstance().LocalIP);
             if (item == null)
             {
                 Status = false;
@@ -1010,7 +997,7 @@ namespace UnifyTool.Module.BasicSetting
         {
             ONVIFDevice session = Session;
             session.UserName = LoginName;
-            int result = session.SetDiffSubnetCfg(localIp, localMac, dhcp, ip, subnetMask, gateway, pwd);
+            int result = session.SetDiffSubnetCfg(dhcp, ip, subnetMask, gateway, pwd);
             if (result == 0)
             {
                 IsDhcp = dhcp;
@@ -1233,12 +1220,12 @@ namespace UnifyTool.Module.BasicSetting
 
         public int PTZGotoHome(PtzSpeed speed)
         {
-            return Session.PTZGotoHome(speed);
+            return Session.PTZGotoHome();
         }
 
         public int PTZGotoPreset(string preset, PtzSpeed speed)
         {
-            return Session.PTZGotoPreset(preset, speed);
+            return Session.PTZGotoPreset(preset);
         }
 
         public int PTZGotoPatrol(string patrol)
@@ -1271,7 +1258,7 @@ namespace UnifyTool.Module.BasicSetting
         /// </summary>
         public int PTZSetFocus(EFocusMoveMode mode, int speed, int position)
         {
-            return Session.PTZSetFocus(mode, speed, position);
+            return Session.PTZSetFocus(speed, position);
         }
 
         public int PTZStopFocus()
@@ -1413,7 +1400,7 @@ namespace UnifyTool.Module.BasicSetting
         /// </summary>
         public int ActiveVAPackage(string packageGuid, string license)
         {
-            return Session.ActiveVAPackage(packageGuid, license);
+            return Session.ActiveVAPackage(packageGuid);
         }
 
         /// <summary>

@@ -200,22 +200,11 @@ namespace UnifyTool.Module.BasicSetting
                 DeviceItem[] items = DeviceSearch.Search(LocalIP);
                 lock (lockObj)
                 {
-                    foreach (Device dev in devList)
-                    {
-                        DeviceItem item = items.FirstOrDefault(i => i._Mac.ToUpper() == dev.MacAddrUpper);
-                        if (item != null)
-                        {
-                            dev.Update(item);
-                        }
-                        else
-                        {
-                            dev.Status = false;
-                        }
-                    }
+                    UpdateDevices(devList, items);
                 }
-                UpdateDeviceList(items);
+                UpdateDevices(DeviceList.devList.ToList(), items);
                 devRunning = false;
-                Raise(ScanNetworkOrRefreshFinished, null, devList.Count);
+                ScanNetworkOrRefreshFinished?.Invoke(null, devList.Count);
             }) { IsBackground = true, Name = "Discover" }.Start();
         }
 
@@ -253,7 +242,7 @@ namespace UnifyTool.Module.BasicSetting
                     }
                 }
                 found.Add(dev);
-                Raise(ScanNetworkOrRefreshFinished, dev, found.Count);
+                ScanNetworkOrRefreshFinished?.Invoke(dev, found.Count);
             }
             if (stopping)
             {
@@ -268,14 +257,10 @@ namespace UnifyTool.Module.BasicSetting
                     devList[i].ID = i + 1;
                 }
             }
-            UpdateDeviceList(items);
+            UpdateDevices(DeviceList.devList.ToList(), items);
             devRunning = false;
-            Raise(ScanNetworkOrRefreshFinished, null, found.Count);
-            DiscoverFinished finished = ScanNetworkFinished;
-            if (finished != null)
-            {
-                finished();
-            }
+            ScanNetworkOrRefreshFinished?.Invoke(null, found.Count);
+            ScanNetworkFinished?.Invoke();
         }
 
         /// <summary>
@@ -318,12 +303,12 @@ namespace UnifyTool.Module.BasicSetting
         }
 
         /// <summary>
-        /// Brings the program's devices (DeviceList.devList) up to what the search saw: a camera
-        /// that answered takes its address and state, one that did not is offline.
+        /// Brings the devices up to what the search saw: a camera that answered takes its address
+        /// and state, one that did not is offline.
         /// </summary>
-        private static void UpdateDeviceList(DeviceItem[] items)
+        private static void UpdateDevices(IEnumerable<Device> devices, DeviceItem[] items)
         {
-            foreach (Device dev in DeviceList.devList.ToList())
+            foreach (Device dev in devices)
             {
                 DeviceItem item = items.FirstOrDefault(i => i._Mac.ToUpper() == dev.MacAddrUpper);
                 if (item != null)
@@ -334,14 +319,6 @@ namespace UnifyTool.Module.BasicSetting
                 {
                     dev.Status = false;
                 }
-            }
-        }
-
-        private void Raise(DiscoverFinishedHandler handler, object sender, int count)
-        {
-            if (handler != null)
-            {
-                handler(sender, count);
             }
         }
 
@@ -408,14 +385,10 @@ namespace UnifyTool.Module.BasicSetting
                         devList.Add(dev);
                         dev.ID = devList.Count;
                     }
-                    Raise(ScanFileNetworkOrRefreshFinished, dev, devList.Count);
+                    ScanFileNetworkOrRefreshFinished?.Invoke(dev, devList.Count);
                 }
                 devRunning = false;
-                DiscoverFinished finished = ScanFileNetworkFinished;
-                if (finished != null)
-                {
-                    finished();
-                }
+                ScanFileNetworkFinished?.Invoke();
             }) { IsBackground = true, Name = "DiscoverUpload" }.Start();
         }
 
@@ -426,7 +399,7 @@ namespace UnifyTool.Module.BasicSetting
         /// <summary>
         /// CurrIP, or the computer's address when none is chosen.
         /// </summary>
-        private string LocalIP
+        internal string LocalIP
         {
             get { return string.IsNullOrEmpty(CurrIP) ? GetLocalIP() : CurrIP; }
         }

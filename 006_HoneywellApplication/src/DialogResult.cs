@@ -3,7 +3,7 @@ namespace Honeywell.Application
     /// <summary>
     /// Answer a dialog hands back through IDialogParentScreen.SetDialogResult. Names that the
     /// screens and their callers use for the same answer share one value: a screen that returns
-    /// Ok, SUCCESS, Accept or Apply is read as OK, and Canceled as Cancel.
+    /// Ok, SUCCESS or Accept is read as OK, and Canceled as Cancel.
     /// </summary>
     public enum DialogResult
     {
@@ -12,7 +12,6 @@ namespace Honeywell.Application
         Ok = OK,
         SUCCESS = OK,
         Accept = OK,
-        Apply = OK,
         Cancel,
         Canceled = Cancel,
         Yes,

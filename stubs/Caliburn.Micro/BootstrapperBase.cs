@@ -10,7 +10,7 @@ namespace Caliburn.Micro
 {
     /// <summary>
     /// Starts the framework: Initialize runs StartRuntime, which fills AssemblySource from
-    /// SelectAssemblies, runs Configure and points IoC at GetInstance, GetAllInstances and BuildUp.
+    /// SelectAssemblies, runs Configure and points IoC at GetInstance.
     /// With useApplication, the running Application's Startup, Exit and unhandled dispatcher
     /// exceptions go to OnStartup, OnExit and OnUnhandledException.
     /// </summary>
@@ -51,8 +51,6 @@ namespace Caliburn.Micro
             Configure();
 
             IoC.GetInstance = GetInstance;
-            IoC.GetAllInstances = GetAllInstances;
-            IoC.BuildUp = BuildUp;
         }
 
         protected virtual void Configure()

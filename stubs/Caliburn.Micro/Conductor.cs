@@ -66,11 +66,6 @@ namespace Caliburn.Micro
             ChangeActiveItem(item, true);
         }
 
-        public IEnumerable<T> GetChildren()
-        {
-            return ActiveItem == null ? Enumerable.Empty<T>() : new[] { ActiveItem };
-        }
-
         public class Collection
         {
             /// <summary>

@@ -16,8 +16,6 @@ namespace Caliburn.Micro
     /// </summary>
     public class ElementConvention
     {
-        public Type ElementType { get; set; }
-
         public Func<DependencyObject, DependencyProperty> GetBindableProperty { get; set; }
     }
 
@@ -41,7 +39,7 @@ namespace Caliburn.Micro
 
         private static void AddConvention<T>(DependencyProperty property)
         {
-            Conventions[typeof(T)] = new ElementConvention { ElementType = typeof(T), GetBindableProperty = element => property };
+            Conventions[typeof(T)] = new ElementConvention { GetBindableProperty = element => property };
         }
 
         /// <summary>

@@ -7,8 +7,6 @@ namespace Caliburn.Micro
     {
         void Info(string format, params object[] args);
 
-        void Warn(string format, params object[] args);
-
         void Error(Exception exception);
     }
 
@@ -24,10 +22,6 @@ namespace Caliburn.Micro
         private class NullLogger : ILog
         {
             public void Info(string format, params object[] args)
-            {
-            }
-
-            public void Warn(string format, params object[] args)
             {
             }
 

@@ -52,7 +52,7 @@ namespace Caliburn.Micro
         /// <summary>
         /// Removes the entries of the service under the key, or under any key when key is null.
         /// </summary>
-        public void UnregisterHandler(Type service, string key)
+        internal void UnregisterHandler(Type service, string key)
         {
             lock (_entries)
             {
@@ -108,7 +108,7 @@ namespace Caliburn.Micro
             }
         }
 
-        protected object BuildInstance(Type type)
+        private object BuildInstance(Type type)
         {
             var constructor = type.GetConstructors()
                 .OrderByDescending(c => c.GetParameters().Length)

@@ -62,7 +62,7 @@ namespace Caliburn.Micro
         /// The view for a model: the view the screen already has under this context when it is
         /// not a window and is placed nowhere or at displayLocation, else a new one.
         /// </summary>
-        public static UIElement LocateForModel(object model, DependencyObject displayLocation, object context)
+        internal static UIElement LocateForModel(object model, DependencyObject displayLocation, object context)
         {
             if ((model as Screen)?.GetView(context) is UIElement cached && IsFree(cached, displayLocation))
                 return cached;

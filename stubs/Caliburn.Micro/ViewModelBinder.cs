@@ -142,11 +142,6 @@ namespace Caliburn.Micro
         }
 
         /// <summary>
-        /// Buttons and menu items call the method on Click, selectors on SelectionChanged, other
-        /// elements on a left mouse click. Parameters take the event arguments, the element or its
-        /// DataContext by type.
-        /// </summary>
-        /// <summary>
         /// The view model bound to the nearest view around the element, as an action bubbles up to
         /// its view's model whatever DataContext the element has.
         /// </summary>
@@ -162,6 +157,11 @@ namespace Caliburn.Micro
             return null;
         }
 
+        /// <summary>
+        /// Buttons and menu items call the method on Click, selectors on SelectionChanged, other
+        /// elements on a left mouse click. Parameters take the event arguments, the element or its
+        /// DataContext by type.
+        /// </summary>
         private static void AttachAction(FrameworkElement element, MethodInfo method)
         {
             Action<object> invoke = args =>

@@ -18,7 +18,7 @@ namespace DeviceCLR
     {
         public const int NotInitialized = -3;
         public const int NotAnswering = -5;
-        public const int NotTrusted = -6;
+        private const int NotTrusted = -6;
 
         private static bool verifyHttps;
         private static readonly List<string> trustedCAs = new List<string>();
@@ -115,18 +115,15 @@ namespace DeviceCLR
         /// </summary>
         public int SignCertificate(byte[] pkcs, string password, int days)
         {
-            SimCamera camera;
-            int result = Check(out camera);
-            if (result != 0)
+            return Call(camera =>
             {
+                int result = camera.IssueCertificate(pkcs, password, days);
+                if (result == 0)
+                {
+                    Trust(Certificates.Open(pkcs, password));
+                }
                 return result;
-            }
-            result = camera.IssueCertificate(pkcs, password, days);
-            if (result == 0)
-            {
-                Trust(Certificates.Open(pkcs, password));
-            }
-            return result;
+            });
         }
 
         /// <summary>
@@ -134,8 +131,7 @@ namespace DeviceCLR
         /// </summary>
         public X509Certificate2 GetCertificate()
         {
-            SimCamera camera;
-            return Check(out camera) == 0 ? camera.Certificate : null;
+            return Read(camera => camera.Certificate);
         }
 
         #endregion
@@ -152,15 +148,13 @@ namespace DeviceCLR
         }
 
         /// <summary>
-        /// Model, firmware, host name, PTZ and channel count; false when the camera does not
-        /// answer.
+        /// Model, firmware, host name and PTZ; false when the camera does not answer.
         /// </summary>
-        public bool GetDeviceInformation(out string model, out string firmware, out string hostName, out bool ptz, out int channels)
+        public bool GetDeviceInformation(out string model, out string firmware, out string hostName, out bool ptz)
         {
             SimCamera camera = Camera;
             model = firmware = hostName = null;
             ptz = false;
-            channels = 0;
             if (camera == null)
             {
                 return false;
@@ -171,7 +165,6 @@ namespace DeviceCLR
                 firmware = camera.Firmware;
                 hostName = camera.HostName;
                 ptz = camera.Ptz;
-                channels = camera.Channels;
             }
             return true;
         }
@@ -185,13 +178,11 @@ namespace DeviceCLR
         /// </summary>
         public int Login()
         {
-            SimCamera camera;
-            int result = Check(out camera);
-            if (result == 0)
+            return Call(camera =>
             {
                 camera.Log("Login: " + UserName);
-            }
-            return result;
+                return 0;
+            });
         }
 
         /// <summary>
@@ -205,17 +196,15 @@ namespace DeviceCLR
 
         public int ModifyPassword(string newPassword)
         {
-            SimCamera camera;
-            int result = Check(out camera);
-            if (result == 0)
+            return Call(camera =>
             {
-                result = camera.ChangePassword(newPassword);
+                int result = camera.ChangePassword(newPassword);
                 if (result == 0)
                 {
                     Password = newPassword;
                 }
-            }
-            return result;
+                return result;
+            });
         }
 
         /// <summary>
@@ -235,11 +224,20 @@ namespace DeviceCLR
             return camera.Authenticate(UserName, Password);
         }
 
-        #endregion
+        /// <summary>
+        /// Runs a call on the camera once the check passes; else the check's code.
+        /// </summary>
+        private int Call(Func<SimCamera, int> call)
+        {
+            SimCamera camera;
+            int result = Check(out camera);
+            return result != 0 ? result : call(camera);
+        }
 
-        #region network
-
-        public NetWorkCfg GetNetworkConfig()
+        /// <summary>
+        /// Reads from the camera, under its lock, once the check passes; else null.
+        /// </summary>
+        private T Read<T>(Func<SimCamera, T> read) where T : class
         {
             SimCamera camera;
             if (Check(out camera) != 0)
@@ -248,22 +246,29 @@ namespace DeviceCLR
             }
             lock (camera)
             {
-                return new NetWorkCfg { _dhcp = camera.Dhcp, _ip = camera.Ip, _subnetMask = camera.Mask, _defaultGateWay = camera.Gateway };
+                return read(camera);
             }
+        }
+
+        #endregion
+
+        #region network
+
+        public NetWorkCfg GetNetworkConfig()
+        {
+            return Read(camera => new NetWorkCfg { _dhcp = camera.Dhcp, _ip = camera.Ip, _subnetMask = camera.Mask, _defaultGateWay = camera.Gateway });
         }
 
         public int SetNetworkConfig(NetWorkCfg cfg)
         {
-            SimCamera camera;
-            int result = Check(out camera);
-            return result != 0 ? result : cfg == null ? SimCamera.Fail : camera.SetNetwork(cfg._dhcp, cfg._ip, cfg._subnetMask, cfg._defaultGateWay);
+            return Call(camera => cfg == null ? SimCamera.Fail : camera.SetNetwork(cfg._dhcp, cfg._ip, cfg._subnetMask, cfg._defaultGateWay));
         }
 
         /// <summary>
         /// Sets the address of a camera on another subnet: the request goes by multicast to the
-        /// camera's MAC from the computer at localIp/localMac, with the camera's password.
+        /// camera's MAC, with the camera's password.
         /// </summary>
-        public int SetDiffSubnetCfg(string localIp, string localMac, bool dhcp, string newIp, string mask, string gateway, string password)
+        public int SetDiffSubnetCfg(bool dhcp, string newIp, string mask, string gateway, string password)
         {
             SimCamera camera = Camera;
             if (camera == null)
@@ -276,29 +281,17 @@ namespace DeviceCLR
 
         public DNSCfg GetDNS()
         {
-            SimCamera camera;
-            if (Check(out camera) != 0)
-            {
-                return null;
-            }
-            lock (camera)
-            {
-                return new DNSCfg { _dhcp = camera.Dns._dhcp, _primaryDNS = camera.Dns._primaryDNS, _secondaryDNS = camera.Dns._secondaryDNS };
-            }
+            return Read(camera => new DNSCfg { _dhcp = camera.Dns._dhcp, _primaryDNS = camera.Dns._primaryDNS, _secondaryDNS = camera.Dns._secondaryDNS });
         }
 
         public int SetDNS(DNSCfg cfg)
         {
-            SimCamera camera;
-            int result = Check(out camera);
-            return result != 0 ? result : camera.SetDns(cfg);
+            return Call(camera => camera.SetDns(cfg));
         }
 
         public int SetHostName(string name)
         {
-            SimCamera camera;
-            int result = Check(out camera);
-            return result != 0 ? result : camera.SetHostName(name);
+            return Call(camera => camera.SetHostName(name));
         }
 
         #endregion
@@ -307,55 +300,32 @@ namespace DeviceCLR
 
         public SYS_TIME GetSysTime()
         {
-            SimCamera camera;
-            return Check(out camera) != 0 ? null : camera.GetTime();
+            return Read(camera => camera.GetTime());
         }
 
         public int SetSysTime(SYS_TIME time, bool manual)
         {
-            SimCamera camera;
-            int result = Check(out camera);
-            return result != 0 ? result : camera.SetTime(time, manual);
+            return Call(camera => camera.SetTime(time, manual));
         }
 
         public NTPCfg GetNTP()
         {
-            SimCamera camera;
-            if (Check(out camera) != 0)
-            {
-                return null;
-            }
-            lock (camera)
-            {
-                return new NTPCfg { _dhcp = camera.Ntp._dhcp, _ntpServer = camera.Ntp._ntpServer };
-            }
+            return Read(camera => new NTPCfg { _dhcp = camera.Ntp._dhcp, _ntpServer = camera.Ntp._ntpServer });
         }
 
         public int SetNTP(NTPCfg ntp)
         {
-            SimCamera camera;
-            int result = Check(out camera);
-            return result != 0 ? result : camera.SetNtp(ntp);
+            return Call(camera => camera.SetNtp(ntp));
         }
 
         public NetworkFailure GetNetworkFailure()
         {
-            SimCamera camera;
-            if (Check(out camera) != 0)
-            {
-                return null;
-            }
-            lock (camera)
-            {
-                return new NetworkFailure { bEnable = camera.NetFailure.bEnable, interval = camera.NetFailure.interval, strHostIP = camera.NetFailure.strHostIP };
-            }
+            return Read(camera => new NetworkFailure { bEnable = camera.NetFailure.bEnable, interval = camera.NetFailure.interval, strHostIP = camera.NetFailure.strHostIP });
         }
 
         public int SetNetworkFailure(NetworkFailure value)
         {
-            SimCamera camera;
-            int result = Check(out camera);
-            return result != 0 ? result : camera.SetNetworkFailure(value);
+            return Call(camera => camera.SetNetworkFailure(value));
         }
 
         /// <summary>
@@ -371,37 +341,25 @@ namespace DeviceCLR
 
         public int SetVideoFormat(bool pal)
         {
-            SimCamera camera;
-            int result = Check(out camera);
-            if (result == 0)
+            return Call(camera =>
             {
                 lock (camera)
                 {
                     camera.Pal = pal;
                 }
                 camera.Log("Video format " + (pal ? "PAL" : "NTSC"));
-            }
-            return result;
+                return 0;
+            });
         }
 
         public HttpsMode GetHttpsSettings()
         {
-            SimCamera camera;
-            if (Check(out camera) != 0)
-            {
-                return null;
-            }
-            lock (camera)
-            {
-                return new HttpsMode { port = camera.Https.port, mode = camera.Https.mode, onvifMode = camera.Https.onvifMode, streamMode = camera.Https.streamMode };
-            }
+            return Read(camera => new HttpsMode { port = camera.Https.port, mode = camera.Https.mode, onvifMode = camera.Https.onvifMode, streamMode = camera.Https.streamMode });
         }
 
         public int SetHttpsSettings(HttpsMode mode)
         {
-            SimCamera camera;
-            int result = Check(out camera);
-            return result != 0 ? result : camera.SetHttps(mode);
+            return Call(camera => camera.SetHttps(mode));
         }
 
         #endregion
@@ -410,15 +368,7 @@ namespace DeviceCLR
 
         public VideoProfile[] GetProfiles()
         {
-            SimCamera camera;
-            if (Check(out camera) != 0)
-            {
-                return null;
-            }
-            lock (camera)
-            {
-                return camera.Profiles.Select(p => new VideoProfile { VideoProfileName = p.Name, VideoProfileToken = p.Token }).ToArray();
-            }
+            return Read(camera => camera.Profiles.Select(p => new VideoProfile { VideoProfileName = p.Name, VideoProfileToken = p.Token }).ToArray());
         }
 
         /// <summary>
@@ -426,35 +376,26 @@ namespace DeviceCLR
         /// </summary>
         public string[] GetEncodingOptions(string token)
         {
-            SimCamera camera;
-            return Check(out camera) != 0 || camera.FindProfile(token) == null ? null : camera.GetEncodings();
+            return Read(camera => camera.FindProfile(token) == null ? null : camera.GetEncodings());
         }
 
         public EncodingOptions GetEncodingConfigurationOptions(string token, string encoding)
         {
-            SimCamera camera;
-            return Check(out camera) != 0 || camera.FindProfile(token) == null ? null : camera.GetOptions(encoding);
+            return Read(camera => camera.FindProfile(token) == null ? null : camera.GetOptions(encoding));
         }
 
         public EncodingConfiguration GetVideoEncodingConfiguration(string token)
         {
-            SimCamera camera;
-            if (Check(out camera) != 0)
-            {
-                return null;
-            }
-            lock (camera)
+            return Read(camera =>
             {
                 SimProfile p = camera.FindProfile(token);
                 return p == null ? null : new EncodingConfiguration { EncodingType = p.Encoding, width = p.Width, heigh = p.Height, FrameRate = p.FrameRate, Bitrate = p.Bitrate };
-            }
+            });
         }
 
         public int SetVideoEncodingConfiguration(string token, EncodingConfiguration config)
         {
-            SimCamera camera;
-            int result = Check(out camera);
-            return result != 0 ? result : camera.SetEncoding(token, config);
+            return Call(camera => camera.SetEncoding(token, config));
         }
 
         /// <summary>
@@ -462,16 +403,12 @@ namespace DeviceCLR
         /// </summary>
         public int GetSmartCodecConfig(string token)
         {
-            SimCamera camera;
-            int result = Check(out camera);
-            return result != 0 ? result : camera.GetSmartCodec(token);
+            return Call(camera => camera.GetSmartCodec(token));
         }
 
         public int SetSmartCodecConfig(string token, bool on)
         {
-            SimCamera camera;
-            int result = Check(out camera);
-            return result != 0 ? result : camera.SetSmartCodec(token, on);
+            return Call(camera => camera.SetSmartCodec(token, on));
         }
 
         /// <summary>
@@ -507,27 +444,24 @@ namespace DeviceCLR
 
         private int Start(int index, OnRGBDataReady callback, IntPtr window)
         {
-            SimCamera camera;
-            int result = Check(out camera);
-            if (result != 0)
+            return Call(camera =>
             {
-                return result;
-            }
-            SimProfile profile;
-            lock (camera)
-            {
-                profile = index >= 0 && index < camera.Profiles.Count ? camera.Profiles[index] : null;
-            }
-            if (profile == null)
-            {
-                return SimCamera.Fail;
-            }
-            lock (streams)
-            {
-                StopPlayLiveVm(index);
-                streams[index] = new LiveStream(camera, profile, callback, window);
-            }
-            return 0;
+                SimProfile profile;
+                lock (camera)
+                {
+                    profile = index >= 0 && index < camera.Profiles.Count ? camera.Profiles[index] : null;
+                }
+                if (profile == null)
+                {
+                    return SimCamera.Fail;
+                }
+                lock (streams)
+                {
+                    StopPlayLiveVm(index);
+                    streams[index] = new LiveStream(camera, profile, callback, window);
+                }
+                return 0;
+            });
         }
 
         #endregion
@@ -536,9 +470,7 @@ namespace DeviceCLR
 
         public int UpgradeFirmware(string file)
         {
-            SimCamera camera;
-            int result = Check(out camera);
-            return result != 0 ? result : camera.UpgradeFirmware(file);
+            return Call(camera => camera.UpgradeFirmware(file));
         }
 
         /// <summary>
@@ -546,37 +478,27 @@ namespace DeviceCLR
         /// </summary>
         public int DownloadLogs(string path)
         {
-            SimCamera camera;
-            int result = Check(out camera);
-            return result != 0 ? result : camera.WriteLogs(path);
+            return Call(camera => camera.WriteLogs(path));
         }
 
         public int RestoreBackupConfiguration(string file, string password)
         {
-            SimCamera camera;
-            int result = Check(out camera);
-            return result != 0 ? result : camera.RestoreConfiguration(file, password);
+            return Call(camera => camera.RestoreConfiguration(file, password));
         }
 
         public int Reboot()
         {
-            SimCamera camera;
-            int result = Check(out camera);
-            return result != 0 ? result : camera.Reboot();
+            return Call(camera => camera.Reboot());
         }
 
         public int Reset()
         {
-            SimCamera camera;
-            int result = Check(out camera);
-            return result != 0 ? result : camera.Reset();
+            return Call(camera => camera.Reset());
         }
 
         public int FactoryDefault()
         {
-            SimCamera camera;
-            int result = Check(out camera);
-            return result != 0 ? result : camera.FactoryDefault();
+            return Call(camera => camera.FactoryDefault());
         }
 
         #endregion
@@ -585,23 +507,17 @@ namespace DeviceCLR
 
         public int UploadVAPackage(string file)
         {
-            SimCamera camera;
-            int result = Check(out camera);
-            return result != 0 ? result : camera.UploadPackage(file);
+            return Call(camera => camera.UploadPackage(file));
         }
 
         public int RemoveVAPackage(string guid)
         {
-            SimCamera camera;
-            int result = Check(out camera);
-            return result != 0 ? result : camera.RemovePackage(guid);
+            return Call(camera => camera.RemovePackage(guid));
         }
 
-        public int ActiveVAPackage(string guid, string license)
+        public int ActiveVAPackage(string guid)
         {
-            SimCamera camera;
-            int result = Check(out camera);
-            return result != 0 ? result : camera.ActivateLicense(guid, license);
+            return Call(camera => camera.ActivateLicense(guid));
         }
 
         /// <summary>
@@ -616,8 +532,7 @@ namespace DeviceCLR
 
         public string[] GetMotionToken()
         {
-            SimCamera camera;
-            return Check(out camera) != 0 ? null : camera.MotionTokens;
+            return Read(camera => camera.MotionTokens);
         }
 
         /// <summary>
@@ -625,56 +540,30 @@ namespace DeviceCLR
         /// </summary>
         public string[] GetMotionRuleName(string token)
         {
-            SimCamera camera;
-            if (Check(out camera) != 0)
-            {
-                return null;
-            }
-            lock (camera)
+            return Read(camera =>
             {
                 List<MotionRegion> rules;
                 return Slots(camera.MotionRules.TryGetValue(token ?? "", out rules) ? rules.Select(r => r._RuleName) : Enumerable.Empty<string>());
-            }
+            });
         }
 
         public string[] GetCellMotionRuleName()
         {
-            SimCamera camera;
-            if (Check(out camera) != 0)
-            {
-                return null;
-            }
-            lock (camera)
-            {
-                return Slots(camera.CellRules.Select(r => r._RuleName));
-            }
+            return Read(camera => Slots(camera.CellRules.Select(r => r._RuleName)));
         }
 
         public MotionRegion GetMotionRuleByName(string token, string name)
         {
-            SimCamera camera;
-            if (Check(out camera) != 0)
-            {
-                return null;
-            }
-            lock (camera)
+            return Read(camera =>
             {
                 List<MotionRegion> rules;
                 return camera.MotionRules.TryGetValue(token ?? "", out rules) ? Copy(rules.FirstOrDefault(r => r._RuleName == name)) : null;
-            }
+            });
         }
 
         public MotionRegion GetCellMotionRuleByName(string name)
         {
-            SimCamera camera;
-            if (Check(out camera) != 0)
-            {
-                return null;
-            }
-            lock (camera)
-            {
-                return Copy(camera.CellRules.FirstOrDefault(r => r._RuleName == name));
-            }
+            return Read(camera => Copy(camera.CellRules.FirstOrDefault(r => r._RuleName == name)));
         }
 
         /// <summary>
@@ -683,24 +572,21 @@ namespace DeviceCLR
         /// </summary>
         public int CreateMotionRule(string token, MotionRegion region)
         {
-            SimCamera camera;
-            int result = Check(out camera);
-            if (result != 0)
+            return Call(camera =>
             {
-                return result;
-            }
-            lock (camera)
-            {
-                List<MotionRegion> rules;
-                if (region == null || !camera.MotionRules.TryGetValue(token ?? "", out rules) || !SimCamera.IsValidRegion(region._RuleName, region._Polygon)
-                    || rules.Count >= 6 || rules.Any(r => r._RuleName == region._RuleName))
+                lock (camera)
                 {
-                    return SimCamera.Fail;
+                    List<MotionRegion> rules;
+                    if (region == null || !camera.MotionRules.TryGetValue(token ?? "", out rules) || !SimCamera.IsValidRegion(region._RuleName, region._Polygon)
+                        || rules.Count >= 6 || rules.Any(r => r._RuleName == region._RuleName))
+                    {
+                        return SimCamera.Fail;
+                    }
+                    rules.Add(Copy(region));
                 }
-                rules.Add(Copy(region));
-            }
-            camera.Log("Motion rule " + region._RuleName + " created");
-            return 0;
+                camera.Log("Motion rule " + region._RuleName + " created");
+                return 0;
+            });
         }
 
         /// <summary>
@@ -708,69 +594,53 @@ namespace DeviceCLR
         /// </summary>
         public int ModifyMotionRule(string token, MotionRegion region)
         {
-            SimCamera camera;
-            int result = Check(out camera);
-            if (result != 0)
+            return Call(camera =>
             {
-                return result;
-            }
-            lock (camera)
-            {
-                List<MotionRegion> rules;
-                if (region == null || !camera.MotionRules.TryGetValue(token ?? "", out rules))
+                int result;
+                lock (camera)
                 {
-                    return SimCamera.Fail;
+                    List<MotionRegion> rules;
+                    if (region == null || !camera.MotionRules.TryGetValue(token ?? "", out rules))
+                    {
+                        return SimCamera.Fail;
+                    }
+                    result = Replace(rules, region);
                 }
-                result = Replace(rules, region);
-            }
-            if (result == 0)
-            {
-                camera.Log("Motion rule " + region._RuleName + " modified");
-            }
-            return result;
+                if (result == 0)
+                {
+                    camera.Log("Motion rule " + region._RuleName + " modified");
+                }
+                return result;
+            });
         }
 
         public int ModifyCellMotionRule(MotionRegion region)
         {
-            SimCamera camera;
-            int result = Check(out camera);
-            if (result != 0)
+            return Call(camera =>
             {
-                return result;
-            }
-            lock (camera)
-            {
-                result = region == null ? SimCamera.Fail : Replace(camera.CellRules, region);
-            }
-            return result;
+                lock (camera)
+                {
+                    return region == null ? SimCamera.Fail : Replace(camera.CellRules, region);
+                }
+            });
         }
 
         public InhouseSMMotionRegion GetSMMotionRuleByName(string name)
         {
-            SimCamera camera;
-            if (Check(out camera) != 0)
-            {
-                return null;
-            }
-            lock (camera)
+            return Read(camera =>
             {
                 InhouseSMMotionRegion r = camera.SmRules.FirstOrDefault(s => s._RuleName == name);
                 return r == null ? null : new InhouseSMMotionRegion { _RuleName = r._RuleName, _Armed = r._Armed, _Polygon = CopyPoints(r._Polygon), _ClassFilter = (string[])r._ClassFilter?.Clone() };
-            }
+            });
         }
 
         public InhouseSMCommonSetting GetSMCommonSetting()
         {
-            SimCamera camera;
-            if (Check(out camera) != 0)
-            {
-                return null;
-            }
-            lock (camera)
+            return Read(camera =>
             {
                 InhouseSMCommonSetting s = camera.SmCommon;
                 return new InhouseSMCommonSetting { _View = s._View, _Sensitivity = s._Sensitivity, _Min_width = s._Min_width, _Min_height = s._Min_height, _Max_width = s._Max_width, _Max_height = s._Max_height };
-            }
+            });
         }
 
         /// <summary>
@@ -778,54 +648,48 @@ namespace DeviceCLR
         /// </summary>
         public int SetInhouseSMMotionRule(string token, InhouseSMMotionRegion region, bool create)
         {
-            SimCamera camera;
-            int result = Check(out camera);
-            if (result != 0)
+            return Call(camera =>
             {
-                return result;
-            }
-            lock (camera)
-            {
-                if (region == null || !camera.MotionTokens.Contains(token) || !SimCamera.IsValidRegion(region._RuleName, region._Polygon))
+                lock (camera)
                 {
-                    return SimCamera.Fail;
+                    if (region == null || !camera.MotionTokens.Contains(token) || !SimCamera.IsValidRegion(region._RuleName, region._Polygon))
+                    {
+                        return SimCamera.Fail;
+                    }
+                    int index = camera.SmRules.FindIndex(s => s._RuleName == region._RuleName);
+                    if (create && (index >= 0 || camera.SmRules.Count >= 6))
+                    {
+                        return SimCamera.Fail;
+                    }
+                    var copy = new InhouseSMMotionRegion { _RuleName = region._RuleName, _Armed = region._Armed, _Polygon = CopyPoints(region._Polygon), _ClassFilter = (string[])region._ClassFilter?.Clone() };
+                    if (index >= 0)
+                    {
+                        camera.SmRules[index] = copy;
+                    }
+                    else
+                    {
+                        camera.SmRules.Add(copy);
+                    }
                 }
-                int index = camera.SmRules.FindIndex(s => s._RuleName == region._RuleName);
-                if (create && (index >= 0 || camera.SmRules.Count >= 6))
-                {
-                    return SimCamera.Fail;
-                }
-                var copy = new InhouseSMMotionRegion { _RuleName = region._RuleName, _Armed = region._Armed, _Polygon = CopyPoints(region._Polygon), _ClassFilter = (string[])region._ClassFilter?.Clone() };
-                if (index >= 0)
-                {
-                    camera.SmRules[index] = copy;
-                }
-                else
-                {
-                    camera.SmRules.Add(copy);
-                }
-            }
-            return 0;
+                return 0;
+            });
         }
 
         public int ModifyInhouseSMCommonSettings(string token, InhouseSMCommonSetting setting)
         {
-            SimCamera camera;
-            int result = Check(out camera);
-            if (result != 0)
+            return Call(camera =>
             {
-                return result;
-            }
-            lock (camera)
-            {
-                if (setting == null || !camera.MotionTokens.Contains(token) || setting._Sensitivity < 0 || setting._Sensitivity > 100
-                    || setting._Min_width > setting._Max_width || setting._Min_height > setting._Max_height)
+                lock (camera)
                 {
-                    return SimCamera.Fail;
+                    if (setting == null || !camera.MotionTokens.Contains(token) || setting._Sensitivity < 0 || setting._Sensitivity > 100
+                        || setting._Min_width > setting._Max_width || setting._Min_height > setting._Max_height)
+                    {
+                        return SimCamera.Fail;
+                    }
+                    camera.SmCommon = new InhouseSMCommonSetting { _View = setting._View, _Sensitivity = setting._Sensitivity, _Min_width = setting._Min_width, _Min_height = setting._Min_height, _Max_width = setting._Max_width, _Max_height = setting._Max_height };
                 }
-                camera.SmCommon = new InhouseSMCommonSetting { _View = setting._View, _Sensitivity = setting._Sensitivity, _Min_width = setting._Min_width, _Min_height = setting._Min_height, _Max_width = setting._Max_width, _Max_height = setting._Max_height };
-            }
-            return 0;
+                return 0;
+            });
         }
 
         private static string[] Slots(IEnumerable<string> names)
@@ -873,47 +737,37 @@ namespace DeviceCLR
 
         public int PTZMove(EPTZMoveMode mode, int speed)
         {
-            SimCamera camera;
-            int result = Check(out camera);
-            return result != 0 ? result : camera.Move(mode, speed);
+            return Call(camera => camera.Move(mode, speed));
         }
 
         public int PTZStop()
         {
-            SimCamera camera;
-            int result = Check(out camera);
-            return result != 0 ? result : camera.Stop();
+            return Call(camera => camera.Stop());
         }
 
-        public int PTZGotoPreset(string name, PtzSpeed speed)
+        public int PTZGotoPreset(string name)
         {
-            SimCamera camera;
-            int result = Check(out camera);
-            return result != 0 ? result : camera.GotoPreset(name);
+            return Call(camera => camera.GotoPreset(name));
         }
 
-        public int PTZGotoHome(PtzSpeed speed)
+        public int PTZGotoHome()
         {
-            return PTZGotoPreset("Home", speed);
+            return PTZGotoPreset("Home");
         }
 
         public int PTZGotoPatrol(string name)
         {
-            SimCamera camera;
-            int result = Check(out camera);
-            return result != 0 ? result : camera.GotoPatrol(name);
+            return Call(camera => camera.GotoPatrol(name));
         }
 
         public string[] PTZGetPresets()
         {
-            SimCamera camera;
-            return Check(out camera) != 0 || !camera.Ptz ? null : (string[])camera.Presets.Clone();
+            return Read(camera => camera.Ptz ? (string[])camera.Presets.Clone() : null);
         }
 
         public string[] PTZGetPatrols()
         {
-            SimCamera camera;
-            return Check(out camera) != 0 || !camera.Ptz ? null : (string[])camera.Patrols.Clone();
+            return Read(camera => camera.Ptz ? (string[])camera.Patrols.Clone() : null);
         }
 
         /// <summary>
@@ -921,15 +775,7 @@ namespace DeviceCLR
         /// </summary>
         public int PTZGetZoom()
         {
-            SimCamera camera;
-            int result = Check(out camera);
-            if (result != 0 || !camera.Ptz)
-            {
-                return result != 0 ? result : SimCamera.Fail;
-            }
-            double pan, tilt, zoom, focus;
-            camera.GetPosition(out pan, out tilt, out zoom, out focus);
-            return (int)zoom;
+            return Call(camera => Position(camera, false));
         }
 
         /// <summary>
@@ -937,49 +783,46 @@ namespace DeviceCLR
         /// </summary>
         public int PTZGetFocusPosition()
         {
-            SimCamera camera;
-            int result = Check(out camera);
-            if (result != 0 || !camera.Ptz)
-            {
-                return result != 0 ? result : SimCamera.Fail;
-            }
-            double pan, tilt, zoom, focus;
-            camera.GetPosition(out pan, out tilt, out zoom, out focus);
-            return (int)focus;
+            return Call(camera => Position(camera, true));
         }
 
-        public int PTZSetFocus(EFocusMoveMode mode, int speed, int position)
+        /// <summary>
+        /// The zoom, or with focus set the focus position, of a PTZ camera; -1 for a fixed one.
+        /// </summary>
+        private static int Position(SimCamera camera, bool focus)
         {
-            SimCamera camera;
-            int result = Check(out camera);
-            return result != 0 ? result : camera.Focus(speed, position);
+            if (!camera.Ptz)
+            {
+                return SimCamera.Fail;
+            }
+            double pan, tilt, zoom, focusNow;
+            camera.GetPosition(out pan, out tilt, out zoom, out focusNow);
+            return (int)(focus ? focusNow : zoom);
+        }
+
+        public int PTZSetFocus(int speed, int position)
+        {
+            return Call(camera => camera.Focus(speed, position));
         }
 
         public int PTZStopFocus()
         {
-            SimCamera camera;
-            int result = Check(out camera);
-            return result != 0 ? result : camera.StopFocus();
+            return Call(camera => camera.StopFocus());
         }
 
         public int PTZAutoFocus()
         {
-            SimCamera camera;
-            int result = Check(out camera);
-            return result != 0 ? result : camera.AutoFocus();
+            return Call(camera => camera.AutoFocus());
         }
 
         public ExposureInfo GetExposureSettings()
         {
-            SimCamera camera;
-            return Check(out camera) != 0 ? null : camera.GetExposure();
+            return Read(camera => camera.GetExposure());
         }
 
         public int SetExposureSettings(float iris)
         {
-            SimCamera camera;
-            int result = Check(out camera);
-            return result != 0 ? result : camera.SetIris(iris);
+            return Call(camera => camera.SetIris(iris));
         }
 
         #endregion

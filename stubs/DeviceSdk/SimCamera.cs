@@ -26,7 +26,6 @@ namespace DeviceCLR
     {
         public string Name;
         public string Token;
-        public int Channel;
         public string Encoding;
         public int Width;
         public int Height;
@@ -148,16 +147,16 @@ namespace DeviceCLR
             Profiles.Clear();
             if (Channels == 1)
             {
-                Profiles.Add(new SimProfile { Name = "Stream1", Token = "Profile_1", Channel = 1, Encoding = "H.264", Width = 1920, Height = 1080, FrameRate = 25, Bitrate = 4096, SmartCodec = true });
-                Profiles.Add(new SimProfile { Name = "Stream2", Token = "Profile_2", Channel = 1, Encoding = "H.264", Width = 1280, Height = 720, FrameRate = 25, Bitrate = 2048 });
-                Profiles.Add(new SimProfile { Name = "Stream3", Token = "Profile_3", Channel = 1, Encoding = "MJPEG", Width = 640, Height = 360, FrameRate = 15, Bitrate = 1024 });
+                Profiles.Add(new SimProfile { Name = "Stream1", Token = "Profile_1", Encoding = "H.264", Width = 1920, Height = 1080, FrameRate = 25, Bitrate = 4096, SmartCodec = true });
+                Profiles.Add(new SimProfile { Name = "Stream2", Token = "Profile_2", Encoding = "H.264", Width = 1280, Height = 720, FrameRate = 25, Bitrate = 2048 });
+                Profiles.Add(new SimProfile { Name = "Stream3", Token = "Profile_3", Encoding = "MJPEG", Width = 640, Height = 360, FrameRate = 15, Bitrate = 1024 });
             }
             else
             {
                 for (int c = 1; c <= Channels; c++)
                 {
-                    Profiles.Add(new SimProfile { Name = "Channel" + c + "Stream1", Token = "Profile_" + c + "_1", Channel = c, Encoding = "H.264", Width = 1920, Height = 1080, FrameRate = 25, Bitrate = 4096, SmartCodec = true });
-                    Profiles.Add(new SimProfile { Name = "Channel" + c + "Stream2", Token = "Profile_" + c + "_2", Channel = c, Encoding = "H.264", Width = 640, Height = 360, FrameRate = 15, Bitrate = 1024 });
+                    Profiles.Add(new SimProfile { Name = "Channel" + c + "Stream1", Token = "Profile_" + c + "_1", Encoding = "H.264", Width = 1920, Height = 1080, FrameRate = 25, Bitrate = 4096, SmartCodec = true });
+                    Profiles.Add(new SimProfile { Name = "Channel" + c + "Stream2", Token = "Profile_" + c + "_2", Encoding = "H.264", Width = 640, Height = 360, FrameRate = 15, Bitrate = 1024 });
                 }
             }
             Pal = false;
@@ -720,7 +719,7 @@ namespace DeviceCLR
         /// Licences are checked by the maker's licence server, which a simulated camera cannot
         /// reach: every activation is refused.
         /// </summary>
-        public int ActivateLicense(string guid, string license)
+        public int ActivateLicense(string guid)
         {
             Log("Licence activation for " + guid + " refused");
             return Fail;
@@ -786,32 +785,17 @@ namespace DeviceCLR
 
         public int Move(EPTZMoveMode mode, int speed)
         {
-            lock (this)
+            return PtzChange(speed >= 1 && speed <= 8, () =>
             {
-                if (!Ptz || speed < 1 || speed > 8)
-                {
-                    return Fail;
-                }
-                Advance();
                 panSpeed = (mode & (EPTZMoveMode.Right | EPTZMoveMode.AutoPan)) != 0 ? speed * 2 : (mode & EPTZMoveMode.Left) != 0 ? -speed * 2 : 0;
                 tiltSpeed = (mode & EPTZMoveMode.Down) != 0 ? speed * 2 : (mode & EPTZMoveMode.Up) != 0 ? -speed * 2 : 0;
                 zoomSpeed = (mode & EPTZMoveMode.OpticalZoomIncrease) != 0 ? speed * 2 : (mode & EPTZMoveMode.OpticalZoomDecrease) != 0 ? -speed * 2 : 0;
-                return OK;
-            }
+            });
         }
 
         public int Stop()
         {
-            lock (this)
-            {
-                if (!Ptz)
-                {
-                    return Fail;
-                }
-                Advance();
-                panSpeed = tiltSpeed = zoomSpeed = 0;
-                return OK;
-            }
+            return PtzChange(true, () => panSpeed = tiltSpeed = zoomSpeed = 0);
         }
 
         /// <summary>
@@ -819,21 +803,15 @@ namespace DeviceCLR
         /// </summary>
         public int GotoPreset(string name)
         {
-            lock (this)
+            int index = Array.IndexOf(Presets, name);
+            return PtzChange(index >= 0, () =>
             {
-                int index = Array.IndexOf(Presets, name);
-                if (!Ptz || index < 0)
-                {
-                    return Fail;
-                }
-                Advance();
                 panSpeed = tiltSpeed = zoomSpeed = 0;
                 pan = (50 + index * 25) % 100;
                 tilt = 50;
                 zoom = 0;
                 Log("Preset " + name);
-                return OK;
-            }
+            });
         }
 
         /// <summary>
@@ -841,60 +819,51 @@ namespace DeviceCLR
         /// </summary>
         public int GotoPatrol(string name)
         {
-            lock (this)
+            return PtzChange(Array.IndexOf(Patrols, name) >= 0, () =>
             {
-                if (!Ptz || Array.IndexOf(Patrols, name) < 0)
-                {
-                    return Fail;
-                }
-                Advance();
                 panSpeed = 5;
                 tiltSpeed = zoomSpeed = 0;
                 Log("Patrol " + name);
-                return OK;
-            }
+            });
         }
 
         public int Focus(int speed, int target)
         {
-            lock (this)
+            return PtzChange(target >= 0 && target <= 100, () =>
             {
-                if (!Ptz || target < 0 || target > 100)
-                {
-                    return Fail;
-                }
-                Advance();
                 focusSpeed = Math.Max(1, speed) * 5;
                 focusTarget = target;
-                return OK;
-            }
+            });
         }
 
         public int StopFocus()
         {
-            lock (this)
-            {
-                if (!Ptz)
-                {
-                    return Fail;
-                }
-                Advance();
-                focusSpeed = 0;
-                return OK;
-            }
+            return PtzChange(true, () => focusSpeed = 0);
         }
 
         public int AutoFocus()
         {
+            return PtzChange(true, () =>
+            {
+                focusSpeed = 0;
+                focus = 50;
+            });
+        }
+
+        /// <summary>
+        /// Changes the PTZ state once the moves under way are brought up to now; refused on a
+        /// fixed camera or when valid is false.
+        /// </summary>
+        private int PtzChange(bool valid, Action change)
+        {
             lock (this)
             {
-                if (!Ptz)
+                if (!Ptz || !valid)
                 {
                     return Fail;
                 }
                 Advance();
-                focusSpeed = 0;
-                focus = 50;
+                change();
                 return OK;
             }
         }

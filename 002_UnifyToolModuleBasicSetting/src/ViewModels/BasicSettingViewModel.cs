@@ -168,6 +168,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
 
             IsSmNetShow = Visibility.Visible;
             IsSubnetShow = Visibility.Collapsed;
+            DeviceList.DataRefresh -= RefreshData;
             DeviceList.DataRefresh += RefreshData;
             DeviceList.OpenAdvanceSetting -= OpenAdvance;
             DeviceList.OpenAdvanceSetting += OpenAdvance;
@@ -472,10 +473,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
 
 
             // OK starts the countdown and re-check; the list is refiltered either way.
-            if ((IPSameSubnet == 2 ? windowsManager.ShowCustomDialog<DiffNtIpAssignViewModel>("IP Assignment") : windowsManager.ShowCustomDialog<IpAssignmentViewModel>("IP Assignment")).Result == DialogResult.OK)
-            {
-                WaitScanAsyncSecond(15);
-            }
+            ShowIPAssignmentDialog(windowsManager);
 
             FilterAllDevice();
         }

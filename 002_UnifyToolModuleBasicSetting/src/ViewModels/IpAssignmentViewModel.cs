@@ -113,8 +113,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
             }
 
             // The form binds to the data only now, as the address fields raise no change notices.
-            foreach (FrameworkElement element in new FrameworkElement[] { this.view.ipassign, this.view.obtChk, this.view.obtNChk, this.view.preferDNS, this.view.alternateDNS,
-                this.view.CredentialobtChk, this.view.CredentialobtNChk, this.view.DNSCredobtChk, this.view.DNSCredobtNChk, this.view.DNSCredpreferDNS, this.view.DNSCredalternateDNS })
+            foreach (FrameworkElement element in new FrameworkElement[] { this.view.ipassign, this.view.DNSServerAddrScr, this.view.CredentialScr, this.view.CredentialNetworkFailureScr })
             {
                 element.DataContext = m_ipAssignmentData;
             }

@@ -631,7 +631,7 @@ namespace UnifyTool.Module.BasicSetting.Views
             else
             {
                 RemoveSpecificResource("StatusToolTipText2");
-                this.Resources["StatusToolTipText2"] = LogInterface.GetDynamicResByKey("LogUploadFirmwareSuccessRes");
+                this.Resources["StatusToolTipText2"] = LogInterface.GetDynamicResByKey("LogUploadFirmwareFailRes");
             }
 
         }

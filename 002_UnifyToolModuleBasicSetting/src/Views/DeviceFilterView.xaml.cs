@@ -73,14 +73,6 @@ namespace UnifyTool.Module.BasicSetting.Views
             CallPage("IPStatusChk", IPFilter.IsChecked == true);
         }
 
-        /// <summary>
-        /// All addresses or the range: the choice is bound, and the list is filtered again.
-        /// </summary>
-        private void IpRange_Click(object sender, RoutedEventArgs e)
-        {
-            CallPage("IPStatusChk", IPFilter.IsChecked == true);
-        }
-
         private void SameSubnet_Click(object sender, RoutedEventArgs e)
         {
             CallPage("SelectSameSubnet", true);

@@ -7,7 +7,6 @@ namespace UnifyTool.Module.Configuration.ViewModels
     {
         NORMAL,
         Video,
-        Motion,
         CellMotion,
         SmartMotion,
         BaseMotion

@@ -1020,10 +1020,10 @@ namespace UnifyTool.Module.Configuration.ViewModels
                         isAnyRecordEmpty = true;
                     }
 
-                    // IsValidCSVlicense needs at least one '-' in the package ID, plus a non-blank
-                    // name and licence (the MAC is written without separators, as exported). Because || short-circuits, AddSafe runs
-                    // only for rows that fail this check, so the dictionary records only files
-                    // with at least one such row.
+                    // IsValidCSVlicense needs at least one '-' in the package ID (the MAC is written
+                    // without separators, as exported), plus a non-blank name and licence. Because
+                    // || short-circuits, AddSafe runs only for rows that fail this check, so the
+                    // dictionary records only files with at least one such row.
                     CSVDataCollection csvData = new CSVDataCollection()
                     {
                         MACAddress = fields[0],
@@ -1036,7 +1036,7 @@ namespace UnifyTool.Module.Configuration.ViewModels
                         SerialCount = CountLicense,
                         IsReadyForUpload = (IsMacFound && IsPkgFound && !IsPkgActive && !string.IsNullOrWhiteSpace(fields[3])) ? true : false,
                         ToolTipMessage = ToolTipMesage,
-                        IsValidCSVlicense = (fields[0].ToString().Split('-').Count() > 0) && (fields[1].ToString().Split('-').Count() > 1) && !string.IsNullOrWhiteSpace(fields[3]) && !string.IsNullOrWhiteSpace(fields[2])
+                        IsValidCSVlicense = (fields[1].ToString().Split('-').Count() > 1) && !string.IsNullOrWhiteSpace(fields[3]) && !string.IsNullOrWhiteSpace(fields[2])
                                              || isValidLicenseFileList.AddSafe(fileName, false)
                     };
                     Device.CSVDataList.Add(csvData);

@@ -727,7 +727,7 @@ where T : Visual
             {
                 RemoveSpecificResource("StatusToolTipText2");
                 this.Resources["StatusToolTipText2"]
-                    = LogInterface.GetDynamicResByKey("LogUploadFirmwareSuccessRes");
+                    = LogInterface.GetDynamicResByKey("LogUploadFirmwareFailRes");
             }
 
         }

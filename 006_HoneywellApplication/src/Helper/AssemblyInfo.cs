@@ -16,8 +16,8 @@ namespace Honeywell.Application.Helper
         }
 
         /// <summary>
-        /// The AssemblyProduct attribute, or the assembly name when it has none.
+        /// The AssemblyProduct attribute.
         /// </summary>
-        public string Product => _assembly.GetCustomAttribute<AssemblyProductAttribute>()?.Product ?? _assembly.GetName().Name;
+        public string Product => _assembly.GetCustomAttribute<AssemblyProductAttribute>().Product;
     }
 }

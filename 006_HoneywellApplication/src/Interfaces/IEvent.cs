@@ -5,6 +5,5 @@ namespace Honeywell.Application.Interfaces
     /// </summary>
     public interface IEvent
     {
-        void Publish();
     }
 }

@@ -1,5 +1,4 @@
 using System;
-using System.Windows.Threading;
 
 namespace Honeywell.Application.Interfaces
 {
@@ -9,11 +8,5 @@ namespace Honeywell.Application.Interfaces
     public interface IExceptionHandler
     {
         void RegisterHandler<T>(Func<object, Exception, bool> handler);
-
-        void OnDispatcherUnhandledException(object sender, DispatcherUnhandledExceptionEventArgs e);
-
-        void OnUnhandledException(object sender, UnhandledExceptionEventArgs e);
-
-        bool HandleException(object sender, Exception exception);
     }
 }

@@ -5,6 +5,5 @@ namespace Honeywell.Application.Interfaces
     /// </summary>
     public interface IWindowHookService
     {
-        void RegisterHook(IWindowHook hook);
     }
 }

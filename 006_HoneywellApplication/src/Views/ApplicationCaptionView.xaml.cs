@@ -21,15 +21,11 @@ namespace Honeywell.Application.Views
         }
 
         /// <summary>
-        /// Dragging the caption moves the window; a double click maximizes or restores it.
+        /// Dragging the caption moves the window.
         /// </summary>
         private void OnMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
-            var window = IoC.Get<IApplicationWindow>();
-            if (e.ClickCount == 2)
-                window.Maximize();
-            else
-                window.StartDragMove();
+            IoC.Get<IApplicationWindow>().StartDragMove();
         }
     }
 }

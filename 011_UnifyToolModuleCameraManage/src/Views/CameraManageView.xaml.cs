@@ -520,7 +520,7 @@ namespace UnifyTool.Module.CameraManage.Views
             else
             {
                 RemoveSpecificResource("StatusToolTipText2");
-                this.Resources["StatusToolTipText2"] = LogInterface.GetDynamicResByKey("LogUploadFirmwareSuccessRes");
+                this.Resources["StatusToolTipText2"] = LogInterface.GetDynamicResByKey("LogUploadFirmwareFailRes");
             }
         }
         private void IsDownloadLogs(Device dvc)
