@@ -506,18 +506,18 @@ namespace UnifyTool.Module.BasicSetting
         }
 
         /// <summary>
-        /// "", "Running", "Success" or "Failed". ProgressStatusChanged is raised when it changes.
+        /// "", "Running", "Success" or "Failed". ProgressStatusChanged is raised on every set, so
+        /// the pages copy the device again after each result, the same as the last one or not.
         /// </summary>
         public string ProgressStatus
         {
             get { return _progressStatus; }
             set
             {
-                bool changed = _progressStatus != value;
                 _progressStatus = value;
                 OnPropertyChanged("ProgressStatus");
                 ProgressStatusChangedHandler handler = this.ProgressStatusChanged;
-                if (changed && handler != null)
+                if (handler != null)
                 {
                     handler(this, value);
                 }
@@ -813,14 +813,18 @@ namespace UnifyTool.Module.BasicSetting
 
         /// <summary>
         /// Runs a long camera operation with the progress shown: Running, then Success or
-        /// Failed.
+        /// Failed. On success readBack reads the camera again before the result is told.
         /// </summary>
-        private int RunWithProgress(Func<int> operation)
+        private int RunWithProgress(Func<int> operation, Action readBack = null)
         {
             ProgressStart = DateTime.Now;
             ProgressValue = 0;
             ProgressStatus = "Running";
             int result = operation();
+            if (result == 0 && readBack != null)
+            {
+                readBack();
+            }
             ProgressValue = 100;
             ProgressStatus = result == 0 ? "Success" : "Failed";
             return result;
@@ -927,9 +931,15 @@ namespace UnifyTool.Module.BasicSetting
         /// <summary>
         /// Reads the device's details from the camera again: identity, address, analytics
         /// packages, and, when the camera takes the device's login, network, DNS, HTTPS mode and
-        /// certificate.
+        /// certificate. The pages are told through ProgressStatusChanged.
         /// </summary>
         public void RefreshDevice()
+        {
+            ReadDevice();
+            ProgressStatus = ProgressStatus;
+        }
+
+        private void ReadDevice()
         {
             ONVIFDevice session = Session;
             DeviceItem item = session.GetDeviceItem(Discover.GetInstance().LocalIP);
@@ -1149,7 +1159,7 @@ namespace UnifyTool.Module.BasicSetting
 
         public int SetVideoEncodingConfiguration(string profileName, string profileToken, EncodingConfiguration config)
         {
-            return RunWithProgress(() => Session.SetVideoEncodingConfiguration(profileToken, config));
+            return Session.SetVideoEncodingConfiguration(profileToken, config);
         }
 
         /// <summary>
@@ -1297,12 +1307,7 @@ namespace UnifyTool.Module.BasicSetting
         /// </summary>
         public int SignCertificate(byte[] bytePKCS, string pwd, int days)
         {
-            int result = RunWithProgress(() => Session.SignCertificate(bytePKCS, pwd, days));
-            if (result == 0)
-            {
-                RefreshDevice();
-            }
-            return result;
+            return RunWithProgress(() => Session.SignCertificate(bytePKCS, pwd, days), ReadDevice);
         }
 
         /// <summary>
@@ -1310,12 +1315,7 @@ namespace UnifyTool.Module.BasicSetting
         /// </summary>
         public int UpgradeFirmware(string fileName)
         {
-            int result = RunWithProgress(() => Session.UpgradeFirmware(fileName));
-            if (result == 0)
-            {
-                ReadInformation();
-            }
-            return result;
+            return RunWithProgress(() => Session.UpgradeFirmware(fileName), ReadInformation);
         }
 
         /// <summary>
@@ -1331,12 +1331,7 @@ namespace UnifyTool.Module.BasicSetting
         /// </summary>
         public int ResotreBackupConfiguration(string fileName, string pwd)
         {
-            int result = RunWithProgress(() => Session.RestoreBackupConfiguration(fileName, pwd));
-            if (result == 0)
-            {
-                ReadInformation();
-            }
-            return result;
+            return RunWithProgress(() => Session.RestoreBackupConfiguration(fileName, pwd), ReadInformation);
         }
 
         public int Reboot()
@@ -1383,16 +1378,12 @@ namespace UnifyTool.Module.BasicSetting
         /// </summary>
         public int UploadVAPackage(string fileName)
         {
-            int result = RunWithProgress(() => Session.UploadVAPackage(fileName));
-            VAPackage = Session.GetLicenseStatus();
-            return result;
+            return RunWithProgress(() => Session.UploadVAPackage(fileName), () => VAPackage = Session.GetLicenseStatus());
         }
 
         public int RemoveVAPackage(string vaGuid)
         {
-            int result = Session.RemoveVAPackage(vaGuid);
-            VAPackage = Session.GetLicenseStatus();
-            return result;
+            return RunWithProgress(() => Session.RemoveVAPackage(vaGuid), () => VAPackage = Session.GetLicenseStatus());
         }
 
         /// <summary>
