@@ -139,9 +139,7 @@ namespace UnifyTool.Module.BasicSetting
         private NetWorkCfg _netWorkCFG;
         private DNSCfg _dNSCFG;
         private bool _isPTZ;
-        private bool _isCydalia;
         private bool _isHoneywell;
-        private bool _isHoneywill;
         private bool? _isOnVifMode;
         private bool _publicDevice;
         private string _protocol = "";
@@ -212,8 +210,6 @@ namespace UnifyTool.Module.BasicSetting
         {
             Update(item);
             IsHoneywell = item._IsHoneywell;
-            IsHoneywill = item._IsHoneywell;
-            IsCydalia = item._IsHoneywell;
             PublicDevice = !item._IsHoneywell;
             ReadInformation();
         }
@@ -370,13 +366,13 @@ namespace UnifyTool.Module.BasicSetting
         }
 
         /// <summary>
-        /// The brand flags: IsCydalia, IsHoneywell and IsHoneywill are each true for the maker's
-        /// own cameras; the pages test whichever one they name.
+        /// True for the maker's own cameras: IsCydalia and IsHoneywill are other names of
+        /// IsHoneywell, so the pages may set and test whichever one they name.
         /// </summary>
         public bool IsCydalia
         {
-            get { return _isCydalia; }
-            set { _isCydalia = value; OnPropertyChanged("IsCydalia"); }
+            get { return IsHoneywell; }
+            set { IsHoneywell = value; OnPropertyChanged("IsCydalia"); }
         }
 
         public bool IsHoneywell
@@ -387,8 +383,8 @@ namespace UnifyTool.Module.BasicSetting
 
         public bool IsHoneywill
         {
-            get { return _isHoneywill; }
-            set { _isHoneywill = value; OnPropertyChanged("IsHoneywill"); }
+            get { return IsHoneywell; }
+            set { IsHoneywell = value; OnPropertyChanged("IsHoneywill"); }
         }
 
         /// <summary>
@@ -1001,7 +997,8 @@ namespace UnifyTool.Module.BasicSetting
 
         /// <summary>
         /// Sets the address of a camera on another subnet, by multicast from the computer at
-        /// localIp (localMac), as LoginName with the camera's password pwd; 0 on success.
+        /// localIp (localMac), as LoginName with the camera's password pwd; 0 on success, and the
+        /// later calls go as that user.
         /// </summary>
         public int SetDiffSubnetCfg(string localIp, string localMac, bool dhcp, string ip, string subnetMask, string gateway, string pwd)
         {
@@ -1010,6 +1007,8 @@ namespace UnifyTool.Module.BasicSetting
             int result = session.SetDiffSubnetCfg(dhcp, ip, subnetMask, gateway, pwd);
             if (result == 0)
             {
+                _user = LoginName;
+                _password = pwd;
                 IsDhcp = dhcp;
                 if (!dhcp)
                 {

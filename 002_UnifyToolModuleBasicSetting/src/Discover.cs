@@ -146,7 +146,7 @@ namespace UnifyTool.Module.BasicSetting
         #region Search
 
         /// <summary>
-        /// Limits the next searches to a brand: "Honeywell", "Non-Honeywell"; anything else finds
+        /// Limits the next search to a brand: "Honeywell", "Non-Honeywell"; anything else finds
         /// all.
         /// </summary>
         public void SetFilter(string brand)
@@ -244,6 +244,7 @@ namespace UnifyTool.Module.BasicSetting
                 found.Add(dev);
                 ScanNetworkOrRefreshFinished?.Invoke(dev, found.Count);
             }
+            filterBrand = null;
             if (stopping)
             {
                 devRunning = false;

@@ -20,7 +20,8 @@ namespace UnifyTool.Tests
         private readonly SimulatedCameras simulated = new SimulatedCameras(
             "192.0.2.30, 02:00:00:00:00:30, CAM-100, 1.2.3, lobby, admin, Secret12",
             "192.0.2.31, 02:00:00:00:00:31, CAM-200, 2.0.1, gate, admin, Secret12, , , Acme",
-            "192.0.2.40, 02:00:00:00:00:40, CAM-300, 3.0.0, yard, admin, Secret12");
+            "192.0.2.40, 02:00:00:00:00:40, CAM-300, 3.0.0, yard, admin, Secret12",
+            "192.0.2.50, 02:00:00:00:00:50, CAM-300, 3.0.0, new, admin, ");
 
         public CameraListTests()
         {
@@ -33,7 +34,7 @@ namespace UnifyTool.Tests
             DeviceList.ChkIP = false;
             DeviceList.ChkPort = false;
             DeviceList.StartIP = DeviceList.EndIP = DeviceList.StartPort = DeviceList.EndPort = null;
-            Discover.GetInstance().SetFilter(null);
+            DeviceList.InitializeUser = DeviceList.InitializePassWord = null;
             Discover.GetInstance(true).CurrIP = "";
             simulated.Dispose();
         }
@@ -71,7 +72,7 @@ namespace UnifyTool.Tests
         }
 
         [Fact]
-        public void AutoDiscoveryFindsTheChosenBrand()
+        public void AutoDiscoveryFindsTheChosenBrandInThatSearchOnly()
         {
             // AdSettingAutoDis leaves the brand in DeviceList.FilterBrand; the add dialog's scan
             // hands it to Discover.
@@ -79,10 +80,10 @@ namespace UnifyTool.Tests
             Assert.Equal(new[] { "192.0.2.31" }, Search());
 
             Discover.GetInstance().SetFilter("Honeywell");
-            Assert.Equal(new[] { "192.0.2.30", "192.0.2.40" }, Search());
+            Assert.Equal(new[] { "192.0.2.30", "192.0.2.40", "192.0.2.50" }, Search());
 
-            Discover.GetInstance().SetFilter("All");
-            Assert.Equal(3, Search().Length);
+            // A later search that sets no brand, as the address add dialog's, finds both.
+            Assert.Equal(4, Search().Length);
         }
 
         [Fact]
@@ -105,6 +106,23 @@ namespace UnifyTool.Tests
             DeviceList.EndPort = "450";
             DeviceList.ChkPort = true;
             Assert.Empty(Search());
+        }
+
+        [Fact]
+        public void AddingByAddressInitializesAFactoryDefaultCameraAsTheSettingsSay()
+        {
+            DeviceList.ScanType = 1;
+            DeviceList.StartIP = "192.0.2.50";
+            DeviceList.StartPort = "80";
+            DeviceList.InitializeUser = "admin";
+            DeviceList.InitializePassWord = "First9pass!";
+            Assert.Equal(new[] { "192.0.2.50" }, Search());
+
+            // AddCameraFromIPViewModel.Init hands InitializeDevice1 the settings' user and password.
+            Device found = Discover.GetInstance().devList[0];
+            Assert.True(found.IsFactoryDefault);
+            Assert.Equal(0, found.InitializeDevice(DeviceList.InitializeUser, DeviceList.InitializePassWord));
+            Assert.Equal(0, found.Login(DeviceList.InitializeUser, DeviceList.InitializePassWord, false));
         }
 
         [Fact]

@@ -83,6 +83,8 @@ namespace UnifyTool.Tests
             Assert.False(dev.IsSameSubnet);
 
             Assert.Equal(0, AssignFromAnotherSubnet(dev, "192.0.2.60", "Secret12"));
+            // DiffNtIpAssignViewModel then sets DNS as the user the camera just took.
+            Assert.Equal(0, dev.SetDNS(new DNSCfg { _primaryDNS = "192.0.2.1", _secondaryDNS = "" }));
 
             // The page's re-check after the assignment finds it here, on this subnet.
             var found = new Device { MacAddr = "020000000030" };

@@ -140,7 +140,8 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
         //选择网卡
         public void SelectNIC()
         {
-            // ScanType is reset here with the same value that Discover sets.
+            // ScanType is reset here with the same value that the address add dialog sets back
+            // when it closes.
             DeviceList.ScanType = 0;
 
             // Subscribers receive the full "NIC - IP" string, not the bare address.

@@ -68,14 +68,15 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
         {
             DeviceList.ScanType = 1;
             virew = GetView() as AddCameraFromIPView;
-            // These subscriptions are added on every OnLoaded; the closed dialog lets go of them, so a
-            // later scan doesn't reach it.
+            // These subscriptions are added on every OnLoaded; the closed dialog lets go of them and
+            // of its range (ScanType 1), so a later scan neither reaches it nor keeps to its range.
             Discover.GetInstance().ScanNetworkOrRefreshFinished += Discover_ScanNetworkOrRefreshFinished;
             Discover.GetInstance().ScanNetworkFinished += Discover_ScanNetworkFinished;
             virew.Unloaded += (sender, e) =>
             {
                 Discover.GetInstance().ScanNetworkOrRefreshFinished -= Discover_ScanNetworkOrRefreshFinished;
                 Discover.GetInstance().ScanNetworkFinished -= Discover_ScanNetworkFinished;
+                DeviceList.ScanType = 0;
             };
             ScanBlock();
         }
@@ -308,11 +309,11 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
                         IsBackground = true
                     };
                     // The thread argument is one string split on ';' in InitializeDevice1: [0]
-                    // Guid, [1] login name, [2] log task Guid, [3] new password, [4] HTTPS-only
+                    // Guid, [1] initialize user, [2] log task Guid, [3] new password, [4] HTTPS-only
                     // flag, [5] the literal true. For example "g1;admin;t1;pw;False;True"
                     // initializes the device and applies the HTTPS settings with onvifMode and
                     // streamMode 0. The fields must not contain ';' or every later index shifts.
-                    t.Start(devc.Guid + ";" + devc.LoginName + ";" + g_InitTask + ";" + DeviceList.InitializePassWord + ";" + isHTTPSOnly.ToString() + ";" + true);
+                    t.Start(devc.Guid + ";" + DeviceList.InitializeUser + ";" + g_InitTask + ";" + DeviceList.InitializePassWord + ";" + isHTTPSOnly.ToString() + ";" + true);
                     InitDevice.Add(devc.IpAddr);
                 }
             }
