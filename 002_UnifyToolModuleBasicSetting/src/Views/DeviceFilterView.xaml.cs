@@ -22,16 +22,21 @@ namespace UnifyTool.Module.BasicSetting.Views
         }
 
         /// <summary>
-        /// The panel lies in the page's grid, so its DataContext is the view model of the page
-        /// that hosts it. The pages share the filter method names; a page without the method is
-        /// left as it is.
+        /// The panel lies in the page's grid, whose DataContext may be the page's data rather than
+        /// its view model (Report), so the call goes to the nearest parent whose DataContext has
+        /// the method. The pages share the filter method names; a page without the method is left
+        /// as it is.
         /// </summary>
         private void CallPage(string name, params object[] args)
         {
-            MethodInfo method = DataContext?.GetType().GetMethod(name, args.Select(a => a.GetType()).ToArray());
-            if (method != null)
+            for (FrameworkElement page = this; page != null; page = page.Parent as FrameworkElement)
             {
-                method.Invoke(DataContext, args);
+                MethodInfo method = page.DataContext?.GetType().GetMethod(name, args.Select(a => a.GetType()).ToArray());
+                if (method != null)
+                {
+                    method.Invoke(page.DataContext, args);
+                    return;
+                }
             }
         }
 

@@ -823,7 +823,6 @@ namespace UnifyTool.Module.Report.ViewModels
             // Static setting read by the column dialog to choose copy mode. Set it before the
             // dialog opens.
             ColumnSelectionViewModel.DataProcessingType = "Copy";
-            virew.CopySelectDate(m_ReportData.ListDevices.Where(s => s.IsSelected).ToList());
             dialogMgr.ShowCustomDialog<ColumnSelectionViewModel>(StrCaption);
         }
 

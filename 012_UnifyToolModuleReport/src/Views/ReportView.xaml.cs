@@ -634,7 +634,7 @@ namespace UnifyTool.Module.Report.Views
         /// This builds the flat rows that the column selection dialog copies or exports. It hands
         /// them over through the static ColumnSelectionViewModel.devices.
         /// </summary>
-        internal void CopySelectDate(List<Device> devices)
+        private void CopySelectDate(List<Device> devices)
         {
             List<DeviceReport> idrs = new List<DeviceReport>();
             foreach (var item in devices)
