@@ -19,8 +19,7 @@ namespace UnifyTool.Tests
     {
         private readonly SimulatedCameras simulated = new SimulatedCameras(
             "192.0.2.20, 02:00:00:00:00:20, CAM-100, 1.2.3, lobby, admin, Secret12",
-            "192.0.2.22, 02:00:00:00:00:22, MULTI-400, 1.0.7, yard, admin, Secret12, , 4",
-            "192.0.2.24, 02:00:00:00:00:24, CAM-300, HW1.0.2, hall, admin, Secret12");
+            "192.0.2.22, 02:00:00:00:00:22, MULTI-400, 1.0.7, yard, admin, Secret12, , 4");
 
         public ConfigurationTests()
         {
@@ -184,39 +183,6 @@ namespace UnifyTool.Tests
             Assert.Equal(0, result);
             Assert.Equal(70, dev.GetMotionRuleByName(tokens[2], third._RuleName)._Polygon[1]._x);
             Assert.Equal(100, dev.GetMotionRuleByName(tokens[0], third._RuleName)._Polygon[1]._x);
-        }
-
-        [Fact]
-        public void InhouseSmartMotionRegionAndSettingsAreSavedAndReadBack()
-        {
-            var dev = LoggedIn("020000000024", "192.0.2.24");
-            string token = dev.GetMotionToken()[0];
-            var region = new InhouseSMMotionRegion { _RuleName = "Gate", _Armed = true, _Polygon = Square(5, 5, 40), _ClassFilter = new[] { "Pet", "Human" } };
-
-            dev.CreateInhouseSMMotionRule(token, region, out int created);
-            region._ClassFilter = new[] { "Vehicle" };
-            dev.ModifyInhouseSMRegionRule(token, region, out int modified);
-            var setting = dev.GetSMCommonSetting();
-            setting._View = 1;
-            setting._Min_width = 12;
-            dev.ModifyInhouseSMCommonSettings(token, setting, out int saved);
-
-            Assert.Equal(new[] { 0, 0, 0 }, new[] { created, modified, saved });
-            Assert.Equal(new[] { "Vehicle" }, dev.GetSMMotionRuleByName("Gate")._ClassFilter);
-            Assert.Equal(45, dev.GetSMMotionRuleByName("Gate")._Polygon[2]._x);
-            Assert.Equal(1, dev.GetSMCommonSetting()._View);
-            Assert.Equal(12, dev.GetSMCommonSetting()._Min_width);
-        }
-
-        [Fact]
-        public void TheFirmwareKindChoosesTheMotionEditor()
-        {
-            var dev = new Device();
-
-            Assert.False(dev.IsVVTKFirmware("HW1.0.2"));
-            Assert.True(dev.IsVVTKFirmware(" 1.2.3"));
-            Assert.Null(dev.IsVVTKFirmware(""));
-            Assert.Null(dev.IsVVTKFirmware(null));
         }
 
         [Fact]

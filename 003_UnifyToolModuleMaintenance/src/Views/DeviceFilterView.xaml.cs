@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using UnifyTool.Module.BasicSetting;
-using UnifyTool.Module.Maintenance.ViewModels;
 
 namespace UnifyTool.Module.Maintenance.Views
 {
@@ -94,54 +93,58 @@ namespace UnifyTool.Module.Maintenance.Views
             
         }
 
+        /// <summary>
+        /// The panel lies in the hosting page's grid, so its DataContext is that page's view model
+        /// (Maintenance or Configuration); both have the filter methods called here.
+        /// </summary>
         private void isFilterType_Click(object sender, RoutedEventArgs e)
         {
-            (DataContext as MaintenanceViewModel)?.FiltType(isFilterType.IsChecked == true);
+            (DataContext as dynamic)?.FiltType(isFilterType.IsChecked == true);
         }
 
         private void CamerType_Click(object sender, RoutedEventArgs e)
         {
-            (DataContext as MaintenanceViewModel)?.CamerType(int.Parse((sender as FrameworkElement).Tag.ToString()));
+            (DataContext as dynamic)?.CamerType(int.Parse((sender as FrameworkElement).Tag.ToString()));
         }
 
         private void DvcStats_Click(object sender, RoutedEventArgs e)
         {
-            (DataContext as MaintenanceViewModel)?.DeviceStatusChk(DvcStats.IsChecked == true);
+            (DataContext as dynamic)?.DeviceStatusChk(DvcStats.IsChecked == true);
         }
 
         private void SelectOnline_Click(object sender, RoutedEventArgs e)
         {
-            (DataContext as MaintenanceViewModel)?.SelectOnline(true);
+            (DataContext as dynamic)?.SelectOnline(true);
         }
 
         private void UnSelectOnline_Click(object sender, RoutedEventArgs e)
         {
-            (DataContext as MaintenanceViewModel)?.UnSelectOnline(true);
+            (DataContext as dynamic)?.UnSelectOnline(true);
         }
 
         private void SelectLogin_Click(object sender, RoutedEventArgs e)
         {
-            (DataContext as MaintenanceViewModel)?.SelectLogin(true);
+            (DataContext as dynamic)?.SelectLogin(true);
         }
 
         private void SelectNLoin_Click(object sender, RoutedEventArgs e)
         {
-            (DataContext as MaintenanceViewModel)?.SelectNLoin(true);
+            (DataContext as dynamic)?.SelectNLoin(true);
         }
 
         private void IPFilter_Click(object sender, RoutedEventArgs e)
         {
-            (DataContext as MaintenanceViewModel)?.IPStatusChk(IPFilter.IsChecked == true);
+            (DataContext as dynamic)?.IPStatusChk(IPFilter.IsChecked == true);
         }
 
         private void IpRange_Click(object sender, RoutedEventArgs e)
         {
-            (DataContext as MaintenanceViewModel)?.FilterAllDevice();
+            (DataContext as dynamic)?.FilterAllDevice();
         }
 
         private void CancelFilt_Click(object sender, RoutedEventArgs e)
         {
-            (DataContext as MaintenanceViewModel)?.CancelFilt();
+            (DataContext as dynamic)?.CancelFilt();
         }
 
         #region 选项规则控制
@@ -195,7 +198,7 @@ namespace UnifyTool.Module.Maintenance.Views
             // Empty text keeps the normal blue border, so only non-empty, unparsable text turns
             // the box red (241,90,79).
             var ip = IPStart.Text;
-            (DataContext as MaintenanceViewModel)?.BegIpTextChanged(ip);
+            (DataContext as dynamic)?.BegIpTextChanged(ip);
             if (ip.Length > 0)
             {
                 // TryParse also accepts short forms, e.g. "10.1" parses as 10.0.0.1. Colons cannot
@@ -223,7 +226,7 @@ namespace UnifyTool.Module.Maintenance.Views
         private void IPEnd_TextChanged(object sender, TextChangedEventArgs e)
         {
             var ip = IPEnd.Text;
-            (DataContext as MaintenanceViewModel)?.EndTextChanged(ip);
+            (DataContext as dynamic)?.EndTextChanged(ip);
             if (ip.Length > 0)
             {
                 IPAddress address;

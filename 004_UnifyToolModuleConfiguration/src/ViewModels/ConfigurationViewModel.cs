@@ -517,25 +517,10 @@ namespace UnifyTool.Module.Configuration.ViewModels
                 vmMultisensor.FourMotion = "4号";
                 vmMotion = vmMultisensor;
             }
-            else if (tokens != null && tokens.Length > 1)
-            {
-                // Two or three tokens: one editor per channel, each with its token's rules, cut to
-                // the first five unless the firmware starts with "HW", as for one token below.
-                int ruleCount = motionDevice.IsVVTKFirmware(motionDevice.FirmwareVersion) == false ? 6 : 5;
-                var vmMultiCh = new MotionRegionMultiChTabViewModel(motionDevice, MotionRegionType.Video);
-                vmMultiCh.SetTokens(tokens);
-                vmMultiCh.FirstMotionView.RuleNames = motionDevice.GetMotionRuleName(tokens[0]).Take(ruleCount).ToArray();
-                vmMultiCh.SecondMotionView.RuleNames = motionDevice.GetMotionRuleName(tokens[1]).Take(ruleCount).ToArray();
-                if (tokens.Length > 2)
-                {
-                    vmMultiCh.ThirdMotionView.RuleNames = motionDevice.GetMotionRuleName(tokens[2]).Take(ruleCount).ToArray();
-                }
-                vmMultiCh.SelectedIndex = 0;
-                vmMotion = vmMultiCh;
-            }
             else
             {
-                // With one token, it is used. With none, the token stays empty.
+                // With fewer than four tokens, the first one is used. With none, the token stays
+                // empty.
                 string token = "";
                 if (tokens != null && tokens.Length > 0)
                 {
@@ -567,17 +552,9 @@ namespace UnifyTool.Module.Configuration.ViewModels
                     cellRuleNames = trimmedNames;
                 }
 
-                // The maker's own firmware keeps its smart motion rules in the in-house analytics:
-                // the in-house editor loads those of the token's rules that it holds. Otherwise,
-                // when both kinds of rules are available, the tabbed view opens, and else a
+                // When both kinds of rules are available, the tabbed view opens. Otherwise a
                 // single view shows cell motion if present, else the smart motion rules.
-                if (isVvtkFirmware == false)
-                {
-                    var vmInhouse = new MotionRegionInhouseViewModel { CurrentDevice = motionDevice, Token = token, ViewType = MotionRegionType.SmartMotion };
-                    vmInhouse.RuleNames = ruleNames.Select(n => n != null && motionDevice.GetSMMotionRuleByName(n) != null ? n : null).ToArray();
-                    vmMotion = vmInhouse;
-                }
-                else if (ruleNames[0] != null && cellRuleNames[0] != null)
+                if (ruleNames[0] != null && cellRuleNames[0] != null)
                 {
                     vmMotion = new MotionRegionTabViewModel(motionDevice)
                     {
@@ -1175,6 +1152,59 @@ namespace UnifyTool.Module.Configuration.ViewModels
         public void SelectSameSubnet(bool bisSmSubnet)
         {
             IsSmSubnet = true;
+            FilterAllDevice();
+        }
+
+        /// <summary>
+        /// The filter panel's type and status boxes are bound to IsFilterType, IsHoney and
+        /// IsFilterStatus, so these only refilter.
+        /// </summary>
+        public void FiltType(bool bIscheck)
+        {
+            FilterAllDevice();
+        }
+
+        public void CamerType(int nType)
+        {
+            FilterAllDevice();
+        }
+
+        public void DeviceStatusChk(bool bIsCheck)
+        {
+            FilterAllDevice();
+        }
+
+        /// <summary>
+        /// selectOnlineStatus true compares only the online state; the login choices set it false,
+        /// so the device must be online and its login state is compared too.
+        /// </summary>
+        public void SelectOnline(bool bIsCheck)
+        {
+            _isOnline = true;
+            selectOnlineStatus = true;
+            FilterAllDevice();
+        }
+
+        public void UnSelectOnline(bool bIschk)
+        {
+            _isOnline = false;
+            selectOnlineStatus = true;
+            FilterAllDevice();
+        }
+
+        public void SelectLogin(bool bIschk)
+        {
+            _isOnline = true;
+            _isLogin = true;
+            selectOnlineStatus = false;
+            FilterAllDevice();
+        }
+
+        public void SelectNLoin(bool bischk)
+        {
+            _isOnline = true;
+            _isLogin = false;
+            selectOnlineStatus = false;
             FilterAllDevice();
         }
 
