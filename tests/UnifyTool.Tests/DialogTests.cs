@@ -1,3 +1,4 @@
+using System.Reflection;
 using Caliburn.Micro;
 using Honeywell.Application;
 using Honeywell.Application.ViewModels;
@@ -21,6 +22,20 @@ namespace UnifyTool.Tests
             screen.SetDialogResult(DialogResult.Accept);
 
             Assert.Equal(DialogResult.OK, dialog.Result);
+        }
+
+        /// <summary>
+        /// A custom dialog gets no host buttons, so no default OK closes it before the screen's
+        /// own buttons run.
+        /// </summary>
+        [Fact]
+        public void ACustomDialogShowsOnlyItsScreensButtons()
+        {
+            var dialog = new ModalDialogViewModel(new EventAggregator()) { CustomScreen = new CustomDialogBase() };
+
+            typeof(ModalDialogViewModel).GetMethod("OnViewLoaded", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(dialog, new object[] { null });
+
+            Assert.Empty(dialog.Buttons);
         }
     }
 }

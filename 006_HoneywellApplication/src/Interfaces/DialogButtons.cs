@@ -1,13 +1,13 @@
 namespace Honeywell.Application.Interfaces
 {
     /// <summary>
-    /// Buttons of a message dialog; Custom leaves them to the custom screen.
+    /// Buttons of a message dialog; Custom, the default, leaves them to the custom screen.
     /// </summary>
     public enum DialogButtons
     {
+        Custom,
         Ok,
         OkCancel,
-        YesNo,
-        Custom
+        YesNo
     }
 }

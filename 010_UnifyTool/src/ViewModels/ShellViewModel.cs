@@ -288,7 +288,7 @@ namespace UnifyTool.ViewModels
         /// Re-reads menu captions by id from the active resources. A caption stays unchanged when
         /// its key is missing, because FindResource throws and the exception is swallowed.
         /// </summary>
-        private void ChangeLanguage()
+        internal void ChangeLanguage()
         {
             // tmpStr is shared across lookups, so a failed lookup reuses the previous item's text.
             String tmpStr = "";
