@@ -1141,13 +1141,13 @@ namespace UnifyTool.Module.BasicSetting
         #region Streams and live view
 
         /// <summary>
-        /// Reads the camera's streams into VideoProfileCurr (empty when they can't be read) and
-        /// returns them, or null.
+        /// Reads the camera's streams into VideoProfileCurr (three unread, null streams when they
+        /// can't be read) and returns them, or null.
         /// </summary>
         public VideoProfile[] GetProfile()
         {
             VideoProfile[] profiles = Session.GetProfiles();
-            VideoProfileCurr = profiles ?? new VideoProfile[0];
+            VideoProfileCurr = profiles ?? new VideoProfile[3];
             return profiles;
         }
 

@@ -91,6 +91,22 @@ namespace UnifyTool.Tests
         }
 
         [Fact]
+        public void ACameraNotLoggedInGivesUnreadStreamsThatTheWriteSkips()
+        {
+            // A ticked camera the program isn't logged into, as "Apply to all cameras of this
+            // model" takes it after the scan read its streams.
+            var dev = new Device { MacAddr = "020000000023", IpAddr = "192.0.2.23" };
+            Assert.Null(dev.GetProfile());
+
+            // DeviceGroupViewModel.VideoStreaming indexes each edited stream and writes only a
+            // stream that was read.
+            for (int stream = 0; stream < 3; stream++)
+            {
+                Assert.Null(dev.VideoProfileCurr[stream]);
+            }
+        }
+
+        [Fact]
         public void LiveViewFramesOfTheChosenStreamReachThePlayerUntilStopped()
         {
             Device dev = LoggedIn("020000000020", "192.0.2.20");

@@ -280,10 +280,10 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
 
             TabHeaderss = new List<string>();
 
-            // Tab headers come from the first camera of this model in the device list, so at least
-            // one must exist, because First throws when none matches. If that camera returns no
-            // profile, no scan is started.
-            Device dev = DeviceList.devList.First(s => s.Model == Name);
+            // Tab headers come from the first logged-in camera of this model in the device list;
+            // the group stands for a ticked, logged-in one, so First finds it. If that camera
+            // returns no profile, no scan is started.
+            Device dev = DeviceList.devList.First(s => s.Model == Name && s.Logined);
             if (dev.GetProfile() == null)
                 return;
             for (int i = 0; i < dev.VideoProfileCurr.Length; i++)
@@ -892,7 +892,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
                     }
                      // Set after any write attempt or resolution parse failure, but not when
                      // nothing changed.
-                     dvc.LastOperate = "BtnVideoStream";
+                     dvc.LastOperate = "LiveViewSet";
                 }
             }
             #endregion

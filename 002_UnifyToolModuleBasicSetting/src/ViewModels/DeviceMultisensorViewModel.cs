@@ -853,7 +853,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
                                 }
                             // LastOperate is set for every attempted write, whether it succeeded
                             // or failed.
-                            dev.LastOperate = "BtnVideoStream";
+                            dev.LastOperate = "LiveViewSet";
                             }
                             //枪机需要处理2套参数，第二套参数
                             if (keyValueMultisensors.FirstOrDefault(x => x.Key.EndsWith("1")) != null)
@@ -931,7 +931,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
                                         LogInterface.GetInstance().AddLogDetails(id, details);
                                         dev.IsVideoStreamSuceess = false;
                                     }
-                                dev.LastOperate = "BtnVideoStream";
+                                dev.LastOperate = "LiveViewSet";
                                 }
                             }
                         }
