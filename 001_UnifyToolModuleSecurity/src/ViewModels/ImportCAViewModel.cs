@@ -83,6 +83,7 @@ namespace UnifyTool.Module.Security.ViewModels
             // The name is the text after the last backslash, extension kept: "C:\certs\site.pfx"
             // gives "site.pfx".
             m_Data.CertificateName = openfiledialog.FileNames[0].Remove(0, openfiledialog.FileNames[0].LastIndexOf("\\") + 1);
+            checkDiscoverState();
         }
 
         /// <summary>
@@ -108,12 +109,11 @@ namespace UnifyTool.Module.Security.ViewModels
         }
 
         /// <summary>
-        /// Import is enabled when the name and password are non-empty. FilePath is not checked
-        /// here.
+        /// Import is enabled when the file path, name and password are non-empty.
         /// </summary>
         private bool checkDiscoverState()
         {
-            if (string.IsNullOrEmpty(m_Data.CertificateName) || string.IsNullOrEmpty(m_Data.InitializePassWord))
+            if (string.IsNullOrEmpty(m_Data.FilePath) || string.IsNullOrEmpty(m_Data.CertificateName) || string.IsNullOrEmpty(m_Data.InitializePassWord))
             {
                 virew.Import.IsEnabled = false;
                 return false;
