@@ -161,6 +161,9 @@ namespace UnifyTool.Module.Security.ViewModels
         {
             if (string.IsNullOrEmpty(m_Data.CertificateName))
                 return;
+            int period;
+            if (!int.TryParse(m_Data.CAValidPeriod, out period))
+                return;
             // One log task covers the whole run. Each device's result is later attached under this
             // taskId.
             var taskId = LogInterface.GetInstance().AddLogToSys(LogInterface.GetInstance().ISS_CERTIFICATE, "Success", LogInterface.GetDynamicResByKey("LogIssueCertificateStartRes"));
@@ -169,13 +172,12 @@ namespace UnifyTool.Module.Security.ViewModels
                 if (devc.IsSelected && devc.Logined)
                 {
                     devc.IsIssueCertificateFinished = false;
-                    // int.Parse throws if CAValidPeriod is not an integer. That happens before any
-                    // worker thread starts, though earlier devices are already queued.
+                    // CAValidPeriod was parsed once above, before any device is queued.
                     Param param = new Param()
                     {
                         BytePKCS = m_Data.BytePKCS,
                         InitializePassWord = m_Data.InitializePassWord,
-                        Period = int.Parse(m_Data.CAValidPeriod),
+                        Period = period,
                         Guid = devc.Guid,
                         TaskId = taskId
                     };
