@@ -122,6 +122,7 @@ namespace UnifyTool.Module.Security.ViewModels
             {
                 if (dev == null)
                     continue;
+                dev.ProgressStatusChanged -= new Module.BasicSetting.Device.ProgressStatusChangedHandler(Devc_ProgressStatusChanged);
                 BingProgressStatusChanged(dev.Guid);
             }
             FilterAllDevice();
@@ -636,7 +637,7 @@ namespace UnifyTool.Module.Security.ViewModels
 
         /// <summary>
         /// Returns null when the version is null, empty or whitespace, false when it starts with
-        /// "HW", and true for any other prefix. The prefix is the first two characters after
+        /// "HW", and true for any other prefix. The prefix is up to the first two characters after
         /// trimming.
         /// </summary>
         public bool? IsVVTKFirmware(string firmwareVersion)
@@ -644,7 +645,7 @@ namespace UnifyTool.Module.Security.ViewModels
             bool? result = null;
             if (firmwareVersion != null)
             {
-                var prefix = firmwareVersion.Trim().Length > 0 ? firmwareVersion.Trim().Substring(0, 2) : null;
+                var prefix = firmwareVersion.Trim().Length > 0 ? firmwareVersion.Trim().Substring(0, Math.Min(2, firmwareVersion.Trim().Length)) : null;
 
                 if (prefix != null && prefix.Equals("HW"))
                 {
@@ -872,6 +873,8 @@ namespace UnifyTool.Module.Security.ViewModels
                             else
                             {
                                 dev.IsAuthenticateSuccess = false;
+                                detail = new Module.BasicSetting.Log.LogDetail(dev, Module.BasicSetting.Log.LogInterface.GetInstance().RESULTE_FAIL,
+                                    Module.BasicSetting.Log.LogInterface.GetDynamicResByKey("LogCheckStatusFailRes"));
                             }
                         }
                         dev.IsSameSubnet = true;
@@ -890,7 +893,11 @@ namespace UnifyTool.Module.Security.ViewModels
                             if (dev.ReLogin("") == 0)
                                 dev.IsAuthenticateSuccess = true;
                             else
+                            {
                                 dev.IsAuthenticateSuccess = false;
+                                detail = new Module.BasicSetting.Log.LogDetail(dev, Module.BasicSetting.Log.LogInterface.GetInstance().RESULTE_FAIL,
+                                    Module.BasicSetting.Log.LogInterface.GetDynamicResByKey("LogCheckStatusFailRes"));
+                            }
                             dev.IsFactoryDefaultPassword = false;
                         }
                         dev.RefreshDevice();
