@@ -125,9 +125,13 @@ namespace UnifyTool.Module.BasicSetting
                     }
                     break;
             }
-            // Listeners are notified on every tick, even when the status did not change; Success,
-            // Skipped and Failed have no case, so they repeat unchanged.
+            // Listeners are notified on every tick, even when the status did not change; once
+            // Success, Skipped or Failed is reached, the timer stops after that notification.
             CSVProgressValue = CSVProgressValue + 1;
+            if (CSVProgressStatus == "Success" || CSVProgressStatus == "Skipped" || CSVProgressStatus == "Failed")
+            {
+                deviceTimer.Enabled = false;
+            }
             if (ProgressStatusChanged != null)
             {
                 ProgressStatusChanged(this, CSVProgressStatus);
@@ -136,7 +140,7 @@ namespace UnifyTool.Module.BasicSetting
         private VAPackage GetPackageStatus()
         {
             VAPackage FindPackage =
-                GetVAPackagesStatus(MACAddress).FirstOrDefault(s => s.Name.Equals(PackageName));
+                (GetVAPackagesStatus(MACAddress) ?? new VAPackage[0]).FirstOrDefault(s => s.Name.Equals(PackageName));
             return FindPackage;
         }
         public VAPackage[] GetVAPackagesStatus(string MacAddr)

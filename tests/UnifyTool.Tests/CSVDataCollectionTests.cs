@@ -70,5 +70,14 @@ namespace UnifyTool.Tests
             flagged.Tick();
             Assert.Equal("Skipped", flagged.CSVProgressStatus);
         }
+
+        [Fact]
+        public void ARowStaysRunningWhileItsCameraDoesNotAnswer()
+        {
+            var row = new Row { MACAddress = "0200000000FF", PackageName = "Counting" };
+            row.Tick();
+            row.Tick();
+            Assert.Equal("Running", row.CSVProgressStatus);
+        }
     }
 }
