@@ -160,7 +160,7 @@ namespace UnifyTool.Module.BasicSetting.Data
             set
             {
                 _strIpStart = value;
-                OnPropertyChanged("IPStart");
+                OnPropertyChanged("StrIpStart");
             }
         }
         private string _strIpEnd = "";
@@ -170,7 +170,7 @@ namespace UnifyTool.Module.BasicSetting.Data
             set
             {
                 _strIpEnd = value;
-                OnPropertyChanged("IPEnd");
+                OnPropertyChanged("StrIpEnd");
             }
         }
 
