@@ -163,7 +163,7 @@ namespace UnifyTool.Module.BasicSetting.Data
             set
             {
                 this._strIpStart = value;
-                this.OnPropertyChanged("IPStart");
+                this.OnPropertyChanged("StrIpStart");
             }
         }
 
@@ -174,7 +174,7 @@ namespace UnifyTool.Module.BasicSetting.Data
             set
             {
                 this._strIpEnd = value;
-                this.OnPropertyChanged("IPEnd");
+                this.OnPropertyChanged("StrIpEnd");
             }
         }
 
