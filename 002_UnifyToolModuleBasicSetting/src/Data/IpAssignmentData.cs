@@ -62,11 +62,12 @@ namespace UnifyTool.Module.BasicSetting.Data
                 if (_isDhcp == value) return;
                 _isDhcp = value;
                 NotifyPropertyChanged("IsDhcp");
+                NotifyPropertyChanged("NIsDhcp");
             }
         }
 
         /// <summary>
-        /// The inverse of IsDhcp, stored in the same field. It raises "IsDhcp", not "NIsDhcp".
+        /// The inverse of IsDhcp, stored in the same field. It raises both "IsDhcp" and "NIsDhcp".
         /// </summary>
         public bool NIsDhcp
         {
@@ -76,6 +77,7 @@ namespace UnifyTool.Module.BasicSetting.Data
                 if (_isDhcp == (!value)) return;
                 _isDhcp = !value;
                 NotifyPropertyChanged("IsDhcp");
+                NotifyPropertyChanged("NIsDhcp");
             }
         }
 
@@ -129,11 +131,12 @@ namespace UnifyTool.Module.BasicSetting.Data
                 if (_isDnsObtail == value) return;
                 _isDnsObtail = value;
                 NotifyPropertyChanged("IsDnsObtail");
+                NotifyPropertyChanged("NIsDnsObtail");
             }
         }
 
         /// <summary>
-        /// The inverse of IsDnsObtail, in one field. It raises "IsDnsObtail" only.
+        /// The inverse of IsDnsObtail, in one field. It raises "IsDnsObtail" and "NIsDnsObtail".
         /// </summary>
         public bool NIsDnsObtail
         {
@@ -143,6 +146,7 @@ namespace UnifyTool.Module.BasicSetting.Data
                 if (_isDnsObtail == (!value)) return;
                 _isDnsObtail = !value;
                 NotifyPropertyChanged("IsDnsObtail");
+                NotifyPropertyChanged("NIsDnsObtail");
             }
         }
 
