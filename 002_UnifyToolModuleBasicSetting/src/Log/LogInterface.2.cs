@@ -784,10 +784,10 @@ namespace UnifyTool.Module.BasicSetting.Log
                     // triggers it; with ExpectCount 3, the third call does.
                     if (operationLog.ExpectCount <= operationLog.SysLogList.Count)
                     {
-                        // StrTaskResult is passed as both the switch key and the message. The
-                        // notification kind depends on whether the stored result text is exactly
+                        // StrProcStatus is passed as the switch key and StrTaskResult as the message.
+                        // The notification kind depends on whether the stored status is exactly
                         // "Success" or "Failed"; anything else is shown as a plain message.
-                        this.ShowLogToUi(operationLog.StrTaskInfo, operationLog.StrTaskResult, operationLog.StrTaskResult);
+                        this.ShowLogToUi(operationLog.StrTaskInfo, operationLog.StrProcStatus, operationLog.StrTaskResult);
                     }
                 }
             }
