@@ -479,15 +479,14 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
             thdAuthent.Name = dvc.Guid;
             thdAuthent.IsBackground = true;
             // The argument packs the device Guid, user name, password and log Guid, in that order,
-            // joined by semicolons. DeviceLogin reads them back by index 0 to 3.
-            thdAuthent.Start(dvc.Guid + ";" + _UserName + ";" + _Password + ";" + guid);
+            // as a string array. DeviceLogin reads them back by index 0 to 3.
+            thdAuthent.Start(new string[] { dvc.Guid, _UserName, _Password, guid.ToString() });
             dicThrds.Add(dvc.Guid, thdAuthent);
             return guid;
         }
 		private void DeviceLogin(object obj)
 		{
-			string para = obj as string;
-			string[] str = para.Split(';');
+			string[] str = obj as string[];
             // The device is looked up again by Guid in Dates. If it is not found, the thread ends
             // and logs nothing.
             Device dvs = Dates.FirstOrDefault(s => s.Guid == str[0]);
