@@ -74,11 +74,15 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
             // Scan type is reset to 0 on every load, before the discover handlers are attached.
             DeviceList.ScanType = 0;
             virew = this.GetView() as AddCameraAutoDiscoverView;
-            // The handlers attach to the Discover singleton and are never detached here. Opening
-            // the dialog again adds another subscription, so each event then runs once per
-            // subscription.
+            // The handlers attach to the Discover singleton and are detached again when the view
+            // unloads, however the dialog closes.
             Discover.GetInstance().ScanNetworkOrRefreshFinished += new Discover.DiscoverFinishedHandler(Discover_ScanNetworkOrRefreshFinished);
             Discover.GetInstance().ScanNetworkFinished += Discover_ScanNetworkFinished;
+            virew.Unloaded += (sender, e) =>
+            {
+                Discover.GetInstance().ScanNetworkOrRefreshFinished -= Discover_ScanNetworkOrRefreshFinished;
+                Discover.GetInstance().ScanNetworkFinished -= Discover_ScanNetworkFinished;
+            };
         
             ScanBlock();
           
@@ -508,7 +512,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
             // devList is enumerated without Discover.lockObj, unlike the other readers.
             foreach (Device dev in Discover.GetInstance().devList)
             {
-                if (dev.IsSelected)
+                if (dev.IsSelected && !(dev is MyDevice && !((MyDevice)dev).IsAllowCheck))
                 {
                     // The stored copy is always unselected, so it does not show as ticked in the
                     // managed list.
@@ -773,7 +777,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
                  Thread WebServiceThread = new Thread(new ParameterizedThreadStart(DeviceLogin));// 创建线程对象
                  WebServiceThread.Name = dvc.MacAddr;
                  WebServiceThread.IsBackground = true;
-                 WebServiceThread.Start(dvc.MacAddr + ";" + _UserName + ";" + _Password + ";" + guid.ToString());// 启动线程，并传入参数
+                 WebServiceThread.Start(new string[] { dvc.MacAddr, _UserName, _Password, guid.ToString() });// 启动线程，并传入参数
             
 
             return guid;
@@ -785,7 +789,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
         void DeviceLogin(object obj)
         {         
             // Field order: 0 MAC, 1 user, 2 password, 3 log task Guid.
-            string[] strs = (obj as string).Split(';');
+            string[] strs = (string[])obj;
             // The device is looked up by exact MAC. If it vanished after a rescan, nothing is done
             // or logged.
             Device dev = Discover.GetInstance().devList.FirstOrDefault(s => s.MacAddr == strs[0]);
