@@ -732,15 +732,15 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
 			Thread thread = new Thread(DeviceLogin);
 			thread.Name = dvc.MacAddr;
 			thread.IsBackground = true;
-			// Arguments are packed as "mac;user;password;guid" because the thread takes one
-			// object. DeviceLogin splits them in the same order.
-			thread.Start(dvc.MacAddr + ";" + _UserName + ";" + _Password + ";" + guid.ToString());
+			// Arguments are packed as an array of mac, user, password and guid because the thread
+			// takes one object. DeviceLogin reads them in the same order.
+			thread.Start(new string[] { dvc.MacAddr, _UserName, _Password, guid.ToString() });
 			return guid;
 
 		}
 		void DeviceLogin(object obj)
 		{
-			string[] str = (obj as string).Split(';');
+			string[] str = obj as string[];
 			var device = Discover.GetInstance().devList.FirstOrDefault(s => s.MacAddr == str[0]);
 			if (device != null)
 			{
