@@ -236,12 +236,12 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
                     var thread = new System.Threading.Thread(InitializeDevice1);
                     thread.Name = devc.MacAddr;
                     thread.IsBackground = true;
-                    // The thread gets one ';'-joined string, and InitializeDevice1 reads it by
+                    // The thread gets one string array, and InitializeDevice1 reads it by
                     // position: [0] Guid, [1] login name, [2] system log id, [3] password, [4]
                     // HTTPS-only flag, [5] firmware flag. A change to the order here needs the
                     // same change there. bool.ToString gives "True" or "False", which is what the
                     // checks on the other side compare against.
-                    thread.Start(devc.Guid + ";" + devc.LoginName + ";" + systemMID.ToString() + ";" + DeviceList.InitializePassWord + ";" + httpOnly.ToString() + ";" + FirmwareUpdate.ToString());
+                    thread.Start(new string[] { devc.Guid, devc.LoginName, systemMID.ToString(), DeviceList.InitializePassWord, httpOnly.ToString(), FirmwareUpdate.ToString() });
                     // InitDevice is keyed by IP, so a repeat Init during the same scan does not
                     // start a second thread for a device. ScanBlock empties it for each new scan.
                     InitDevice.Add(devc.IpAddr);
@@ -252,9 +252,9 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
 
         private void InitializeDevice1(object obj)
         {
-            // Fields are positional, matching the string built in Init: Guid; login name; log id;
+            // Fields are positional, matching the array built in Init: Guid; login name; log id;
             // password; HTTPS-only; firmware flag.
-            string[] strArray = (obj as string).Split(new char[] { ';' });
+            string[] strArray = obj as string[];
             var devc = Discover.GetInstance(false).devList.FirstOrDefault(s => s.Guid == strArray[0]);
 
             if (devc != null)
@@ -489,6 +489,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
                             {
                                 myDevice.IsAllowCheck = false;
                                 myDevice.IsSelected = false;
+                                devc.IsSelected = false;
                                 List<string> ids = new List<string>();
                                 foreach (var item in list)
                                 {
@@ -735,13 +736,13 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
             thread.IsBackground = true;
             // The payload is MAC; user; password; log id. DeviceLogin looks the device up by
             // MacAddr, not by Guid.
-            thread.Start(dvc.MacAddr + ";" + _UserName + ";" + _Password + ";" + guid);
+            thread.Start(new string[] { dvc.MacAddr, _UserName, _Password, guid.ToString() });
             return guid;
         }
 
         private void DeviceLogin(object obj)
         {
-            string[] strArray = (obj as string).Split(new char[] { ';' });
+            string[] strArray = obj as string[];
             var devc = Discover.GetInstance(false).devList.FirstOrDefault(s => s.MacAddr == strArray[0]);
 
             if (devc != null)
