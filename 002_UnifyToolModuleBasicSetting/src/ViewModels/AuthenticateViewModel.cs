@@ -182,8 +182,8 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
         }
 
         /// <summary>
-        /// Keyed by device Guid. Entries are never removed here, so Add throws ArgumentException if
-        /// the same device is started again on this instance.
+        /// Keyed by device Guid. Entries are never removed here, and starting the same device again
+        /// on this instance replaces its entry.
         /// </summary>
         private Dictionary<string, System.Threading.Thread> dicThrds = new Dictionary<string, System.Threading.Thread>();
 
@@ -197,7 +197,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
             // ParameterizedThreadStart takes a single object, so the arguments travel as
             // "device;user;password;task".
             _device.Start(dvc.Guid + ";" + _UserName + ";" + _Password + ";" + guid.ToString());
-            dicThrds.Add(dvc.Guid, _device);
+            dicThrds[dvc.Guid] = _device;
             return guid;
         }
 
