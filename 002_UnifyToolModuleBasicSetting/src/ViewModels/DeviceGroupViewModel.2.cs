@@ -344,10 +344,17 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
 
         }
         private DispatcherTimer m_timeClost;
+        private int scanWorkers;
         private void timer1_Tick(object sender, EventArgs e)
         {
             m_timeClost.Stop();
-            // This shows the scanned list as it stands when the timer elapses.
+            // While scan threads are still running, the timer waits another interval.
+            if (Volatile.Read(ref scanWorkers) > 0)
+            {
+                m_timeClost.Start();
+                return;
+            }
+            // This shows the scanned list once every scan thread has finished.
             DevcList = VideoStreamDevices;
 
             // This builds lstDvcStream, a separate set of copies that Restore uses to return the
@@ -441,6 +448,12 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
                 dev1.BitrateSelectedOld2 = devc1.BitrateSelectedOld2;
                 dev1.FrameRateSelectedOld2 = devc1.FrameRateSelected2;
                 dev1.SmartCodecOld2 = devc1.SmartCodec2;
+                dev1.BitrateMax = devc1.BitrateMax;
+                dev1.BitrateMin = devc1.BitrateMin;
+                dev1.BitrateMax1 = devc1.BitrateMax1;
+                dev1.BitrateMin1 = devc1.BitrateMin1;
+                dev1.BitrateMax2 = devc1.BitrateMax2;
+                dev1.BitrateMin2 = devc1.BitrateMin2;
                 lstDvcStream.Add(dev1);
             }
         }
@@ -476,27 +489,35 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
                     Thread thread = new Thread(Run);
                     thread.Name = "DeviceInit" + i;
                     thread.IsBackground = true;
+                    Interlocked.Increment(ref scanWorkers);
                     thread.Start();
                 }
             }
             // The timer starts even when no device was queued. After six seconds the tick shows
-            // whatever the workers have added so far.
+            // the list once the workers have finished.
             m_timeClost.Start();
         }
 
         private void Run()
         {
-            while (myQueue.TryDequeue(out object value))
+            try
             {
-                // A failure on one camera is swallowed so the thread moves on to the next one.
-                // That camera then gets no entry in the list.
-                try
+                while (myQueue.TryDequeue(out object value))
                 {
-                    Search(value);
+                    // A failure on one camera is swallowed so the thread moves on to the next one.
+                    // That camera then gets no entry in the list.
+                    try
+                    {
+                        Search(value);
+                    }
+                    catch (Exception)
+                    {
+                    }
                 }
-                catch (Exception)
-                {
-                }
+            }
+            finally
+            {
+                Interlocked.Decrement(ref scanWorkers);
             }
         }
 
@@ -680,7 +701,10 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
 
             }
             // This is called from several worker threads at once.
-            VideoStreamDevices.Add(dev1);
+            lock (Discover.lockObj)
+            {
+                VideoStreamDevices.Add(dev1);
+            }
         }
 
         #endregion
@@ -700,10 +724,12 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
             // the shown list, so the view returns to the scanned values.
             keyValues = new List<KeyValue>();
             ErrorDic = new Dictionary<string, int>();
-            if (lstDvcStream != null)
+            if (lstDvcStream != null && !m_timeClost.IsEnabled)
             {
                 DevcList = new List<VideoStreamDevice>();
-                DevcList = lstDvcStream;
+                VideoStreamDevices = lstDvcStream;
+                lstDvcStream = new List<VideoStreamDevice>();
+                timer1_Tick(null, null);
             }
         }
 
@@ -738,6 +764,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
                     // applied. The grouping makes each MAC appear once.
                     devList = keyValues.GroupBy(x => x.Mac).Select(g => DeviceList.devList.First(d => d.MacAddrUpper == g.Key)).ToList();
                 }
+                List<Task> tasks = new List<Task>();
                 foreach (var devc in devList)
                 {
                     List<int> lstIndex = new List<int>();
@@ -756,7 +783,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
                     param.StreamIDCurr = lstIndex;
                     // Each device is set on its own pool task, so Apply returns before any result
                     // is logged.
-                    Task.Run(() => { VideoStreaming(param); });
+                    tasks.Add(Task.Run(() => { VideoStreaming(param); }));
                     Device dev = DeviceList.devList.FirstOrDefault(x => x.Guid.Equals(devc.Guid));
                     if (dev != null)
                     {
@@ -766,6 +793,11 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
                         dev.ProgressValue = 0;
                     }
                 }
+                // The edits of these devices are dropped once every device is handled, so a
+                // second Apply does not send them again.
+                List<KeyValue> applied = keyValues;
+                List<string> macs = devList.Select(d => d.MacAddrUpper).ToList();
+                Task.WhenAll(tasks).ContinueWith(t => applied.RemoveAll(x => macs.Contains(x.Mac)), TaskScheduler.FromCurrentSynchronizationContext());
             }
         }
         private void Run1()
@@ -791,6 +823,16 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
                     VideoProfileCurr = dvc.VideoProfileCurr[i];
                     EncodingConfiguration ec = DeviceList.devList.First(s => s.MacAddrUpper == dvc.MacAddrUpper).GetVideoEncodingConfiguration(VideoProfileCurr.VideoProfileName, VideoProfileCurr.VideoProfileToken);
                     VideoStreamDevice dev1 = VideoStreamDevices.FirstOrDefault(s => s.MacAddrUpper == dvc.MacAddrUpper);
+                    if (dev1 == null)
+                    {
+                        // A device that was not scanned keeps the values just read from the camera.
+                        dev1 = new VideoStreamDevice();
+                        dev1.ResultionSelectedOld = dev1.ResultionSelectedOld1 = dev1.ResultionSelectedOld2 = ec.width + "*" + ec.heigh;
+                        dev1.EncodingSelectedOld = dev1.EncodingSelectedOld1 = dev1.EncodingSelectedOld2 = ec.EncodingType;
+                        dev1.FrameRateSelectedOld = dev1.FrameRateSelectedOld1 = dev1.FrameRateSelectedOld2 = ec.FrameRate.ToString();
+                        dev1.BitrateSelectedOld = dev1.BitrateSelectedOld1 = dev1.BitrateSelectedOld2 = ec.Bitrate;
+                        dev1.SmartCodecOld = dev1.SmartCodecOld1 = dev1.SmartCodecOld2 = dvc.GetSmartCodecConfig(VideoProfileCurr.VideoProfileToken) == 1;
+                    }
                     string resultion = string.Empty;
                     bool smart = false;
                     bool isCheckBit = false;
@@ -902,9 +944,6 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
 
                     dvc.LastOperate = "BtnVideoStream";
                 });
-                // This device's edits are dropped once all its streams are handled, so a second
-                // Apply does not send them again.
-                keyValues.RemoveAll(x => x.Mac == dvc.MacAddrUpper);
             }
         }
 
