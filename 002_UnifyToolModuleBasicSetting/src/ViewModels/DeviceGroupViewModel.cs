@@ -249,6 +249,28 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
                     temp.EncodingImg2 = Visibility.Collapsed;
                     temp.FrameRateImg2 = Visibility.Collapsed;
                     temp.DYNAMICImg2 = Visibility.Collapsed;
+                    temp.Selected = item.Selected;
+                    temp.BitrateMax = item.BitrateMax;
+                    temp.BitrateMin = item.BitrateMin;
+                    temp.BitrateMax1 = item.BitrateMax1;
+                    temp.BitrateMin1 = item.BitrateMin1;
+                    temp.BitrateMax2 = item.BitrateMax2;
+                    temp.BitrateMin2 = item.BitrateMin2;
+                    temp.EncodingSelectedOld = item.EncodingSelectedOld;
+                    temp.ResultionSelectedOld = item.ResultionSelectedOld;
+                    temp.BitrateSelectedOld = item.BitrateSelectedOld;
+                    temp.FrameRateSelectedOld = item.FrameRateSelectedOld;
+                    temp.SmartCodecOld = item.SmartCodecOld;
+                    temp.EncodingSelectedOld1 = item.EncodingSelectedOld1;
+                    temp.ResultionSelectedOld1 = item.ResultionSelectedOld1;
+                    temp.BitrateSelectedOld1 = item.BitrateSelectedOld1;
+                    temp.FrameRateSelectedOld1 = item.FrameRateSelectedOld1;
+                    temp.SmartCodecOld1 = item.SmartCodecOld1;
+                    temp.EncodingSelectedOld2 = item.EncodingSelectedOld2;
+                    temp.ResultionSelectedOld2 = item.ResultionSelectedOld2;
+                    temp.BitrateSelectedOld2 = item.BitrateSelectedOld2;
+                    temp.FrameRateSelectedOld2 = item.FrameRateSelectedOld2;
+                    temp.SmartCodecOld2 = item.SmartCodecOld2;
                     lstDvc.Add(temp);
                 }
             }
@@ -320,7 +342,12 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
 
             DevcList = VideoStreamDevices;
 
-            foreach (VideoStreamDevice item in VideoStreamDevices)
+            List<VideoStreamDevice> lstSnapshot;
+            lock (Discover.lockObj)
+            {
+                lstSnapshot = VideoStreamDevices.ToList();
+            }
+            foreach (VideoStreamDevice item in lstSnapshot)
             {
                 VideoStreamDevice temp = new VideoStreamDevice();
                 temp.ID = item.ID;
@@ -654,7 +681,10 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
             }
             #endregion
             // A row is added only after all of its profiles have been read.
-            this.VideoStreamDevices.Add(temp);
+            lock (Discover.lockObj)
+            {
+                this.VideoStreamDevices.Add(temp);
+            }
         }
         public void Restore(object sender, EventArgs e)
         {
@@ -779,6 +809,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
                     bool _getSmartCodecConfig = false;
 
                     bool isEdit = false;
+                    int bitrateParsed = 0;
                     if (str.streamIDCurr==0)
                     {
                         // Edits are looked up by key only, never by MAC. With SaveAllDevice this
@@ -788,7 +819,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
                         resolutionCurr = keyValues.FirstOrDefault(x => x.Key == "Resultion") == null ? item.ResultionSelectedOld : keyValues.FirstOrDefault(x => x.Key == "Resultion").Value;
                         deviceInfoCurr.EncodingType = keyValues.FirstOrDefault(x => x.Key == "Encoding") == null ? item.EncodingSelectedOld : keyValues.FirstOrDefault(x => x.Key == "Encoding").Value;
                         deviceInfoCurr.FrameRate = int.Parse(keyValues.FirstOrDefault(x => x.Key == "FrameRate") == null ? item.FrameRateSelectedOld : keyValues.FirstOrDefault(x => x.Key == "FrameRate").Value);
-                        deviceInfoCurr.Bitrate = keyValues.FirstOrDefault(x => x.Key == "Bitrate") == null ? item.BitrateSelectedOld : int.Parse(keyValues.FirstOrDefault(x => x.Key == "Bitrate").Value);
+                        deviceInfoCurr.Bitrate = keyValues.FirstOrDefault(x => x.Key == "Bitrate") == null || !int.TryParse(keyValues.FirstOrDefault(x => x.Key == "Bitrate").Value, out bitrateParsed) ? item.BitrateSelectedOld : bitrateParsed;
                         _getSmartCodecConfig = keyValues.FirstOrDefault(x => x.Key == "DYNAMIC") == null ? (item.SmartCodecOld == true ? true : false) : (keyValues.FirstOrDefault(x => x.Key == "DYNAMIC").Value == "True" ? true : false);
                         if (_getSmartCodecConfig!=item.SmartCodecOld)
                         {
@@ -806,7 +837,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
                         resolutionCurr = keyValues.FirstOrDefault(x => x.Key == "Resultion1") == null ? item.ResultionSelectedOld1 : keyValues.FirstOrDefault(x => x.Key == "Resultion1").Value;
                         deviceInfoCurr.EncodingType = keyValues.FirstOrDefault(x => x.Key == "Encoding1") == null ? item.EncodingSelectedOld1 : keyValues.FirstOrDefault(x => x.Key == "Encoding1").Value;
                         deviceInfoCurr.FrameRate = int.Parse(keyValues.FirstOrDefault(x => x.Key == "FrameRate1") == null ? item.FrameRateSelectedOld1 : keyValues.FirstOrDefault(x => x.Key == "FrameRate1").Value);
-                        deviceInfoCurr.Bitrate = keyValues.FirstOrDefault(x => x.Key == "Bitrate1") == null ? item.BitrateSelectedOld1 : int.Parse(keyValues.FirstOrDefault(x => x.Key == "Bitrate1").Value);
+                        deviceInfoCurr.Bitrate = keyValues.FirstOrDefault(x => x.Key == "Bitrate1") == null || !int.TryParse(keyValues.FirstOrDefault(x => x.Key == "Bitrate1").Value, out bitrateParsed) ? item.BitrateSelectedOld1 : bitrateParsed;
                         _getSmartCodecConfig = keyValues.FirstOrDefault(x => x.Key == "DYNAMIC1") == null ? (item.SmartCodecOld1 == true ? true : false) : (keyValues.FirstOrDefault(x => x.Key == "DYNAMIC1").Value == "True" ? true : false);
                         if (_getSmartCodecConfig != item.SmartCodecOld1)
                         {
@@ -822,7 +853,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
                         resolutionCurr = keyValues.FirstOrDefault(x => x.Key == "Resultion2") == null ? item.ResultionSelectedOld2 : keyValues.FirstOrDefault(x => x.Key == "Resultion2").Value;
                         deviceInfoCurr.EncodingType = keyValues.FirstOrDefault(x => x.Key == "Encoding2") == null ? item.EncodingSelectedOld2 : keyValues.FirstOrDefault(x => x.Key == "Encoding2").Value;
                         deviceInfoCurr.FrameRate = int.Parse(keyValues.FirstOrDefault(x => x.Key == "FrameRate2") == null ? item.FrameRateSelectedOld2 : keyValues.FirstOrDefault(x => x.Key == "FrameRate2").Value);
-                        deviceInfoCurr.Bitrate = keyValues.FirstOrDefault(x => x.Key == "Bitrate2") == null ? item.BitrateSelectedOld2 : int.Parse(keyValues.FirstOrDefault(x => x.Key == "Bitrate2").Value);
+                        deviceInfoCurr.Bitrate = keyValues.FirstOrDefault(x => x.Key == "Bitrate2") == null || !int.TryParse(keyValues.FirstOrDefault(x => x.Key == "Bitrate2").Value, out bitrateParsed) ? item.BitrateSelectedOld2 : bitrateParsed;
                         _getSmartCodecConfig = keyValues.FirstOrDefault(x => x.Key == "DYNAMIC2") == null ? (item.SmartCodecOld2 == true ? true : false) : (keyValues.FirstOrDefault(x => x.Key == "DYNAMIC2").Value == "True" ? true : false);
                         if (_getSmartCodecConfig != item.SmartCodecOld2)
                         {
@@ -907,7 +938,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
                 int.TryParse(SelectValue, out value);
                 var modelCurr = VideoStreamDevices.FirstOrDefault(x => x.MacAddrUpper.Equals(Mac.ToString()));
                 int tabIndex = 0;
-                if (modelCurr != null)
+                if (modelCurr != null && modelCurr.Selected)
                 {
 
 
