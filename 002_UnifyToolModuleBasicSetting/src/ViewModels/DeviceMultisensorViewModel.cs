@@ -128,9 +128,9 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
                 //根据配置机器数分为几个线程(循环几次)
                 int ThreadNumber = videoProfiles.Count() / 2;   //次数
                 int NotTwo = videoProfiles.Count() % 2;    //次数(循环最后一次是一次性还是两次)
-                // With exactly one profile ThreadNumber is 0, so no row is added, not even the
-                // single one.
-                if (ThreadNumber > 0)
+                // With exactly one profile ThreadNumber is 0, so only the single leftover row is
+                // added.
+                if (ThreadNumber > 0 || NotTwo != 0)
                 {
 
                     for (int i = 0; i < ThreadNumber; i++)
@@ -170,9 +170,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
             int Id = multisensor.Id;
             bool isLast = multisensor.isLast;
             DeviceMultisensorDevice data = new DeviceMultisensorDevice();
-            // A lone trailing profile fills only the first-slot fields. Its BitrateMax and
-            // BitrateMin stay at their defaults, so any bitrate typed for it is checked against
-            // that range.
+            // A lone trailing profile fills only the first-slot fields.
             if (isLast)
             {
                 string[] encodingOptions = device.GetEncodingOptions(device.VideoProfileCurr[Id].VideoProfileToken);
@@ -211,14 +209,18 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
                     DeviceCLR.EncodingOptions options = device.GetEncodingConfigurationOptions(device.VideoProfileCurr[Id].VideoProfileToken, encoding);
                     rs = options.Resolutions;
                     List<string> FrameRateTemp = new List<string>();
-                    // Unlike the paired branch, this one does not check FrameRates for null before
-                    // iterating.
-                    foreach (int a in options.FrameRates)
+                    // Like the paired branch, FrameRates is checked for null before iterating.
+                    if (options.FrameRates != null)
                     {
-                        string val = a.ToString();
-                        FrameRateTemp.Add(val);
+                        foreach (int a in options.FrameRates)
+                        {
+                            string val = a.ToString();
+                            FrameRateTemp.Add(val);
+                        }
                     }
                     fr = FrameRateTemp;
+                    data.BitrateMax = options.BitrateMax;
+                    data.BitrateMin = options.BitrateMin;
                 }
                 else
                 {
