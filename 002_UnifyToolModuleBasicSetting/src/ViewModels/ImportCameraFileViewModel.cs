@@ -187,23 +187,30 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
         public bool? IsValidCSVFile(string csvPath)
         {
             bool? flag = null;
-            using (TextFieldParser textFieldParser = new TextFieldParser(csvPath))
+            try
             {
-                textFieldParser.CommentTokens = new string[1]
+                using (TextFieldParser textFieldParser = new TextFieldParser(csvPath))
                 {
-                    "#"
-                };
-                textFieldParser.SetDelimiters(",");
-                textFieldParser.HasFieldsEnclosedInQuotes = true;
-                while (!textFieldParser.EndOfData)
-                {
-                    string[] array = textFieldParser.ReadFields();
-                    if (array.Contains("MODEL") && array.Contains("IP ADDRESS") && array.Contains("MAC ADDRESS"))
+                    textFieldParser.CommentTokens = new string[1]
                     {
-                        flag = true;
-                        break;
+                        "#"
+                    };
+                    textFieldParser.SetDelimiters(",");
+                    textFieldParser.HasFieldsEnclosedInQuotes = true;
+                    while (!textFieldParser.EndOfData)
+                    {
+                        string[] array = textFieldParser.ReadFields();
+                        if (array.Contains("MODEL") && array.Contains("IP ADDRESS") && array.Contains("MAC ADDRESS"))
+                        {
+                            flag = true;
+                            break;
+                        }
                     }
                 }
+            }
+            catch (Exception)
+            {
+                flag = null;
             }
             return flag;
         }
