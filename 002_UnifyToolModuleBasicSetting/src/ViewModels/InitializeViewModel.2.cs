@@ -234,8 +234,8 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
             bool isLoginUpdate = false;
             if (dv != null)
             {
-                // Initialization and login read UserName and ConfirmPassWord from the view model
-                // when the thread runs, while the stored LoginName and LoginPSWD come from the
+                // Initialization and login read UserName from the view model when the thread
+                // runs, while the password and the stored LoginName and LoginPSWD come from the
                 // payload.
                 if (dv.InitializeDevice(UserName, dtString[3]) == (int)ErrorCodeBase.ERROR_SUCCESS)
                 {
@@ -250,7 +250,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
                     dv.IsFactoryDefault = false;
 
                     //If login
-                    if (dv.Login(UserName, ConfirmPassWord, isLoginUpdate) == (int)ErrorCodeBase.ERROR_SUCCESS)
+                    if (dv.Login(UserName, dtString[3], isLoginUpdate) == (int)ErrorCodeBase.ERROR_SUCCESS)
                     {
                         dv.LoginName = dtString[1];
                         dv.LoginPSWD = Device.Encrypt(dtString[3], dv.MacAddrUpper, dv.IpAddr);
@@ -290,13 +290,14 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
                             if (dv.SetHttpsSettings(httpsMode, dv.MacAddr).Equals((int)ErrorCodeBase.ERROR_SUCCESS))
                             {
                                 // Logs in again after the HTTPS change; its result is not checked.
-                                dv.Login(UserName, ConfirmPassWord, isLoginUpdate);
+                                dv.Login(UserName, dtString[3], isLoginUpdate);
                                 var httpsSuccessDetail = new LogDetail(dv, LogInterface.GetInstance().RESULTE_SUCCESS, LogInterface.GetDynamicResByKey("LogHTTPSSuccessRes"));
                                 var logHttpsSuccess = new List<LogDetail>();
                                 logHttpsSuccess.Add(httpsSuccessDetail);
                                 LogInterface.GetInstance().AddLogDetails(Guid.Parse(dtString[2]), logHttpsSuccess);
 
-                                dv.ProgressStatus = "Success";
+                                // A "Failed" set by the lens step is kept.
+                                dv.ProgressStatus = dv.ProgressStatus == "Failed" ? "Failed" : "Success";
                                 dv.IsHttpsSuceess = true;
                             }
                             else {
@@ -315,10 +316,10 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
                         LogInterface.GetInstance().AddLogDetails(Guid.Parse(dtString[2]), logLogin);
                         
 
+                        var configStatus = dv.ProgressStatus;
                         dv.RefreshDevice();
-                        // This overwrites any "Failed" set by the lens or HTTPS steps above; those
-                        // failures are kept only in the log.
-                        dv.ProgressStatus = "Success";
+                        // Any "Failed" set by the lens or HTTPS steps above is kept.
+                        dv.ProgressStatus = configStatus == "Failed" ? "Failed" : "Success";
                         dv.IsAuthenticateSuccess = true;
                         if (dv.IsInitializeSuccess)
                         {
