@@ -236,7 +236,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
                     dvc.IsInitializeSuccess = true;
                     dvc.IsFactoryDefault = false;
 
-                    if (dvc.Login(UserName, ConfirmPassWord, false) == 0)
+                    if (dvc.Login(UserName, str[3], false) == 0)
                     {
                         dvc.LoginName = str[1];
                         dvc.LoginPSWD = Device.Encrypt(str[3],dvc.MacAddrUpper, dvc.IpAddr);
@@ -254,7 +254,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
                             if (dvc.SetHttpsSettings(httpsoption, dvc.MacAddr).Equals(0))
                             {
                                 // Logs in again after the HTTPS change; the result is not checked.
-                                dvc.Login(UserName, ConfirmPassWord, false);
+                                dvc.Login(UserName, str[3], false);
 
                                 LogDetail logHttpsSucessDetail = new LogDetail(dvc, LogInterface.GetInstance().RESULTE_SUCCESS, LogInterface.GetDynamicResByKey("LogHTTPSSuccessRes"));
                                 List<LogDetail> loghttpsSucessList = new List<LogDetail>();
