@@ -107,6 +107,8 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
 
         private long _start;
 
+        private DispatcherTimer _startTimer;
+
         private IntPtr _showhwnd;
 
         private Hashtable _hashHeadTbl;
@@ -208,6 +210,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
             timer.Interval = TimeSpan.FromMilliseconds(500);
             _start = Environment.TickCount;
             timer.Tick += timer_Tick;
+            _startTimer = timer;
             timer.IsEnabled = true;
         }
 
@@ -245,6 +248,12 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
         }
         public void OnUnLoaded()
         {
+            if (_startTimer != null)
+            {
+                _startTimer.Stop();
+                _startTimer.Tick -= timer_Tick;
+                _startTimer = null;
+            }
             if (LiveVwDevice != null)
             {
                 LiveVwDevice.StopPlayLiveVm(CurShowIndex, _showhwnd);
