@@ -55,6 +55,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
         IntPtr _showhwnd;
         Hashtable _hashHeadTbl;
         LiveShowView lvm = null;
+        DispatcherTimer _startTimer;
 
 
 
@@ -131,7 +132,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
             
             
             //启动播放前1000ms休眠
-            DispatcherTimer timer = new DispatcherTimer();
+            DispatcherTimer timer = _startTimer = new DispatcherTimer();
             // The timer ticks every 500 ms, but play starts only once 1000 ms have passed since
             // _start, so on the second or third tick.
             timer.Interval = TimeSpan.FromMilliseconds(500);
@@ -257,6 +258,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
         /// </summary>
         public void OnUnLoaded()
         {
+            if (_startTimer != null) _startTimer.Stop();
             if (LiveVwDevice != null)
             {
                 LiveVwDevice.StopPlayLiveVm(CurShowIndex, _showhwnd);      //停止播放视频
