@@ -126,6 +126,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
                                 dgv.Names = dev.Model;
                                 dgv.Exper.Expanded += new RoutedEventHandler(Exper_Expanded);
                             }
+                            i++;
                         }
                     }
                 }
