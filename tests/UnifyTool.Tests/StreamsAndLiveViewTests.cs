@@ -187,5 +187,17 @@ namespace UnifyTool.Tests
             Assert.Equal("704*576 10 800 H.264 True", Read(again, 3));
             Assert.Equal("1920*1080 25 4096 H.264 True", Read(again, 0));
         }
+
+        [Fact]
+        public void AModelGroupNameChangeReachesItsBinding()
+        {
+            var group = new UnifyTool.Module.BasicSetting.ViewModels.UCDevcieGroupViewModel();
+            var raised = new System.Collections.Generic.List<string>();
+            group.PropertyChanged += (sender, e) => raised.Add(e.PropertyName);
+
+            group.ModelName = "CAM-100";
+
+            Assert.Equal(new[] { "ModelName" }, raised);
+        }
     }
 }

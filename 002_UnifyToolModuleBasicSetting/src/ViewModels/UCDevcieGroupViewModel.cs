@@ -37,7 +37,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
             {
                 if (value == _name) return;
                 _name = value;
-                NotifyOfPropertyChange(() => ModelName);
+                OnPropertyChanged("ModelName");
             }
         }
         /// <summary>
