@@ -168,8 +168,8 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
                     }
                 }
             }
-            // Rebuilds the list, marking the row whose TaskId matches this Tag as selected.
-            FindLoginfo(_findText, ctrl.Tag.ToString());
+            // Rebuilds the list, marking the row whose TaskId matches this Tag as selected when checked.
+            FindLoginfo(_findText, ctrl.IsChecked == false ? "" : ctrl.Tag.ToString());
             FindLogDetailinfo("");
 
         }
