@@ -106,7 +106,7 @@ namespace UnifyTool.Module.BasicSetting.Views
         }
         /// <summary>
         /// One full screen window is created per view and reused for every opening; it is closed
-        /// when the view unloads.
+        /// when the view unloads and replaced with a new one.
         /// </summary>
         public FullWindow FrmFullView = new FullWindow();
 
@@ -151,7 +151,6 @@ namespace UnifyTool.Module.BasicSetting.Views
             // throw.
             parentWindow.Activated += new EventHandler(parentWindow_Activated);
             parentWindow.Deactivated += new EventHandler(parentWindow_Deactivated);
-            // Subscribing on every Loaded adds another handler each time the view is loaded again.
             this.FrmFullView.IsVisibleChanged += frm_IsVisibleChanged;
         }
         void parentWindow_Deactivated(object sender, EventArgs e)
@@ -184,6 +183,8 @@ namespace UnifyTool.Module.BasicSetting.Views
         private void UserControl_Unloaded(object sender, RoutedEventArgs e)
         {
             FrmFullView.Close();
+            FrmFullView.IsVisibleChanged -= frm_IsVisibleChanged;
+            FrmFullView = new FullWindow();
         }
 
         private void Image_MouseDown(object sender, MouseButtonEventArgs e)
