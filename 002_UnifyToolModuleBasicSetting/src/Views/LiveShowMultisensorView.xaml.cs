@@ -38,6 +38,8 @@ namespace UnifyTool.Module.BasicSetting.Views
 
         private UserPlayerView _currentPlayer;
 
+        private bool _fullViewClosed;
+
         public LiveShowMultisensorView()
         {
             InitializeComponent();
@@ -118,6 +120,11 @@ namespace UnifyTool.Module.BasicSetting.Views
         /// <param name="e"></param>
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
+            if (_fullViewClosed)
+            {
+                FrmFullView = new FullWindow();
+                _fullViewClosed = false;
+            }
             Window parentWindow = Window.GetWindow((this));
             parentWindow.Activated += new EventHandler(parentWindow_Activated);
             parentWindow.Deactivated += new EventHandler(parentWindow_Deactivated);
@@ -179,6 +186,7 @@ namespace UnifyTool.Module.BasicSetting.Views
             // The full-screen window is closed with this view so it does not stay open after the
             // pane goes, and the stream stops.
             FrmFullView.Close();
+            _fullViewClosed = true;
             (DataContext as ViewModels.LiveShowMultisensorViewModel)?.OnUnLoaded();
         }
 
