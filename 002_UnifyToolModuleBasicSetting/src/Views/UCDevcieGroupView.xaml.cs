@@ -99,13 +99,13 @@ namespace UnifyTool.Module.BasicSetting.Views
                     {
                         chkBoxOneData.IsChecked = mpCheckBox.IsChecked;
                     }
-                    mpView++;
                 }
+                mpView++;
             }
             // The header stays checked only when every device with a MAC is selected, e.g. 5 with
             // MAC and 5 selected. Setting it to true again raises no Checked event.
             int mpCount = devcList.ToList().Count(s => !string.IsNullOrWhiteSpace(s.MacAddrUpper));
-            int selectCount = devcList.ToList().Count(s => s.IsSelected == true);
+            int selectCount = devcList.ToList().Count(s => s.IsSelected == true && !string.IsNullOrWhiteSpace(s.MacAddrUpper));
             // The header checkbox sits in the column header, so it is searched from the DataGrid
             // itself.
             CheckBox mpCheckBox1 = GetVisualChild<CheckBox>(this.DataShow, v => v.Name == "checkAll1");
@@ -128,14 +128,16 @@ namespace UnifyTool.Module.BasicSetting.Views
             // Rows without a Tag are ignored. The Tag is matched against MacAddrUpper, first match
             // only.
             if (mpCheckBox.Tag == null) return;
-            foreach (var item in DevcList)
+            foreach (var item in this.DataShow.Items.OfType<Device>())
             {
                 if (item.MacAddrUpper == mpCheckBox.Tag.ToString())
                 {
                     item.IsSelected = mpCheckBox.IsChecked != false;
-                    // DevcList and devcList are the same list, so the break must follow the Add.
-                    // Advancing the enumerator after the change would throw.
-                    devcList.Add(item);
+                    // The device is taken from the grid items and recorded in devcList only once.
+                    if (!devcList.Contains(item))
+                    {
+                        devcList.Add(item);
+                    }
                     break;
                 }
             }
@@ -167,8 +169,8 @@ namespace UnifyTool.Module.BasicSetting.Views
                     {
                         chkBoxOneData.IsChecked = mpCheckBox.IsChecked;
                     }
-                    mpView++;
                 }
+                mpView++;
             }
             int mpCount = devcList.ToList().Count(s => !string.IsNullOrWhiteSpace(s.MacAddrUpper));
             int selectCount = devcList.ToList().Count(s => s.IsSelected == true);
@@ -195,8 +197,8 @@ namespace UnifyTool.Module.BasicSetting.Views
                 if (item.MacAddrUpper == mpCheckBox.Tag.ToString())
                 {
                     item.IsSelected = mpCheckBox.IsChecked != false;
-                    // As in ChkOneData_Checked, the break after Remove stops the foreach before
-                    // its enumerator sees the changed list.
+                    // The break after Remove stops the foreach before its enumerator sees the
+                    // changed list.
                     devcList.Remove(item);
                     break;
                 }
