@@ -125,10 +125,10 @@ namespace UnifyTool.Module.Maintenance.ViewModels
 
                                 if (nd != null && nd.IsSelected)
                                 {
-                                    // A queue item holds the MAC, file, password and log id joined
-                                    // by ';'. Rsbkcfg splits on ';' and reads the fields by
-                                    // position, so this order must match.
-                                    myQueue.Enqueue(nd.MacAddr + ";" + filename + ";" + pass + ";" + addLogId.ToString());
+                                    // A queue item holds the MAC, file, password and log id as a
+                                    // string array. Rsbkcfg reads the fields by position, so this
+                                    // order must match.
+                                    myQueue.Enqueue(new string[] { nd.MacAddr, filename, pass, addLogId.ToString() });
 
                                     Device curDevice = DeviceList.devList.FirstOrDefault(x => x.Guid.Equals(hashModel.Guid));
                                     if (curDevice != null)
@@ -194,7 +194,7 @@ namespace UnifyTool.Module.Maintenance.ViewModels
         }
         void Rsbkcfg(object obj)
         {
-            string[] rawdevinfo = (obj as string).Split(';');
+            string[] rawdevinfo = obj as string[];
 
             Device dev = DeviceList.devList.FirstOrDefault(s => s.MacAddr == rawdevinfo[0]);
 
@@ -202,7 +202,15 @@ namespace UnifyTool.Module.Maintenance.ViewModels
             if (dev != null)
             {
                 // Only 0 counts as success. Any other value is logged as a failure.
-                int taskResult = dev.ResotreBackupConfiguration(rawdevinfo[1], rawdevinfo[2]);
+                int taskResult;
+                try
+                {
+                    taskResult = dev.ResotreBackupConfiguration(rawdevinfo[1], rawdevinfo[2]);
+                }
+                catch (Exception)
+                {
+                    taskResult = -1;
+                }
 
                 if (taskResult == 0)
                 {
