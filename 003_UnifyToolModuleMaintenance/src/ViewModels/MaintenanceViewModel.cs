@@ -962,6 +962,7 @@ namespace UnifyTool.Module.Maintenance.ViewModels
         {
             foreach(var dvc in DeviceList.devList)
             {
+                dvc.ProgressStatusChanged -= Devc_ProgressStatusChanged;
                 dvc.ProgressStatusChanged += Devc_ProgressStatusChanged;
             }
         }
