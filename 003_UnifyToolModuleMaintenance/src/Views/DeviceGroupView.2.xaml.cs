@@ -169,8 +169,8 @@ namespace UnifyTool.Module.Maintenance.Views
                 // Row i is paired with the i-th source item, so ItemsSource order must match the
                 // grid's row order.
                 DataGridRow dgrow = (DataGridRow)DataShow.ItemContainerGenerator.ContainerFromIndex(i);
-                FrameworkElement dtFrameworkElement = (FrameworkElement)this.DataShow.Columns[0].GetCellContent(dgrow);
-                CheckBox firstCellCheckBoxStackPanel = this.GetVisualChild<CheckBox>(dtFrameworkElement, v => v.Name == "chkOneData");
+                FrameworkElement dtFrameworkElement = dgrow == null ? null : (FrameworkElement)this.DataShow.Columns[0].GetCellContent(dgrow);
+                CheckBox firstCellCheckBoxStackPanel = dtFrameworkElement == null ? null : this.GetVisualChild<CheckBox>(dtFrameworkElement, v => v.Name == "chkOneData");
                 if (firstCellCheckBoxStackPanel != null)
                 {
                     firstCellCheckBoxStackPanel.IsChecked = chkAll.IsChecked;
@@ -190,12 +190,13 @@ namespace UnifyTool.Module.Maintenance.Views
             {
                 return;
             }
-            foreach (BasicSetting.Device dev in DevcList)
+            foreach (BasicSetting.Device dev in DataShow.Items)
             {
                 if (dev.MacAddrUpper == chk.Tag.ToString())
                 {
                     dev.IsSelected = (bool)chk.IsChecked ? true : false;
-                    devcList.Add(dev);
+                    if (!devcList.Contains(dev))
+                        devcList.Add(dev);
                     break;
                 }
             }
