@@ -200,17 +200,16 @@ namespace UnifyTool.Module.Maintenance.Views
             {
                 return;
             }
-            foreach (var m in DevcList)
+            foreach (var m in DataShow.ItemsSource as List<Device>)
             {
                 if(m.MacAddrUpper==s.Tag.ToString())
                 {
                     // Anything but an explicit false counts as selected, so an indeterminate
                     // (null) state selects the device.
                     m.IsSelected = (s.IsChecked == false) ? false : true;
-                    devcList.Add(m);
-                    // DevcList and devcList are the same list. Breaking right after Add is
-                    // required, because continuing the foreach over a List<T> changed during
-                    // enumeration throws InvalidOperationException.
+                    if (!devcList.Contains(m))
+                        devcList.Add(m);
+                    // The search ends at the first row with this MAC address.
                     break;
                 }
             }
@@ -231,12 +230,13 @@ namespace UnifyTool.Module.Maintenance.Views
                 var checkBoxCell = cell == null ? null : GetVisualChild<System.Windows.Controls.CheckBox>(cell, v => v.Name == "chkOneData");
                 if (checkBoxCell != null)
                 {
-                    // devcList is not cleared here; unchecking each realized row raises
-                    // ChkOneData_Unchecked, which removes that device.
+                    // Unchecking each realized row raises ChkOneData_Unchecked, which removes
+                    // that device; devcList is cleared after the loop.
                     checkBoxCell.IsChecked = checkBox.IsChecked;
                 }
                 index++;
             }
+            devcList.Clear();
         }
         private void ChkOneData_Unchecked(object sender, RoutedEventArgs e)
         {
