@@ -228,8 +228,8 @@ namespace UnifyTool.Module.Maintenance.Views
                 // ContainerFromIndex returns null for rows not yet generated under virtualization;
                 // their checkboxes are left alone while the Device is still updated.
                 DataGridRow row = (DataGridRow)DataShow.ItemContainerGenerator.ContainerFromIndex(i);
-                FrameworkElement cellContent = DataShow.Columns[0].GetCellContent(row);
-                var cb = this.GetVisualChild<CheckBox>(cellContent, v => v.Name == "chkOneData");
+                FrameworkElement cellContent = row == null ? null : DataShow.Columns[0].GetCellContent(row);
+                var cb = cellContent == null ? null : this.GetVisualChild<CheckBox>(cellContent, v => v.Name == "chkOneData");
                 if (cb != null)
                 {
                     cb.IsChecked = checkbox.IsChecked;
@@ -239,20 +239,21 @@ namespace UnifyTool.Module.Maintenance.Views
         }
 
         /// <summary>
-        /// Clears DevcList before iterating over it, so the loop body never runs.
+        /// Finds the device in the grid's source and adds it to DevcList if not already there.
         /// </summary>
         private void ChkOneData_Checked(object sender, RoutedEventArgs e)
         {
             var checkbox = sender as CheckBox;
             if (checkbox.Tag == null)
                 return;
-            DevcList.Clear();
-            foreach (var device in this.DevcList)
+            var devlist = (DataShow.ItemsSource as List<Device>);
+            foreach (var device in devlist)
             {
                 if (device.MacAddrUpper == checkbox.Tag.ToString())
                 {
                     device.IsSelected = (checkbox.IsChecked == false ? false : true);
-                    DevcList.Add(device);
+                    if (!DevcList.Contains(device))
+                        DevcList.Add(device);
                     break;
                 }
             }
