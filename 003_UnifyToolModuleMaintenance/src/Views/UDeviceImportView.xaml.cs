@@ -211,7 +211,10 @@ namespace UnifyTool.Module.Maintenance.Views
             foreach (Device dvc in dataList)
             {
                 dvc.IsSelected = s.IsChecked == false ? false : true;
-                devList.Add(dvc);
+                if (dvc.IsSelected)
+                {
+                    devList.Add(dvc);
+                }
 
                 // Rows that have not been generated have no container, so only their item's
                 // IsSelected changes.
@@ -234,13 +237,16 @@ namespace UnifyTool.Module.Maintenance.Views
             {
                 return;
             }
-            devList.Clear();
-            foreach (var dut in DevcList)
+            List<Device> dataList = DataShow.ItemsSource as List<Device>;
+            foreach (var dut in dataList)
             {
                 if (dut.MacAddrUpper == chk.Tag.ToString())
                 {
                     dut.IsSelected = chk.IsChecked == false ? false : true;
-                    devList.Add(dut);
+                    if (!devList.Contains(dut))
+                    {
+                        devList.Add(dut);
+                    }
                     return;
                 }
             }
