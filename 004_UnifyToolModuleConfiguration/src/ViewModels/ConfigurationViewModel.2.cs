@@ -475,6 +475,8 @@ namespace UnifyTool.Module.Configuration.ViewModels
                     break;
                 }
             }
+            if (motionDevice == null)
+                return;
             IDialogManager dialogManager = IoC.Get<IDialogManager>();
             IDialogScreen modelscreem = null;
             var res = motionDevice.GetMotionToken();
@@ -1208,7 +1210,7 @@ namespace UnifyTool.Module.Configuration.ViewModels
                 devc.IsMotionSelected = chk.IsChecked != false;
             }
 
-            UnifyTool.Module.BasicSetting.Data.DeviceList.devList.ToList().ForEach(s => s.IsMotionSelected = chk.IsChecked == true);
+            UnifyTool.Module.BasicSetting.Data.DeviceList.devList.ToList().ForEach(s => s.IsMotionSelected = chk.IsChecked == true && _ListDevices.Any(d => d.Guid == s.Guid));
 
             UpdateSelected();
         }
