@@ -28,6 +28,9 @@ namespace UnifyTool.Module.Configuration.ViewModels
         private MotionRegionViewModel _thirdMotionView = null;
         private MotionRegionViewModel _fourMotionView = null;
 
+        // Editor number (0 to 3) for each combo entry, in list order.
+        private List<int> _listedEditors = null;
+
         public override event PropertyChangedEventHandler PropertyChanged;
 
         private void OnPropertyChanged(string propertyName)
@@ -199,9 +202,9 @@ namespace UnifyTool.Module.Configuration.ViewModels
                 // Only an index from 0 to 3 replaces this instance with one of the four editors.
                 MotionRegionViewModel MsvM = new MotionRegionViewModel();
 
-                // Selection n maps to CurShowIndex 2n (for example, 2 gives 4), matching the
+                // Editor n maps to CurShowIndex 2n (for example, 2 gives 4), matching the
                 // CH0Res, CH2Res, CH4Res and CH6Res entries.
-                switch (_selectedIndex)
+                switch (_listedEditors != null && _selectedIndex >= 0 && _selectedIndex < _listedEditors.Count ? _listedEditors[_selectedIndex] : _selectedIndex)
                 {
                     case 0:
                         {
@@ -261,18 +264,23 @@ namespace UnifyTool.Module.Configuration.ViewModels
             base.OnViewLoaded(view);
 
             Views.MotionRegionMultiChTabView VMcC = view as Views.MotionRegionMultiChTabView;
-            // An entry's position in this list becomes SelectedIndex, which picks editors in fixed
-            // first-to-fourth order.
+            // An entry's position in this list becomes SelectedIndex, which _listedEditors maps
+            // to that entry's editor.
             List<string> list = new List<string>();
+            _listedEditors = new List<int>();
             list.Add(VMcC.FindResource("CH0Res").ToString());
+            _listedEditors.Add(0);
             if (SecondMotionView.Token != null) {
                 list.Add(VMcC.FindResource("CH2Res").ToString());
+                _listedEditors.Add(1);
             }
             if (ThirdMotionView.Token != null) {
                 list.Add(VMcC.FindResource("CH4Res").ToString());
+                _listedEditors.Add(2);
             }
             if (FourMotionView.Token != null) {
                 list.Add(VMcC.FindResource("CH6Res").ToString());
+                _listedEditors.Add(3);
             }
             VMcC.comboChannels.ItemsSource = list;
             // With only the first channel there is nothing to choose, so the combo is hidden.
