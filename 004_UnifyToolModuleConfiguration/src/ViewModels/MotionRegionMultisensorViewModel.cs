@@ -77,8 +77,8 @@ namespace UnifyTool.Module.Configuration.ViewModels
             {
                 // Max_Rect_Count is static, so assigning RuleNames on any instance changes the
                 // zone limit for every instance. value must not be null, since its Length is read.
-                // The index checks in this class compare against this count, while RectInfos
-                // always holds five zones.
+                // The index checks in this class, except the one in chkPolyePt, compare against
+                // this count, while RectInfos always holds five zones.
                 Max_Rect_Count = value.Length;
                 _ruleNames = value;
             }
@@ -1894,9 +1894,9 @@ namespace UnifyTool.Module.Configuration.ViewModels
                 {
                     i++;
 
-                    // Zones with an empty name are treated as unused and are neither created nor
-                    // modified.
-                    if (!string.IsNullOrEmpty(rect.NickName))
+                    // Zones with an empty name, or without four corner points, are treated as
+                    // unused and are neither created nor modified.
+                    if (!string.IsNullOrEmpty(rect.NickName) && rect.LstPoints != null && rect.LstPoints.Count >= 4)
                     {
 
                         DeviceCLR.MotionRegion p = new DeviceCLR.MotionRegion();
@@ -1908,9 +1908,8 @@ namespace UnifyTool.Module.Configuration.ViewModels
                             p._Polygon[ne] = new DeviceCLR.Point();
                             // Canvas pixels become percent of the canvas size; chkPolyePt applies
                             // the inverse when reading. Example: width 640 and X 160 give 160 *
-                            // 100 / 640 = 25.0. Every named zone needs at least four points in
-                            // LstPoints here, otherwise the indexer throws and the catch below
-                            // logs the whole save as failed.
+                            // 100 / 640 = 25.0. Only zones with at least four points in
+                            // LstPoints reach this point.
                             p._Polygon[ne]._x = (float)(rect.LstPoints[ne].X * 100.0 / width);
                             p._Polygon[ne]._y = (float)(rect.LstPoints[ne].Y * 100.0 / height);
                         }
@@ -2925,7 +2924,7 @@ namespace UnifyTool.Module.Configuration.ViewModels
                                 des = CurrentDevice.GetCellMotionRuleByName(name);
                             }
 
-                            if (Max_Rect_Count <= i)
+                            if (RectInfos.Count <= i)
                                 break;
 
                             PolygonInfo PolyInfo = RectInfos[i];
