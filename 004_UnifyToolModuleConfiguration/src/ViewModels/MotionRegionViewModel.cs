@@ -1769,8 +1769,8 @@ namespace UnifyTool.Module.Configuration.ViewModels
             ItemSizeShow = Visibility.Collapsed;
             CurActIndex = -1;
             // Slot 0 is selected here and in the combo box, so editing starts on the first zone.
+            _locView.cboSelRegion.SelectedIndex = 0;
             CurSelIndex = 0;
-            _locView.cboSelRegion.SelectedIndex = CurSelIndex;
 
             // Native window handle of the content panel. The live stream is not played into it,
             // since WPF cannot draw the zones over a native window: Timer_Tick hands dtRgbData.
