@@ -224,18 +224,18 @@ namespace UnifyTool.Module.Configuration.ViewModels
             string deviceGuid = string.Empty;
             foreach (var item in m_Data.GuidList)
             {
-                // Only the first selected package of each device is queued. With selections
-                // (A,p1), (A,p2), (B,p3), two jobs are made: A/p1 and B/p3.
+                // Every selected package is queued. With selections (A,p1), (A,p2), (B,p3),
+                // three jobs are made: A/p1, A/p2 and B/p3.
+                Param _param = new Param()
+                {
+                    devicGuid = item.devicGuid,
+                    vaGuid = item.vaGuid,
+                    TaskId = guid
+                };
+                myQueue.Enqueue(_param);
                 if (string.IsNullOrEmpty(deviceGuid) ||  !item.devicGuid.Equals(deviceGuid))
                 {
                     deviceGuid = item.devicGuid;
-                    Param _param = new Param()
-                    {
-                        devicGuid = deviceGuid,
-                        vaGuid = item.vaGuid,
-                        TaskId = guid
-                    };
-                    myQueue.Enqueue(_param);
                     // Progress is reset when the job is queued, before any worker runs.
                     Device _currentdev = DeviceList.devList.FirstOrDefault(x => x.Guid.Equals(deviceGuid));
                     if (_currentdev != null)
