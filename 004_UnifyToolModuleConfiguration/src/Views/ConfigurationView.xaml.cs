@@ -260,13 +260,12 @@ where T : Visual
             int bCount = 0;
             for (int idx = 0; idx < libResult.Items.Count; idx++)
             {
-                // The search runs from the grid root and returns the first matching CheckBox, so
-                // every pass finds the same control; the count increases once per item when the
-                // clicked box is checked, so the label shows either 0 or the total.
-                System.Windows.Controls.CheckBox FndCell = GetVisualChild<CheckBox>(this.libResult, (v) => v.Name == "chkOneData");
-                if (null != FndCell)
+                // Each row's box is bound to its item's IsMotionSelected, so the items are counted;
+                // rows without a container count as well and the grid does not scroll.
+                Device FndItem = this.libResult.Items[idx] as Device;
+                if (null != FndItem)
                 {
-                    if (ch.IsChecked == true)
+                    if (FndItem.IsMotionSelected == true)
                         bCount++;
                 }
 
