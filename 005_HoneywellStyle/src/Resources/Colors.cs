@@ -157,7 +157,7 @@ namespace Honeywell.Style.Resources
         /// <summary>
         /// Orange 50 Light
         /// </summary>
-        public static string Orange50B = " Orange50B";
+        public static string Orange50B = "Orange50B";
 
         /// <summary>
         /// Orange 20 Light
