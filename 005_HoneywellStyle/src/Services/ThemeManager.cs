@@ -38,6 +38,11 @@ namespace Honeywell.Style.Services
         /// </summary>
         public List<ResourceDictionary> ResourceList { get; set; } = new List<ResourceDictionary>();
 
+        /// <summary>
+        /// Theme dictionary added by the last SelectTheme; its Source is null, so it is removed by reference
+        /// </summary>
+        private ResourceDictionary _themeResource;
+
         #endregion
 
         #region Constructor
@@ -75,9 +80,12 @@ namespace Honeywell.Style.Services
             if (Application.LoadComponent(new Uri($"/Honeywell.Style;component/Themes/{themeName}", UriKind.Relative)) is ResourceDictionary newResource)
             {
                 // The old theme is removed before SelectedTheme changes, because RemoveResource
-                // looks it up by the previous name.
+                // looks it up by the previous name. A theme added here has no Source, so it is
+                // removed by reference.
                 RemoveResource(SelectedTheme);
+                Application.Current.Resources.MergedDictionaries.Remove(_themeResource);
                 SelectedTheme = themeName;
+                _themeResource = newResource;
                 Application.Current.Resources.MergedDictionaries.Add(newResource);
             }
             
@@ -123,7 +131,7 @@ namespace Honeywell.Style.Services
         {
             // The lookup matches on the Source of each merged dictionary, so only a dictionary
             // whose Source equals this absolute pack uri is removed.
-            Uri resourcesUri = new Uri("pack://application:,,,/AlnoRo;component/Themes/" + resourceName, UriKind.Absolute);
+            Uri resourcesUri = new Uri("pack://application:,,,/Honeywell.Style;component/Themes/" + resourceName, UriKind.Absolute);
             var resourceToRemove = Application.Current.Resources.MergedDictionaries.FirstOrDefault(t => resourcesUri.Equals(t.Source));
 
             // A missing match is not an error; nothing is removed.
