@@ -255,8 +255,22 @@ namespace Honeywell.Style.TimeLineControls
 
         private void OncollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
-            // Only added items get blocks here. Null entries are skipped because CreateBlock reads
-            // recording.Type.
+            // A reset rebuilds all blocks. Removed items lose their blocks, and added items get
+            // new ones. Null entries are skipped because CreateBlock reads recording.Type.
+            if (e.Action == NotifyCollectionChangedAction.Reset)
+            {
+                CreateTimeLineInformation();
+            }
+            if (e.OldItems != null)
+            {
+                foreach (TimeLineData recording in e.OldItems)
+                {
+                    var block = Blocks.FirstOrDefault(b => b.Info == recording);
+                    if (block == null) { continue; }
+                    Blocks.Remove(block);
+                    Children.Remove(block.UiElement);
+                }
+            }
             if (e.NewItems != null)
             {
                 foreach (TimeLineData recording in e.NewItems)
