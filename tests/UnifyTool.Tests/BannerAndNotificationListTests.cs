@@ -1,4 +1,5 @@
 using System;
+using System.Threading;
 using Caliburn.Micro;
 using Honeywell.Style.UiModel;
 using Xunit;
@@ -31,6 +32,18 @@ namespace UnifyTool.Tests
             closed.TimeStamp = DateTime.Now.AddSeconds(-2);
             IoC.Get<IEventAggregator>().PublishOnUIThread(new BannerList.Update());
             Assert.Equal(new BannerMessage[] { kept }, list.BannerMessages);
+        }
+
+        [Fact]
+        public void ClosedBannerLeavesWithoutFurtherCalls()
+        {
+            var list = new BannerList { AnimationDuration = TimeSpan.Zero };
+            var banner = new MessageBanner { Message = "a" };
+            list.Add(banner);
+
+            banner.ExecuteAction();
+
+            Assert.True(SpinWait.SpinUntil(() => list.BannerMessages.Count == 0, 5000));
         }
 
         [Fact]

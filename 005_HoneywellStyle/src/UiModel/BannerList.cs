@@ -39,6 +39,7 @@ namespace Honeywell.Style.UiModel
             message.IsRemoving = true;
             // UpdateList measures the fade time from this stamp.
             message.TimeStamp = DateTime.Now;
+            TriggerUpdate();
         }
 
         public void Handle(Update message)
