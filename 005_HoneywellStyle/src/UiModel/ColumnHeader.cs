@@ -56,9 +56,9 @@ namespace Honeywell.Style.UiModel
                 Header.Reset(this);
                 // A column with no sort yet starts at true; after that each click flips the flag.
                 Ascending = Ascending.HasValue ? !Ascending : true;
-                // Ascending set to true maps to ListSortDirection.Descending; true gives
-                // Descending and false gives Ascending.
-                var dir = Ascending.Value ? ListSortDirection.Descending : ListSortDirection.Ascending;
+                // Ascending set to true maps to ListSortDirection.Ascending; true gives
+                // Ascending and false gives Descending.
+                var dir = Ascending.Value ? ListSortDirection.Ascending : ListSortDirection.Descending;
 
                 // Sorting is by property name through the view, not through Getter.
                 View.SortDescriptions.Add(new SortDescription(PropertyName, dir));
