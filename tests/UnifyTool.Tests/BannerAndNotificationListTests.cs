@@ -71,5 +71,15 @@ namespace UnifyTool.Tests
             Assert.Equal(4, list.NotificationMessages.Count);
             Assert.DoesNotContain(old, list.NotificationMessages);
         }
+
+        [Fact]
+        public void NotificationLeavesOnItsOwnOnceItsTimeIsOver()
+        {
+            var list = new NotificationList { KeepAlive = TimeSpan.Zero, FadingTime = TimeSpan.Zero };
+
+            list.Add(new MessageNotification());
+
+            Assert.True(SpinWait.SpinUntil(() => list.NotificationMessages.Count == 0, 5000));
+        }
     }
 }

@@ -44,6 +44,7 @@ namespace Honeywell.Style.UiModel
 
 			message.TimeStamp = DateTime.Now;
 			NotificationMessages.Add(message);
+			TriggerUpdate();
 		}
 
 		public void Remove(NotificationMessage message)
@@ -52,6 +53,7 @@ namespace Honeywell.Style.UiModel
 			// FadingTime, restarting the clock here.
 			message.IsRemoving = true;
 			message.TimeStamp = DateTime.Now;
+			TriggerUpdate();
 		}
 
 		public void Handle(Update message)
