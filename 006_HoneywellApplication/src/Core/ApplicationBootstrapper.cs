@@ -408,6 +408,13 @@ namespace Honeywell.Application.Core
                 {
                     _views.Add(element);
                     element.Unloaded += (s, ev) => _views.Remove(s as FrameworkElement);
+                    element.Loaded += (s, ev) =>
+                    {
+                        if (s is FrameworkElement loaded && !_views.Contains(loaded))
+                        {
+                            _views.Add(loaded);
+                        }
+                    };
                     element.Language = XmlLanguage.GetLanguage(System.Windows.Application.Current.Dispatcher.Thread.CurrentCulture.IetfLanguageTag);
                 }
 
