@@ -28,6 +28,47 @@ namespace UnifyTool.Tests
             }
         }
 
+        private class SlowCameraScreen : CameraScreen
+        {
+            public readonly ManualResetEventSlim Gate = new ManualResetEventSlim();
+            public readonly ManualResetEventSlim Checking = new ManualResetEventSlim();
+            public readonly ManualResetEventSlim Validated = new ManualResetEventSlim();
+
+            public SlowCameraScreen()
+            {
+                // The empty name is checked slowly, so its result comes after a later change.
+                AddValidationRule(() => HostName).ValidCondition(() => Check(HostName), "Host name is required")
+                    .Finalize(valid => Validated.Set());
+            }
+
+            private bool Check(string hostName)
+            {
+                if (hostName == "")
+                {
+                    Checking.Set();
+                    Gate.Wait(TimeSpan.FromSeconds(5));
+                }
+                return !string.IsNullOrEmpty(hostName);
+            }
+        }
+
+        [Fact]
+        public void LateResultOfAnEarlierValueIsDropped()
+        {
+            var screen = new SlowCameraScreen();
+            screen.HostName = "";
+            Assert.True(screen.Checking.Wait(TimeSpan.FromSeconds(5)));
+            screen.HostName = "camera-1";
+            Assert.True(screen.Validated.Wait(TimeSpan.FromSeconds(5)));
+
+            var changed = new AutoResetEvent(false);
+            screen.ErrorsChanged += (s, e) => changed.Set();
+            screen.Gate.Set();
+
+            Assert.False(changed.WaitOne(TimeSpan.FromSeconds(1)));
+            Assert.False(screen.HasErrors);
+        }
+
         [Fact]
         public void RuleRunsWhenItsPropertyChanges()
         {

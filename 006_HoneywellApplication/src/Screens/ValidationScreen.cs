@@ -24,6 +24,8 @@ namespace Honeywell.Application.Screens
         private readonly Dictionary<string, ICollection<string>> _validationErrors =
             new Dictionary<string, ICollection<string>>();
 
+        private readonly Dictionary<string, int> _validationVersions = new Dictionary<string, int>();
+
         #endregion
 
         #region protected methods
@@ -37,8 +39,8 @@ namespace Honeywell.Application.Screens
 
         /// <summary>
         /// async void: validation finishes after the property notification returns, and exceptions
-        /// from conditions are not seen by the caller. ConfigureAwait(false) means the error
-        /// dictionary and ErrorsChanged may be touched off the UI thread.
+        /// from conditions are not seen by the caller. The continuation resumes on the caller's
+        /// context, and a result superseded by a newer change to the same property is dropped.
         /// </summary>
         public override async void NotifyOfPropertyChange(string propertyName = null)
         {
@@ -50,7 +52,13 @@ namespace Honeywell.Application.Screens
             // Validate().
             if (!rule.ValidationOnUpdate) return;
 
-            var result = await rule.Validate().ConfigureAwait(false);
+            int version;
+            _validationVersions.TryGetValue(propertyName, out version);
+            _validationVersions[propertyName] = ++version;
+
+            var result = await rule.Validate();
+
+            if (_validationVersions[propertyName] != version) return;
 
             var validationResult = result != null && result.Count > 0;
 
