@@ -276,12 +276,14 @@ namespace Honeywell.Application.ViewModels
             // The custom zone is the conductor's single active item; setting a new one replaces
             // the previous zone.
             ActivateItem(customScreen);
+            NotifyOfPropertyChange(() => Width);
         }
 
         public void SetCustomZone<T>(bool atTop = false) where T: Screen
         {
             IsCustomZoneAtTop = atTop;
             ActivateItem(IoC.Get<T>());
+            NotifyOfPropertyChange(() => Width);
         }
 
         public void SetCollapsible(bool collapsible = true)
@@ -332,6 +334,7 @@ namespace Honeywell.Application.ViewModels
             // Clearing the active item removes the custom zone. Width then drops to 0 if there are
             // no menu items either.
             ActivateItem(null);
+            NotifyOfPropertyChange(() => Width);
         }
 
         public void SetCollapsed(bool collapsed)
