@@ -137,13 +137,15 @@ namespace Honeywell.Application.Modules
 
         private void ScanForModules()
         {            
-            // Cleared first so the scan result reflects only the current folders and patterns.
+            var files = (from info in _moduleFolders
+                         from pattern in info.Patterns
+                         from @file in Directory.EnumerateFiles(info.Location, pattern)
+                         select @file).Distinct(StringComparer.OrdinalIgnoreCase).ToList();
+
+            // Cleared before loading so the scan result reflects only the current folders and patterns.
             _assemblies.Clear();
             
-            foreach (var file in from info in _moduleFolders
-                                 from pattern in info.Patterns
-                                 from @file in Directory.EnumerateFiles(info.Location, pattern)
-                                 select @file)
+            foreach (var file in files)
             {
                 LoadModuleAssembly(file);
             }
@@ -157,7 +159,7 @@ namespace Honeywell.Application.Modules
                 // silently.
                 var assembly = Assembly.LoadFrom(module);
                 // Only assemblies exporting a public module or configurator subclass are kept.
-                if (assembly.GetExportedTypes().Any(t => t.IsSubclassOf(typeof(ApplicationModule)) || t.IsSubclassOf(typeof(ModuleConfigurator))))
+                if (!_assemblies.Contains(assembly) && assembly.GetExportedTypes().Any(t => t.IsSubclassOf(typeof(ApplicationModule)) || t.IsSubclassOf(typeof(ModuleConfigurator))))
                 {
                     _assemblies.Add(assembly);
                 }

@@ -71,5 +71,20 @@ namespace UnifyTool.Tests
             Assert.True(manager.CanCloseModules());
             Directory.Delete(folder, true);
         }
+
+        [Fact]
+        public void AModuleFileMatchedTwiceIsLoadedOnce()
+        {
+            var folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            File.Copy(typeof(ModuleManagerTests).Assembly.Location, Path.Combine(folder, "UnifyTool.Module.Sample.dll"));
+
+            var manager = new ModuleManager();
+            manager.RegisterPath(folder, "UnifyTool.Module.*.dll");
+            manager.RegisterPath(folder, "UnifyTool.Module.*.dll");
+
+            Assert.Single(manager.SelectAssemblies());
+            Directory.Delete(folder, true);
+        }
     }
 }
