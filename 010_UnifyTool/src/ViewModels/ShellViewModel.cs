@@ -258,11 +258,11 @@ namespace UnifyTool.ViewModels
             }
             catch
             {
+                resource = null;
             }
             // Replaces the fourth merged dictionary, so application resources must list at least
-            // four dictionaries and keep the language slot at index 3. The null check never fails
-            // because resource is created just above, so even a dictionary whose Source failed to
-            // load is swapped in.
+            // four dictionaries and keep the language slot at index 3. If the language file failed
+            // to load, resource is null and the current language slot is kept.
             if (resource != null) Application.Current.Resources.MergedDictionaries[3] = resource;
         }
 
