@@ -47,9 +47,9 @@ namespace UnifyTool.ViewModels
             if (NotShown)
             {
                 FileInfo fileInfo = new FileInfo(Environment.CurrentDirectory + @"\log.txt");
-                // Create returns an open stream that is not disposed here, so the file handle
-                // stays open until finalization.
-                fileInfo.Create();
+                // Create returns an open stream, which is disposed here so the file handle
+                // is released at once.
+                fileInfo.Create().Dispose();
             }
             SetDialogResult(DialogResult.OK);
         }
