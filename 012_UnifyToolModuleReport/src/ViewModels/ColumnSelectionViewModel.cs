@@ -155,7 +155,14 @@ namespace UnifyTool.Module.Report.ViewModels
                 task.Start();
 
 
-                task.Wait();
+                try
+                {
+                    task.Wait();
+                }
+                catch (AggregateException)
+                {
+                    return;
+                }
 
                 foreach (DeviceReport item in devices)
                 {
