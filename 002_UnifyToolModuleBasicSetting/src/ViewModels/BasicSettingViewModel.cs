@@ -285,6 +285,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
             {
                 if (dev != null)
                 {
+                    dev.ProgressStatusChanged -= Devc_ProgressStatusChanged;
                     BingProgressStatusChanged(dev.Guid);
                 }
             }
