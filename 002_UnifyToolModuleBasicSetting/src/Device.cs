@@ -737,7 +737,7 @@ namespace UnifyTool.Module.BasicSetting
             bool? result = null;
             if (firmwareVersion != null)
             {
-                var prefix = firmwareVersion.Trim().Length > 0 ? firmwareVersion.Trim().Substring(0, 2) : null;
+                var prefix = firmwareVersion.Trim().Length > 0 ? firmwareVersion.Trim().Substring(0, Math.Min(2, firmwareVersion.Trim().Length)) : null;
                 if (prefix != null && prefix.Equals("HW"))
                 {
                     result = false;

@@ -136,6 +136,13 @@ namespace UnifyTool.Tests
         }
 
         [Fact]
+        public void AOneCharacterFirmwareVersionIsNotTheMakersOwn()
+        {
+            Assert.True(new Device().IsVVTKFirmware("7"));
+            Assert.False(new Device().IsVVTKFirmware("HW1.2"));
+        }
+
+        [Fact]
         public void InitializeSetsTheFirstPasswordOfAFactoryDefaultCamera()
         {
             var dev = new Device { MacAddr = "020000000021", IpAddr = "192.0.2.21" };
