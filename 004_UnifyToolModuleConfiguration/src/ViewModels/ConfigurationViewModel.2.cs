@@ -649,7 +649,7 @@ namespace UnifyTool.Module.Configuration.ViewModels
 
             if (firmwareVersion != null)
             {
-                string firmwareVersionPrefix2Faltu = firmwareVersion.Trim().Length > 0 ? firmwareVersion.Trim().Substring(0, 2) : null;
+                string firmwareVersionPrefix2Faltu = firmwareVersion.Trim().Length > 0 ? firmwareVersion.Trim().Substring(0, Math.Min(2, firmwareVersion.Trim().Length)) : null;
                 if (firmwareVersionPrefix2Faltu != null)
                 {
                     if (firmwareVersionPrefix2Faltu.Equals("HW"))
