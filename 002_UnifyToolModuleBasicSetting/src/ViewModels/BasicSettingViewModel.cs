@@ -867,8 +867,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
                     return;
                 }
 
-                // The log result depends only on whether the device was busy, not on the login
-                // outcome below.
+                // The log result is a failure when the device is busy or its login fails below.
                 var logdetail = new LogDetail(devObj, LogInterface.GetInstance().RESULTE_SUCCESS,
                     LogInterface.GetDynamicResByKey("LogCheckStatusSuccessRes"));
 
@@ -894,6 +893,8 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
                             else
                             {
                                 devObj.IsAuthenticateSuccess = false;
+                                logdetail = new LogDetail(devObj, LogInterface.GetInstance().RESULTE_FAIL,
+                                    LogInterface.GetDynamicResByKey("LogCheckStatusFailRes"));
                             }
                         }
 
@@ -919,7 +920,8 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
                             else
                             {
                                 devObj.IsAuthenticateSuccess = false;
-
+                                logdetail = new LogDetail(devObj, LogInterface.GetInstance().RESULTE_FAIL,
+                                    LogInterface.GetDynamicResByKey("LogCheckStatusFailRes"));
                             }
 
                             devObj.IsFactoryDefaultPassword = false;
