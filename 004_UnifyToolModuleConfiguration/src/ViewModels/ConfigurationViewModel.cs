@@ -245,8 +245,8 @@ namespace UnifyTool.Module.Configuration.ViewModels
                 {
                     return;
                 }
-                // Success is assumed. Only a device with an operation still running is logged as a
-                // failure, and it is left untouched.
+                // Success is assumed. A device with an operation still running is logged as a
+                // failure and left untouched; a failed login below is logged as a failure too.
                 LogDetail logDetail = new LogDetail(dv, LogInterface.GetInstance().RESULTE_SUCCESS, LogInterface.GetDynamicResByKey("LogCheckStatusSuccessRes"));
 
                 if (dv.ProgressStatus == "Running")
@@ -265,7 +265,10 @@ namespace UnifyTool.Module.Configuration.ViewModels
                             if (dv.ReLogin("") == 0)
                                 dv.IsAuthenticateSuccess = true;
                             else
+                            {
                                 dv.IsAuthenticateSuccess = false;
+                                logDetail = new LogDetail(dv, LogInterface.GetInstance().RESULTE_FAIL, LogInterface.GetDynamicResByKey("LogCheckStatusFailRes"));
+                            }
                         }
                         dv.IsSameSubnet = true;
                         dv.RefreshDevice();
@@ -287,7 +290,10 @@ namespace UnifyTool.Module.Configuration.ViewModels
                                 dv.IsAuthenticateSuccess = true;
                             }
                             else
+                            {
                                 dv.IsAuthenticateSuccess = false;
+                                logDetail = new LogDetail(dv, LogInterface.GetInstance().RESULTE_FAIL, LogInterface.GetDynamicResByKey("LogCheckStatusFailRes"));
+                            }
                             dv.IsFactoryDefaultPassword = false;
                         }
                         dv.RefreshDevice();
