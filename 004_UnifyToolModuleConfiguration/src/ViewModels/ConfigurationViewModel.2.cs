@@ -245,9 +245,8 @@ namespace UnifyTool.Module.Configuration.ViewModels
                     return;
 
                 LogDetail logDetails = new LogDetail(devie, LogInterface.GetInstance().RESULTE_SUCCESS, LogInterface.GetDynamicResByKey("LogCheckStatusSuccessRes"));
-                // The success detail is created first and replaced only when the device is busy
-                // ("Running"). A busy device is not probed, and every other path logs success
-                // whatever the probe returned.
+                // The success detail is created first and replaced when the device is busy
+                // ("Running") or its login fails. A busy device is not probed.
                 if (devie.ProgressStatus == "Running")
                     logDetails = new LogDetail(devie, LogInterface.GetInstance().RESULTE_FAIL, LogInterface.GetDynamicResByKey("LogCheckStatusFailRes"));
                 else
@@ -265,7 +264,10 @@ namespace UnifyTool.Module.Configuration.ViewModels
                             if (devie.ReLogin("") == 0)
                                 devie.IsAuthenticateSuccess = true;
                             else
+                            {
                                 devie.IsAuthenticateSuccess = false;
+                                logDetails = new LogDetail(devie, LogInterface.GetInstance().RESULTE_FAIL, LogInterface.GetDynamicResByKey("LogCheckStatusFailRes"));
+                            }
                         }
 
                         devie.IsSameSubnet = true;
@@ -283,7 +285,10 @@ namespace UnifyTool.Module.Configuration.ViewModels
                             if (devie.ReLogin("") == 0)
                                 devie.IsAuthenticateSuccess = true;
                             else
+                            {
                                 devie.IsAuthenticateSuccess = false;
+                                logDetails = new LogDetail(devie, LogInterface.GetInstance().RESULTE_FAIL, LogInterface.GetDynamicResByKey("LogCheckStatusFailRes"));
+                            }
 
                             devie.IsFactoryDefaultPassword = false;
                         }
