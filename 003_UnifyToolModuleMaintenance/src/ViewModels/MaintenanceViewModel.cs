@@ -258,6 +258,7 @@ namespace UnifyTool.Module.Maintenance.ViewModels
                             else
                             {
                                 devcTemp.IsAuthenticateSuccess = false;
+                                ldetail = new LogDetail(devcTemp, UnifyTool.Module.BasicSetting.Log.LogInterface.GetInstance().RESULTE_FAIL, UnifyTool.Module.BasicSetting.Log.LogInterface.GetDynamicResByKey("LogCheckStatusFailRes"));
                             }
                         }
                         devcTemp.IsSameSubnet = true;
@@ -281,6 +282,7 @@ namespace UnifyTool.Module.Maintenance.ViewModels
                             else
                             {
                                 devcTemp.IsAuthenticateSuccess = false;
+                                ldetail = new LogDetail(devcTemp, UnifyTool.Module.BasicSetting.Log.LogInterface.GetInstance().RESULTE_FAIL, UnifyTool.Module.BasicSetting.Log.LogInterface.GetDynamicResByKey("LogCheckStatusFailRes"));
                             }
                             devcTemp.IsFactoryDefaultPassword = false;
                         }
