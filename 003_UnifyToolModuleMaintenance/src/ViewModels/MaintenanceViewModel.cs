@@ -994,7 +994,7 @@ namespace UnifyTool.Module.Maintenance.ViewModels
         public void ShowDevcLiveStream(object obj,string strMac)
         {
             var devDisp = DeviceList.devList.FirstOrDefault(x =>x.MacAddrUpper.Trim().Equals(strMac));
-            if(!devDisp.Logined)
+            if(devDisp == null || !devDisp.Logined)
             {
                 return;
             }
