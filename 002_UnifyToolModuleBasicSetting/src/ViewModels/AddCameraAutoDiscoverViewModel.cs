@@ -821,7 +821,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
 						// Field layout is 0 MAC, 1 user, 2 log task Guid, 3 password, 4 HTTPS-only
 						// flag, 5 check flag. bool.ToString yields "True" or "False", which is why
 						// InitializeDevice compares against "True".
-						InitializeDevice(dvc.MacAddr + ";" + DeviceList.InitializeUser + ";" + guid.ToString() + ";" + DeviceList.InitializePassWord + ";" + isHTTPSOnly.ToString() + ";" + isChkOneDt.ToString());
+						InitializeDevice(new string[] { dvc.MacAddr, DeviceList.InitializeUser, guid.ToString(), DeviceList.InitializePassWord, isHTTPSOnly.ToString(), isChkOneDt.ToString() });
 					}));
 					InitDevice.Add(dvc.IpAddr);
 				}
@@ -832,7 +832,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
 		private void InitializeDevice(object obj)
 		{
             // 根据传递的参数完成对应相机的初始化，登录操作，同时启动https功能
-			string[] str = (obj as string).Split(';');
+			string[] str = obj as string[];
 			var device = Discover.GetInstance().devList.FirstOrDefault(s => s.MacAddr == str[0]);
 
 			if (device != null)
