@@ -867,7 +867,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
                     {
                         // Message layout: 0 MAC, 1 user, 2 task Guid, 3 password, 4 isHTTPSOnly, 5
                         // isChkOneDt. The bools are written as "True"/"False".
-                        InitializeDevice(dvc.MacAddr + ";" + DeviceList.InitializeUser + ";" + guid.ToString() + ";" + DeviceList.InitializePassWord + ";" + isHTTPSOnly + ";" + isChkOneDt);
+                        InitializeDevice(new string[] { dvc.MacAddr, DeviceList.InitializeUser, guid.ToString(), DeviceList.InitializePassWord, isHTTPSOnly.ToString(), isChkOneDt.ToString() });
                     }));
                     InitDevice.Add(dvc.IpAddr);
                 }
@@ -881,7 +881,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
         /// </summary>
         void InitializeDevice(object obj)
         {
-            string[] strs = (obj as string).Split(';');
+            string[] strs = (string[])obj;
             Device dev = Discover.GetInstance().devList.FirstOrDefault(s => s.MacAddr == strs[0]);
             if (dev != null)
             {
