@@ -308,19 +308,19 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
                         Name = devc.MacAddr,
                         IsBackground = true
                     };
-                    // The thread argument is one string split on ';' in InitializeDevice1: [0]
+                    // The thread argument is one string array read by InitializeDevice1: [0]
                     // Guid, [1] initialize user, [2] log task Guid, [3] new password, [4] HTTPS-only
-                    // flag, [5] the literal true. For example "g1;admin;t1;pw;False;True"
+                    // flag, [5] the literal true. For example { g1, admin, t1, pw, False, True }
                     // initializes the device and applies the HTTPS settings with onvifMode and
-                    // streamMode 0. The fields must not contain ';' or every later index shifts.
-                    t.Start(devc.Guid + ";" + DeviceList.InitializeUser + ";" + g_InitTask + ";" + DeviceList.InitializePassWord + ";" + isHTTPSOnly.ToString() + ";" + true);
+                    // streamMode 0.
+                    t.Start(new string[] { devc.Guid, DeviceList.InitializeUser, g_InitTask.ToString(), DeviceList.InitializePassWord, isHTTPSOnly.ToString(), true.ToString() });
                     InitDevice.Add(devc.IpAddr);
                 }
             }
         }
         private void InitializeDevice1(Object obj)
         {
-            string[] _es = (obj as string).Split(';');
+            string[] _es = obj as string[];
             Device dvc = Discover.GetInstance().devList.FirstOrDefault(s => s.Guid == _es[0]);
             if (dvc != null)
             {
@@ -828,9 +828,8 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
                 Name = dvc.MacAddr,
                 IsBackground = true
             };
-            // The thread argument is "MAC;user;password;logGuid", split in DeviceLogin. A ';' in
-            // the user name or password would shift the later fields.
-            t.Start(dvc.MacAddr + ";" + _UserName + ";" + _Password + ";" + guid.ToString());
+            // The thread argument is { MAC, user, password, logGuid }, read in DeviceLogin.
+            t.Start(new string[] { dvc.MacAddr, _UserName, _Password, guid.ToString() });
             // The Guid returned is the one passed in. The login result is reported only through
             // the log and the device's properties.
             return guid;
@@ -842,7 +841,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
         /// <param name="obj"></param>
         private void DeviceLogin(Object obj)
         {
-            string[] _es = (obj as string).Split(';');
+            string[] _es = obj as string[];
             // The device is found again by exact MAC string, so one that left devList after the
             // thread started is skipped silently.
             Device dvc = Discover.GetInstance().devList.FirstOrDefault(s => s.MacAddr == _es[0]);
