@@ -287,23 +287,17 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
 				{
 					if (current.IsSelected && !current.Logined)
 					{
-						// The fields are joined with ';' and split again in InitializeDevice, so
-						// the order is Guid, user, log Guid, password, then two flags. A ';'
-						// inside the user name or password would shift the fields.
-						this.InitializeDevice(string.Concat(new string[]
+						// The fields go to InitializeDevice as one array, in the order Guid, user,
+						// log Guid, password, then two flags.
+						this.InitializeDevice(new string[]
 						{
 							current.Guid,
-							";",
 							DeviceList.InitializeUser,
-							";",
 							guid.ToString(),
-							";",
 							DeviceList.InitializePassWord,
-							";",
 							flag.ToString(),
-							";",
 							flag2.ToString()
-						}));
+						});
 					}
 				}
 			}
@@ -311,10 +305,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
 
 		private void InitializeDevice(object obj)
 		{
-			string[] param = (obj as string).Split(new char[]
-			{
-				';'
-			});
+			string[] param = obj as string[];
 			Device device = Enumerable.FirstOrDefault<Device>(Discover.GetInstance(false).devList, (Device s) => s.Guid == param[0]);
 			if (device != null)
 			{
@@ -694,18 +685,14 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
 
 		private Guid ChangeAuthenticateThread(Guid guid, string _UserName, string _Password, Device dvc)
 		{
-			// The Guid, user name, password and log Guid are joined with ';' and split in
-			// DeviceLogin, so a ';' in the credentials would shift the fields.
-			this.DeviceLogin(dvc.Guid + ";" + _UserName + ";" + _Password + ";" + guid.ToString());
+			// The Guid, user name, password and log Guid go to DeviceLogin as one array.
+			this.DeviceLogin(new string[] { dvc.Guid, _UserName, _Password, guid.ToString() });
 			return guid;
 		}
 
 		private void DeviceLogin(object obj)
 		{
-			string[] param = (obj as string).Split(new char[]
-			{
-				';'
-			});
+			string[] param = obj as string[];
 			Device device = Enumerable.FirstOrDefault<Device>(Discover.GetInstance(false).devList, (Device s) => s.Guid == param[0]);
 			if (device != null)
 			{
