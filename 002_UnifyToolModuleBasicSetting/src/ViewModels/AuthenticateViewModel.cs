@@ -195,21 +195,15 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
             _device.Name = dvc.Guid;
             _device.IsBackground = true;
             // ParameterizedThreadStart takes a single object, so the arguments travel as
-            // "device;user;password;task".
-            _device.Start(dvc.Guid + ";" + _UserName + ";" + _Password + ";" + guid.ToString());
+            // { device, user, password, task }.
+            _device.Start(new string[] { dvc.Guid, _UserName, _Password, guid.ToString() });
             dicThrds[dvc.Guid] = _device;
             return guid;
         }
 
         private void DeviceLogin(object obj)
         {
-            string text = obj as String;
-            // The last ';' splits off the task Guid, and the rest is split into at most three
-            // parts. For "d1;admin;a;b;G" this gives user "admin", password "a;b" and task "G". A
-            // ';' in the device Guid or user name would shift the fields.
-            int last = text.LastIndexOf(';');
-            string[] head = text.Substring(0, last).Split(new char[] { ';' }, 3);
-            string[] p = { head[0], head[1], head[2], text.Substring(last + 1) };
+            string[] p = obj as string[];
             // If no device with that Guid is in Dates, nothing is logged and LastOperate is left
             // unchanged.
             Device dvc = Dates.FirstOrDefault(s => s.Guid == p[0]);
