@@ -1710,7 +1710,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
             set
             {
                 _strIpStart = value;
-                OnPropertyChanged("IPStart");
+                OnPropertyChanged("StrIpStart");
             }
         }
 
@@ -1721,7 +1721,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
             set
             {
                 _strIpEnd = value;
-                OnPropertyChanged("IPEnd");
+                OnPropertyChanged("StrIpEnd");
             }
         }
 
