@@ -840,10 +840,9 @@ namespace UnifyTool.Module.BasicSetting.Log
                         // ExpectCount at 0, its default, the notice shows on every call.
                         if (sysLog.ExpectCount <= sysLog.SysLogList.Count)//全部接收完毕后，输出到界面
                         {
-                            // The stored description is passed as both result and text, so the
-                            // notice kind depends on whether that description is literally
-                            // "Success" or "Failed".
-                            ShowLogToUi(sysLog.StrTaskInfo, sysLog.StrTaskResult, sysLog.StrTaskResult);
+                            // The stored status picks the notice kind and the stored description
+                            // is its text.
+                            ShowLogToUi(sysLog.StrTaskInfo, sysLog.StrProcStatus, sysLog.StrTaskResult);
                         }
                     }
                 }
