@@ -64,6 +64,11 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
             // view.
             Discover.GetInstance(false).ScanNetworkOrRefreshFinished += Discover_ScanNetworkOrRefreshFinished;
             Discover.GetInstance(false).ScanNetworkFinished += Discover_ScanNetworkFinished;
+            virew.Unloaded += (sender, e) =>
+            {
+                Discover.GetInstance(false).ScanNetworkOrRefreshFinished -= Discover_ScanNetworkOrRefreshFinished;
+                Discover.GetInstance(false).ScanNetworkFinished -= Discover_ScanNetworkFinished;
+            };
             ScanBlock();
         }
         public void ChkAll(object sender, EventArgs e)
