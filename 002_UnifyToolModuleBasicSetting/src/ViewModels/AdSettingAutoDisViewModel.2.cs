@@ -481,7 +481,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
             // The argument packs the device Guid, user name, password and log Guid, in that order,
             // as a string array. DeviceLogin reads them back by index 0 to 3.
             thdAuthent.Start(new string[] { dvc.Guid, _UserName, _Password, guid.ToString() });
-            dicThrds.Add(dvc.Guid, thdAuthent);
+            dicThrds[dvc.Guid] = thdAuthent;
             return guid;
         }
 		private void DeviceLogin(object obj)
