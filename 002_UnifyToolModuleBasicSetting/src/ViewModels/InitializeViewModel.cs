@@ -272,8 +272,6 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
                                 loghttpsErrorList.Add(logHttpsErrorDetail);
 
                                 LogInterface.GetInstance().AddLogDetails(Guid.Parse(str[2]), loghttpsErrorList);
-                                // This Failed is overwritten by Success further down once the
-                                // login step completes; IsHttpsSuceess keeps the HTTPS outcome.
                                 dvc.ProgressStatus = "Failed";
                                 dvc.IsHttpsSuceess = false;
                             }
@@ -284,9 +282,11 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
                         loginSucessList.Add(logLoginSucessDetail);
 
                         LogInterface.GetInstance().AddLogDetails(Guid.Parse(str[2]), loginSucessList);
+                        string configStatus = dvc.ProgressStatus;
                         dvc.RefreshDevice();
 
-                        dvc.ProgressStatus = "Success";
+                        // A "Failed" set by the HTTPS step above is kept.
+                        dvc.ProgressStatus = configStatus == "Failed" ? "Failed" : "Success";
                         dvc.IsAuthenticateSuccess = true;
                         // After full success the initialize flag is cleared and
                         // IsAuthenticateSuccess carries the result.
