@@ -188,22 +188,29 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
         public bool? IsValidCSVFile(string csvPath)
         {
             bool? ret = null;
-            using (TextFieldParser parser = new TextFieldParser(csvPath))
+            try
             {
-                // Lines starting with # are skipped, so a header behind a # is never found.
-                parser.CommentTokens = new string[] { "#" };
-                parser.SetDelimiters(new string[] { "," });
-                parser.HasFieldsEnclosedInQuotes = true;
-                while (parser.EndOfData == false)
+                using (TextFieldParser parser = new TextFieldParser(csvPath))
                 {
-                    //一列一列讀取
-                    string[] fields = parser.ReadFields();                   
-                    if (fields.Contains("MODEL") && fields.Contains("IP ADDRESS") && fields.Contains("MAC ADDRESS"))
+                    // Lines starting with # are skipped, so a header behind a # is never found.
+                    parser.CommentTokens = new string[] { "#" };
+                    parser.SetDelimiters(new string[] { "," });
+                    parser.HasFieldsEnclosedInQuotes = true;
+                    while (parser.EndOfData == false)
                     {
-                        ret = true;
-                        return ret;
+                        //一列一列讀取
+                        string[] fields = parser.ReadFields();                   
+                        if (fields.Contains("MODEL") && fields.Contains("IP ADDRESS") && fields.Contains("MAC ADDRESS"))
+                        {
+                            ret = true;
+                            return ret;
+                        }
                     }
                 }
+            }
+            catch (Exception)
+            {
+                ret = null;
             }
             return ret;
         }
