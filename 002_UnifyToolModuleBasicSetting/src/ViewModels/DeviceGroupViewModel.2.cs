@@ -836,6 +836,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
                     string resultion = string.Empty;
                     bool smart = false;
                     bool isCheckBit = false;
+                    int bitrateParsed = 0;
                     if (i == 0)
                     {
                         // Edits are looked up by key alone, not by MAC, so the first recorded
@@ -844,7 +845,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
                         resultion = keyValues.FirstOrDefault(x => x.Key == "Resultion") == null ? dev1.ResultionSelectedOld : keyValues.FirstOrDefault(x => x.Key == "Resultion").Value;
                         ec.EncodingType = keyValues.FirstOrDefault(x => x.Key == "Encoding") == null ? dev1.EncodingSelectedOld : keyValues.FirstOrDefault(x => x.Key == "Encoding").Value;
                         ec.FrameRate = int.Parse(keyValues.FirstOrDefault(x => x.Key == "FrameRate") == null ? dev1.FrameRateSelectedOld : keyValues.FirstOrDefault(x => x.Key == "FrameRate").Value);
-                        ec.Bitrate = keyValues.FirstOrDefault(x => x.Key == "Bitrate") == null ? dev1.BitrateSelectedOld : int.Parse(keyValues.FirstOrDefault(x => x.Key == "Bitrate").Value);
+                        ec.Bitrate = keyValues.FirstOrDefault(x => x.Key == "Bitrate") == null || !int.TryParse(keyValues.FirstOrDefault(x => x.Key == "Bitrate").Value, out bitrateParsed) ? dev1.BitrateSelectedOld : bitrateParsed;
                         // A smart-codec value counts as on only for the exact text "True".
                         smart = keyValues.FirstOrDefault(x => x.Key == "DYNAMIC") != null ? keyValues.FirstOrDefault(x => x.Key == "DYNAMIC").Value == "True" ? true : false : dev1.SmartCodecOld;
                         // Smart codec is sent to the camera only when it differs from the value
@@ -864,7 +865,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
                         resultion = keyValues.FirstOrDefault(x => x.Key == "Resultion1") == null ? dev1.ResultionSelectedOld1 : keyValues.FirstOrDefault(x => x.Key == "Resultion1").Value;
                         ec.EncodingType = keyValues.FirstOrDefault(x => x.Key == "Encoding1") == null ? dev1.EncodingSelectedOld1 : keyValues.FirstOrDefault(x => x.Key == "Encoding1").Value;
                         ec.FrameRate = int.Parse(keyValues.FirstOrDefault(x => x.Key == "FrameRate1") == null ? dev1.FrameRateSelectedOld1 : keyValues.FirstOrDefault(x => x.Key == "FrameRate1").Value);
-                        ec.Bitrate = keyValues.FirstOrDefault(x => x.Key == "Bitrate1") == null ? dev1.BitrateSelectedOld1 : int.Parse(keyValues.FirstOrDefault(x => x.Key == "Bitrate1").Value);
+                        ec.Bitrate = keyValues.FirstOrDefault(x => x.Key == "Bitrate1") == null || !int.TryParse(keyValues.FirstOrDefault(x => x.Key == "Bitrate1").Value, out bitrateParsed) ? dev1.BitrateSelectedOld1 : bitrateParsed;
                         smart = keyValues.FirstOrDefault(x => x.Key == "DYNAMIC1") != null ? keyValues.FirstOrDefault(x => x.Key == "DYNAMIC1").Value == "True" ? true : false : dev1.SmartCodecOld1;
                         isCheckBit = smart == dev1.SmartCodecOld1 ? false : true;
                         if (ec.EncodingType == dev1.EncodingSelectedOld1 && ec.FrameRate == int.Parse(dev1.FrameRateSelectedOld1) && smart == dev1.SmartCodecOld1
@@ -878,7 +879,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
                         resultion = keyValues.FirstOrDefault(x => x.Key == "Resultion2") == null ? dev1.ResultionSelectedOld2 : keyValues.FirstOrDefault(x => x.Key == "Resultion2").Value;
                         ec.EncodingType = keyValues.FirstOrDefault(x => x.Key == "Encoding2") == null ? dev1.EncodingSelectedOld2 : keyValues.FirstOrDefault(x => x.Key == "Encoding2").Value;
                         ec.FrameRate = int.Parse(keyValues.FirstOrDefault(x => x.Key == "FrameRate2") == null ? dev1.FrameRateSelectedOld2 : keyValues.FirstOrDefault(x => x.Key == "FrameRate2").Value);
-                        ec.Bitrate = keyValues.FirstOrDefault(x => x.Key == "Bitrate2") == null ? dev1.BitrateSelectedOld2 : int.Parse(keyValues.FirstOrDefault(x => x.Key == "Bitrate2").Value);
+                        ec.Bitrate = keyValues.FirstOrDefault(x => x.Key == "Bitrate2") == null || !int.TryParse(keyValues.FirstOrDefault(x => x.Key == "Bitrate2").Value, out bitrateParsed) ? dev1.BitrateSelectedOld2 : bitrateParsed;
                         smart = keyValues.FirstOrDefault(x => x.Key == "DYNAMIC2") != null ? keyValues.FirstOrDefault(x => x.Key == "DYNAMIC2").Value == "True" ? true : false : dev1.SmartCodecOld2;
                         isCheckBit = smart == dev1.SmartCodecOld2 ? false : true;
                         if (ec.EncodingType == dev1.EncodingSelectedOld2 && ec.FrameRate == int.Parse(dev1.FrameRateSelectedOld2) && smart == dev1.SmartCodecOld2
