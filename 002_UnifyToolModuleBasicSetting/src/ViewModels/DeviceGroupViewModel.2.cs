@@ -962,7 +962,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
                 int.TryParse(SelectValue, out value);
                 VideoStreamDevice dev = VideoStreamDevices.FirstOrDefault(x => x.MacAddrUpper.Equals(Mac.ToString()));
                 int tabIndex = 0;
-                if (dev != null)
+                if (dev != null && dev.Selected)
                 {
                     switch (Name.ToString())
                     {
