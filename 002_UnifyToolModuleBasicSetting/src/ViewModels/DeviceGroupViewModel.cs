@@ -146,6 +146,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
 
         bool bWait = false;
         private DispatcherTimer m_timeClost;
+        private int scanWorkers;
 
         /// 每次加载时绑定设备参数改变的事件
         private void BingProgressStatusChanged()
@@ -339,6 +340,12 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
         private void timer1_Tick(object sender, EventArgs e)
         {
             m_timeClost.Stop();
+            // While scan threads are still running, the timer waits another interval.
+            if (Volatile.Read(ref scanWorkers) > 0)
+            {
+                m_timeClost.Start();
+                return;
+            }
 
             DevcList = VideoStreamDevices;
 
@@ -476,6 +483,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
                     Thread thread = new Thread(new ThreadStart(Run));
                     thread.Name = "DeviceInit" + i;
                     thread.IsBackground = true;
+                    Interlocked.Increment(ref scanWorkers);
                     thread.Start();
                 }
             }
@@ -498,6 +506,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
                 catch (Exception)
                 { }
             }
+            Interlocked.Decrement(ref scanWorkers);
 
         }
         private void Search(object obj)
