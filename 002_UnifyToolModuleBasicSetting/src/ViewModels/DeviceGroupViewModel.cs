@@ -447,6 +447,12 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
                 temp.BitrateSelectedOld2 = item.BitrateSelectedOld2;
                 temp.FrameRateSelectedOld2 = item.FrameRateSelected2;
                 temp.SmartCodecOld2 = item.SmartCodec2;
+                temp.BitrateMax = item.BitrateMax;
+                temp.BitrateMin = item.BitrateMin;
+                temp.BitrateMax1 = item.BitrateMax1;
+                temp.BitrateMin1 = item.BitrateMin1;
+                temp.BitrateMax2 = item.BitrateMax2;
+                temp.BitrateMin2 = item.BitrateMin2;
                 lstDvcStream.Add(temp);
             }
         }
@@ -701,10 +707,12 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
             // edit and bitrate error.
             keyValues = new List<KeyValue>();
             ErrorDic = new Dictionary<string, int>();
-            if (lstDvcStream != null)
+            if (lstDvcStream != null && !m_timeClost.IsEnabled)
             {
                 DevcList = new List<VideoStreamDevice>();
-                DevcList = lstDvcStream;
+                VideoStreamDevices = lstDvcStream;
+                lstDvcStream = new List<VideoStreamDevice>();
+                timer1_Tick(null, null);
             }
         }
         private DispatcherTimer m_time2;
