@@ -465,8 +465,8 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
                             {
                                 data.IsOpen = false;
                                 data.BitrateColor = "#E0E0E0";
-                                // The raw text is stored, not temp. VideoStreaming parses it again
-                                // with int.Parse.
+                                // The raw text is stored, not temp. VideoStreaming parses it again,
+                                // and text that is not a number keeps the loaded bitrate.
                                 KeyValueChange(textBox.Tag.ToString(), textBox.Name.ToString(), textBox.Text.ToString(), i);
                             }
                             break;
@@ -778,6 +778,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
                             DeviceMultisensorDevice deviceMultisensorDevice = DeviceMultisensorDevice.FirstOrDefault(s => s.Channel == videoProfile.VideoProfileName);
                             string ResultionItem = string.Empty;
                             bool smartCode = false;
+                            int bitrateParsed = 0;
                             // Edits are looked up by key in the full pending list and not filtered
                             // by channel. Keys not edited fall back to the values loaded for this
                             // row.
@@ -785,7 +786,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
                             configuration.EncodingType = KeyValueMultisensors.FirstOrDefault(x => x.Key == "Encoding") == null ? deviceMultisensorDevice.EncodingSelectedOld : KeyValueMultisensors.FirstOrDefault(x => x.Key == "Encoding").Value;
                             // int.Parse throws if the frame rate is empty or non-numeric.
                             configuration.FrameRate = int.Parse(KeyValueMultisensors.FirstOrDefault(x => x.Key == "FrameRate") == null ? deviceMultisensorDevice.FrameRateSelectedOld : KeyValueMultisensors.FirstOrDefault(x => x.Key == "FrameRate").Value);
-                            configuration.Bitrate = KeyValueMultisensors.FirstOrDefault(x => x.Key == "Bitrate") == null ? deviceMultisensorDevice.BitrateSelectedOld : int.Parse(KeyValueMultisensors.FirstOrDefault(x => x.Key == "Bitrate").Value);
+                            configuration.Bitrate = KeyValueMultisensors.FirstOrDefault(x => x.Key == "Bitrate") == null || !int.TryParse(KeyValueMultisensors.FirstOrDefault(x => x.Key == "Bitrate").Value, out bitrateParsed) ? deviceMultisensorDevice.BitrateSelectedOld : bitrateParsed;
                             if (KeyValueMultisensors.FirstOrDefault(x => x.Key == "DYNAMIC") != null)
                             {
                                 smartCode = KeyValueMultisensors.FirstOrDefault(x => x.Key == "DYNAMIC").Value == "True" ? true : false;
@@ -869,7 +870,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
                                 ResultionItem = KeyValueMultisensors.FirstOrDefault(x => x.Key == "Resultion1") == null ? deviceMultisensorDevice.ResultionSelectedOld1 : KeyValueMultisensors.FirstOrDefault(x => x.Key == "Resultion1").Value;
                                 configuration.EncodingType = KeyValueMultisensors.FirstOrDefault(x => x.Key == "Encoding1") == null ? deviceMultisensorDevice.EncodingSelectedOld1 : KeyValueMultisensors.FirstOrDefault(x => x.Key == "Encoding1").Value;
                                 configuration.FrameRate = int.Parse(KeyValueMultisensors.FirstOrDefault(x => x.Key == "FrameRate1") == null ? deviceMultisensorDevice.FrameRateSelectedOld1 : KeyValueMultisensors.FirstOrDefault(x => x.Key == "FrameRate1").Value);
-                                configuration.Bitrate = KeyValueMultisensors.FirstOrDefault(x => x.Key == "Bitrate1") == null ? deviceMultisensorDevice.BitrateSelectedOld1 : int.Parse(KeyValueMultisensors.FirstOrDefault(x => x.Key == "Bitrate1").Value);
+                                configuration.Bitrate = KeyValueMultisensors.FirstOrDefault(x => x.Key == "Bitrate1") == null || !int.TryParse(KeyValueMultisensors.FirstOrDefault(x => x.Key == "Bitrate1").Value, out bitrateParsed) ? deviceMultisensorDevice.BitrateSelectedOld1 : bitrateParsed;
                                 if (KeyValueMultisensors.FirstOrDefault(x => x.Key == "DYNAMIC1") != null)
                                 {
                                     smartCode = KeyValueMultisensors.FirstOrDefault(x => x.Key == "DYNAMIC1").Value == "True" ? true : false;
