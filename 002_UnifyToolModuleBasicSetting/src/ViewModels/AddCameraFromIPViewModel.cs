@@ -397,10 +397,9 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
                         login_devs.Add(LoginDev);
                         LogInterface.GetInstance().AddLogDetails(Guid.Parse(_es[2]), login_devs);
                         dvc.RefreshDevice();
-                        // This is reached whether or not the HTTPS step succeeded, and it replaces
-                        // a Failed status set above. After this point only IsHttpsSuceess and the
-                        // log record the HTTPS result.
-                        dvc.ProgressStatus = "Success";
+                        // This is reached whether or not the HTTPS step succeeded; a Failed status
+                        // set above is kept.
+                        dvc.ProgressStatus = dvc.ProgressStatus == "Failed" ? "Failed" : "Success";
                         dvc.IsAuthenticateSuccess = true;
                         // After a successful login the device is reported as authenticated, not as
                         // just initialized.
