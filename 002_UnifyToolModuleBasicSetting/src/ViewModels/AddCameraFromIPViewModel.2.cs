@@ -331,7 +331,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
 
                         devc.RefreshDevice();
 
-                        devc.ProgressStatus = "Success";
+                        devc.ProgressStatus = devc.ProgressStatus == "Failed" ? "Failed" : "Success";
                         devc.IsAuthenticateSuccess = true;
                         // Once login succeeds, IsInitializeSuccess is cleared. The device ends
                         // with IsAuthenticateSuccess true and IsInitializeSuccess false.
