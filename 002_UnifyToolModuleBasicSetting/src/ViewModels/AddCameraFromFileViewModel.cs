@@ -362,7 +362,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
 						list4.Add(item4);
 						LogInterface.GetInstance().AddLogDetails(Guid.Parse(param[2]), list4);
 						device.RefreshDevice();
-						device.ProgressStatus = "Success";
+						device.ProgressStatus = device.ProgressStatus == "Failed" ? "Failed" : "Success";
 						device.IsAuthenticateSuccess = true;
 						// After a successful login, the transient initialize-success flag is
 						// cleared, leaving IsAuthenticateSuccess as the visible result.
