@@ -894,7 +894,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
 						detail1.Add(log1);
 						LogInterface.GetInstance().AddLogDetails(Guid.Parse(str[2]), detail1);
 						device.RefreshDevice();
-						device.ProgressStatus = "Success";
+						device.ProgressStatus = device.ProgressStatus == "Failed" ? "Failed" : "Success";
 						device.IsAuthenticateSuccess = true;
 						// IsInitializeSuccess is set on success above and cleared on both login
 						// paths, so it ends up false after either path.
