@@ -951,9 +951,8 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
                         listLogDet.Add(logdet);
                         Log.LogInterface.GetInstance().AddLogDetails(Guid.Parse(strs[2]), listLogDet);
                         dev.RefreshDevice();
-                        // The status is set to Success even when the HTTPS switch failed just
-                        // before it.
-                        dev.ProgressStatus = "Success";
+                        // A Failed status from the HTTPS switch just before it is kept.
+                        dev.ProgressStatus = dev.ProgressStatus == "Failed" ? "Failed" : "Success";
                         dev.IsAuthenticateSuccess = true;
                         if (dev.IsInitializeSuccess)
                             dev.IsInitializeSuccess = false;
