@@ -41,10 +41,12 @@ namespace UnifyTool.Module.BasicSetting.Views
         }
 
         /// <summary>
-        /// Created once per view and reused for every full-screen entry. IsFullScreen reads its
-        /// visibility.
+        /// Created with the view, and again on a load after an unload closed it; reused for every
+        /// full-screen entry in between. IsFullScreen reads its visibility.
         /// </summary>
         public FullWindow FrmFullView = new FullWindow();
+
+        private bool _fullViewClosed;
 
         private void ctrLayoutBox1_ctrPlayerDoubleClickEvent(object sender, EventArgs e)
         {
@@ -110,6 +112,11 @@ namespace UnifyTool.Module.BasicSetting.Views
 
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
+            if (_fullViewClosed)
+            {
+                FrmFullView = new FullWindow();
+                _fullViewClosed = false;
+            }
             var parentWindow = Window.GetWindow(this);
             parentWindow.Activated += parentWindow_Activated;
             parentWindow.Deactivated += parentWindow_Deactivated;
@@ -153,6 +160,7 @@ namespace UnifyTool.Module.BasicSetting.Views
             // Close the full-screen window with the view so it does not outlive it, and stop the
             // stream.
             FrmFullView.Close();
+            _fullViewClosed = true;
             (DataContext as ViewModels.LiveShowViewModel)?.OnUnLoaded();
         }
 
