@@ -39,10 +39,11 @@ namespace UnifyTool.Module.BasicSetting.Views
             }
         }
         /// <summary>
-        /// One full-screen window per view, created with it and closed on unload, so it is reused
-        /// for every full-screen entry.
+        /// One full-screen window per view, created with it, closed on unload and created again on
+        /// the next load; it is reused for every full-screen entry in between.
         /// </summary>
         public FullWindow FrmFullView = new FullWindow();//全屏界面
+        private bool _fullViewClosed;
         #endregion
         /// <summary>
         /// 构造函数。
@@ -135,13 +136,16 @@ namespace UnifyTool.Module.BasicSetting.Views
         /// <param name="e"></param>
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
+            if (_fullViewClosed)
+            {
+                FrmFullView = new FullWindow();
+                _fullViewClosed = false;
+            }
             // GetWindow returns null if the control is not in a window, and the handlers below
             // would then throw.
             Window parentWindow = Window.GetWindow(this);
             parentWindow.Activated += new EventHandler(parentWindow_Activated);
             parentWindow.Deactivated += new EventHandler(parentWindow_Deactivated);
-            // Subscribed on every Loaded, so repeated load events add duplicate handlers and the
-            // restore runs more than once.
             FrmFullView.IsVisibleChanged += frm_IsVisibleChanged;
         }
         private void parentWindow_Deactivated(object sender, EventArgs e)
@@ -181,9 +185,10 @@ namespace UnifyTool.Module.BasicSetting.Views
 
         private void UserControl_Unloaded(object sender, RoutedEventArgs e)
         {
-            // Closing makes the window unusable, so a control that loads again after this cannot
-            // show full screen. The stream stops with the view.
+            // Closing makes the window unusable, so the next load creates a new one. The stream
+            // stops with the view.
             FrmFullView.Close();
+            _fullViewClosed = true;
             (DataContext as ViewModels.LiveShowPTZViewModel)?.OnUnLoaded();
         }
 
