@@ -87,6 +87,8 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
         private DispatcherTimer PresetTimer;
 
         private DispatcherTimer PatrolTimer;
+
+        private DispatcherTimer _startTimer;
         #endregion
 
         public TabHeaderList TabHeaders { get; set; }
@@ -160,7 +162,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
             
             
             //启动播放前1000ms休眠
-            DispatcherTimer timer = new DispatcherTimer();
+            DispatcherTimer timer = _startTimer = new DispatcherTimer();
             // The timer ticks every 500 ms, but timer_Tick only starts play once 1000 ms have
             // passed since _start. Play therefore begins on the second or third tick, about 1 to
             // 1.5 s after load.
@@ -341,6 +343,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
         /// </summary>
         public void OnUnLoaded()
         {
+            if (_startTimer != null) _startTimer.Stop();
             if (LiveVwDevice != null)
             {
                 LiveVwDevice.StopPlayLiveVm(CurShowIndex, _showhwnd);      //停止播放视频
