@@ -38,6 +38,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
         bool _bIsShow;
         int _nCurShowIndex;
         long _start;
+        DispatcherTimer _startTimer;
         IntPtr _showhwnd;
         Hashtable _hashHeadTbl;
         UnifyTool.Module.BasicSetting.Views.LiveShowPTZView lvm;
@@ -132,7 +133,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
             // The timer ticks every 500 ms, but playback waits until at least 1000 ms have passed
             // since _start. The first tick therefore does nothing, and play starts on the second
             // tick, about one second after load.
-            DispatcherTimer timer = new DispatcherTimer();   //wait for 0.5s
+            DispatcherTimer timer = _startTimer = new DispatcherTimer();   //wait for 0.5s
             timer.Interval = TimeSpan.FromMilliseconds(500);
             _start = Environment.TickCount;
             timer.Tick += timer_Tick;
@@ -237,7 +238,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
         /// </summary>
         public void OnUnLoaded()
         {
-
+            if (_startTimer != null) _startTimer.Stop();
             if (LiveVwDevice != null)
             {
                 LiveVwDevice.StopPlayLiveVm(CurShowIndex, _showhwnd);
