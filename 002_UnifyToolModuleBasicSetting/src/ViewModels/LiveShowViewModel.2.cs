@@ -28,6 +28,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
         bool _bIsShow;
         int _nCurShowIndex;
         long _start;
+        DispatcherTimer _startTimer;
         IntPtr _showhwnd;
         Hashtable _hashHeadTbl;
         UnifyTool.Module.BasicSetting.Views.LiveShowView lvm;
@@ -105,7 +106,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
 
             // Ticks every 500 ms, but playback waits for 1000 ms since _start. It therefore starts
             // on the second tick, about one second after load.
-            DispatcherTimer timer = new DispatcherTimer();   //wait for 0.5s
+            DispatcherTimer timer = _startTimer = new DispatcherTimer();   //wait for 0.5s
             timer.Interval = TimeSpan.FromMilliseconds(500);
             _start = Environment.TickCount;
             timer.Tick += timer_Tick;
@@ -208,7 +209,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
         /// </summary>
         public void OnUnLoaded()
         {
-
+            if (_startTimer != null) _startTimer.Stop();
             if (LiveVwDevice != null)
             {
                 LiveVwDevice.StopPlayLiveVm(CurShowIndex, _showhwnd);
