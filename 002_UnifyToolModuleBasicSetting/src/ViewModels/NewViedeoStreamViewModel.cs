@@ -241,6 +241,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
 						// ticks.
 						devicegroupview.Exper.Expanded += Exper_Expanded;
 					}
+					FristContent++;
 				}
 			}
 		}
