@@ -183,7 +183,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
                     }
                 }
             }
-            FindLoginfo(_findText, cb.Tag.ToString());//为了添加滚动条
+            FindLoginfo(_findText, cb.IsChecked == false ? "" : cb.Tag.ToString());//为了添加滚动条
             FindLogDetailinfo("");
         }
 
