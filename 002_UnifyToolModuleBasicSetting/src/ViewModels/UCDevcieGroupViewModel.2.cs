@@ -34,7 +34,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
                 // Assigning the same name again raises no change notification.
                 if (value == _name) return;
                 _name = value;
-                NotifyOfPropertyChange(() => ModelName);
+                OnPropertyChanged("ModelName");
             }
         }
 
