@@ -1029,7 +1029,7 @@ namespace UnifyTool.Module.Configuration.ViewModels
 
             // devList must be updated before UpdateSelected, which refilters and rebuilds the rows
             // from it.
-            DeviceList.devList.ToList().ForEach(s => s.IsMotionSelected = chk.IsChecked == true);
+            DeviceList.devList.ToList().ForEach(s => s.IsMotionSelected = chk.IsChecked == true && _ListDevices.Any(d => d.Guid == s.Guid));
 
             UpdateSelected();
         }
