@@ -1395,8 +1395,8 @@ namespace UnifyTool.Module.Configuration.ViewModels
         {
             base.OnViewLoaded(view);
             bisexit = false;
-            // Written to the field so that the later CurSelIndex = 0 is a real change and raises
-            // notification.
+            // Written to the field so that the guard in SelectionChanged skips saving while no
+            // zone has been selected yet.
             _curSelIntex = -1;
             locView = GetView() as MotionRegionMultisensorView;
             locView.DataContext = this;
@@ -1464,8 +1464,8 @@ namespace UnifyTool.Module.Configuration.ViewModels
             ItemSizeShow = Visibility.Collapsed;
             // -1 means no zone is highlighted.
             CurActIndex = -1;
+            locView.cboSelRegion.SelectedIndex = 0;
             CurSelIndex = 0;
-            locView.cboSelRegion.SelectedIndex = CurSelIndex;
             // Native handle of the video panel. WPF cannot draw the zones over a native window,
             // so Timer_Tick plays the live video into dtRgbData, which paints it as BackImage.
             _showhwnd = locView.pl_Content.Handle;
