@@ -2573,16 +2573,16 @@ namespace UnifyTool.Module.Configuration.ViewModels
                 {
                     ruleIndex++;
 
-                    // A zone without a name is not sent and does not advance existrulesIndex.
-                    if (string.IsNullOrEmpty(poly.NickName))
+                    // A zone without a name, or without four corner points, is not sent and does
+                    // not advance existrulesIndex.
+                    if (string.IsNullOrEmpty(poly.NickName) || poly.LstPoints == null || poly.LstPoints.Count < 4)
                         continue;
 
                     var motionRegion = new DeviceCLR.MotionRegion();
                     motionRegion._Armed = poly.Armed;
                     motionRegion._ItemSize = poly.ItemSize;
                     motionRegion._Polygon = new DeviceCLR.Point[4];
-                    // Each named zone must carry at least four points. A shorter or null list
-                    // throws, which ends the loop, and the catch below adds a failure entry.
+                    // Only zones with at least four points reach this loop.
                     for (var i = 0; i < 4; i++)
                     {
                         motionRegion._Polygon[i] = new DeviceCLR.Point();
