@@ -896,6 +896,7 @@ namespace UnifyTool.Module.Configuration.ViewModels
         {
             foreach (Device dv in DeviceList.devList)
             {
+                dv.ProgressStatusChanged -= Devc_ProgressStatusChanged;
                 dv.ProgressStatusChanged += Devc_ProgressStatusChanged;
             }
         }
