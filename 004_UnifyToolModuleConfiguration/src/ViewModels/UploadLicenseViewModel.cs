@@ -727,6 +727,7 @@ namespace UnifyTool.Module.Configuration.ViewModels
         {
             foreach (var item in DeviceList.devList)
             {
+                item.ProgressStatusChanged -= Devc_ProgressStatusChanged;
                 item.ProgressStatusChanged += Devc_ProgressStatusChanged;
             }
         }
