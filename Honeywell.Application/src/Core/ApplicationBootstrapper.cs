@@ -249,7 +249,7 @@ namespace Honeywell.Application.Core
                 if (!args[i].GetType().GetInterfaces().Any(t => t == OverrideConfigType)) continue;
                 
                 var namedInstance = $"IConfiguration.{type.Assembly.GetAssemblyName()}";
-                args[i] = ((Func<Type, string, object>)IoC.GetInstance).Invoke(OverrideConfigType, namedInstance) ?? args[i];
+                args[i] = IoC.GetInstance(OverrideConfigType, namedInstance) ?? args[i];
             }
 
             return null;

@@ -149,7 +149,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
 		public async void WaitScanBlockAsync()
 		{
 			this.bWait = true;
-			using (new BusyScreenIndicator((Screen)this, "Upload...", false))
+			using (new BusyScreenIndicator(this, "Upload...", false))
 			{
 				while (this.bWait)
 				{
@@ -777,14 +777,14 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
 					if (flag9)
 					{
 						Device.EventName = "InitializeNew";
-						IDialogManager dialogManager = IoC.Get<IDialogManager>((string)null);
+						IDialogManager dialogManager = IoC.Get<IDialogManager>(null);
 						dialogManager.ShowCustomDialog<InitializeViewModel>(LogInterface.GetDynamicResByKey("InitializeTitleinfoRes"));
 					}
 					bool flag10 = flag5;
 					if (flag10)
 					{
 						Device.EventName = "IPAssignmentNew";
-						IDialogManager dialogManager3 = IoC.Get<IDialogManager>((string)null);
+						IDialogManager dialogManager3 = IoC.Get<IDialogManager>(null);
 						dialogManager3.ShowCustomDialog<IpAssignmentViewModel>(LogInterface.GetDynamicResByKey("IpassignRes"));
 					}
 					bool flag11 = flag7 | flag6;
@@ -798,7 +798,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
 							return;
 						}
 						Device.EventName = "AuthenticateNew";
-						IDialogManager dialogManager4 = IoC.Get<IDialogManager>((string)null);
+						IDialogManager dialogManager4 = IoC.Get<IDialogManager>(null);
 						dialogManager4.ShowCustomDialog<AuthenticateViewModel>(LogInterface.GetDynamicResByKey("AuthenticateRes"));
 					}
 				}
@@ -860,7 +860,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
 						DeviceList.ResolvedevList.Add(myDevice3);
 					}
 				}
-				IDialogManager dialogManager5 = IoC.Get<IDialogManager>((string)null);
+				IDialogManager dialogManager5 = IoC.Get<IDialogManager>(null);
 				bool flag18 = dialogManager5.ShowCustomDialog<ConflictingCameraViewModel>(LogInterface.GetDynamicResByKey("AddCameraFileDiscoverTip")).Result.Equals(DialogResult.OK);
 				if (flag18)
 				{

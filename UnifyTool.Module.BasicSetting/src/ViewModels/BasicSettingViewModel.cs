@@ -1337,7 +1337,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
 
                 var au4 = DeviceList.devList.Any(s => s.IsSelected && s.IsFactoryDefault.Equals(true));
 
-                InitializeEnable = (bool)au4;
+                InitializeEnable = au4;
                 if (au1)
                 {
                     if (Device.DeviceCount > 1)

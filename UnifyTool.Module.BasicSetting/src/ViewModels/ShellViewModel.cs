@@ -83,7 +83,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
         {
             // A null message passes null to ActivateItem.
             ActivateItem(message?.Screen);
-            new DebugLog(GetType()).Info("Items.Count = {0}", (object)Items.Count);
+            new DebugLog(GetType()).Info("Items.Count = {0}", Items.Count);
         }
 
         public override void Handle(ShowBannerEvent message)
@@ -101,7 +101,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
             // Menu selection is cleared so no menu item looks active while the log viewer is
             // shown.
             NavigationMenu.DeselectAllMenuItems();
-            ActivateItem((Screen)uLogView);
+            ActivateItem(uLogView);
         }
 
 

@@ -233,14 +233,14 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
                 if (ctr.GetType().ToString().Contains("UCDevcieGroupView"))
                 {
 
-                    if (sender as Expander == ((UCDevcieGroupView)((UCDevcieGroupView)ctr)).Exper)
+                    if (sender as Expander == ((UCDevcieGroupView)ctr).Exper)
                     {
                         devcListIDCurr = int.Parse(((UCDevcieGroupView)ctr).Tag.ToString());
                         ExperExpanded(null, null);
                     }
                     else
                     {
-                        ((UCDevcieGroupView)((UCDevcieGroupView)ctr)).Exper.IsExpanded = false;
+                        ((UCDevcieGroupView)ctr).Exper.IsExpanded = false;
                     }
 
 

@@ -126,7 +126,7 @@ namespace UnifyTool.Module.BasicSetting.Views
 
         internal void OnTimeout(int spanMs)
         {
-            this._curPlayerTime += (long)spanMs;
+            this._curPlayerTime += spanMs;
         }
 
         /// <summary>
@@ -136,9 +136,9 @@ namespace UnifyTool.Module.BasicSetting.Views
         public BmpDecodeInfo GetBitmapInfo()
         {
             if (this._listVideoStream.Count == 0)
-                return (BmpDecodeInfo)null;
+                return null;
             if ((int)(this._curPlayerTime - this._lastPlayerTime) < this._spanPerFrameCur)
-                return (BmpDecodeInfo)null;
+                return null;
             BmpDecodeInfo bmpDecodeInfo = this._listVideoStream.Dequeue();
             if (bmpDecodeInfo != null)
             {
@@ -165,10 +165,10 @@ namespace UnifyTool.Module.BasicSetting.Views
             {
                 case ImgBufVideoPool.EN_PoolStage.up_to_normal: //减速
                     // With a 40 ms span, slowing gives 48 ms and speeding gives 32 ms.
-                    this._spanPerFrameCur = (long)(double)((long)this._spanPerFrame * 1.2);
+                    this._spanPerFrameCur = (long)(this._spanPerFrame * 1.2);
                     break;
                 case ImgBufVideoPool.EN_PoolStage.down_to_normal://加速
-                    this._spanPerFrameCur = (long)(double)((long)this._spanPerFrame * 0.8);
+                    this._spanPerFrameCur = (long)(this._spanPerFrame * 0.8);
                     break;
                 case ImgBufVideoPool.EN_PoolStage.normal://正常
                     this._spanPerFrameCur = this._spanPerFrame;

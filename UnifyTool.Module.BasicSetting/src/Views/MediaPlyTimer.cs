@@ -36,7 +36,7 @@ namespace UnifyTool.Module.BasicSetting.Views
         public void Dispose()
         {
             this.Dispose(true);
-            GC.SuppressFinalize((object)this);
+            GC.SuppressFinalize(this);
         }
 
         private void Dispose(bool disposing)
@@ -60,7 +60,7 @@ namespace UnifyTool.Module.BasicSetting.Views
         {
             if (this.Timer == null)
                 return;
-            this.Timer((object)this, e);
+            this.Timer(this, e);
         }
         #endregion
         [Flags]
@@ -108,7 +108,7 @@ namespace UnifyTool.Module.BasicSetting.Views
             }
         }
 
-        private void CBFunc(uint uTimerID, uint uMsg, UIntPtr dwUser, UIntPtr dw1, UIntPtr dw2) => this.OnTimer((EventArgs)null);
+        private void CBFunc(uint uTimerID, uint uMsg, UIntPtr dwUser, UIntPtr dw1, UIntPtr dw2) => this.OnTimer(null);
 
         private delegate void TimerCallback(
           uint uTimerID,

@@ -69,7 +69,7 @@ namespace UnifyTool.Module.BasicSetting.Views
                 return;
             // Invoke blocks the timer thread until the UI thread has drawn. The canvas and the
             // bitmap may only be touched on the UI thread.
-            this.Dispatcher.Invoke((Action)(() =>
+            this.Dispatcher.Invoke(() =>
             {
                 if (this._showImgPool == null)
                     return;
@@ -83,9 +83,9 @@ namespace UnifyTool.Module.BasicSetting.Views
                 if (!newBitmap)
                     return;
                 System.Windows.Media.ImageBrush imageBrush = new System.Windows.Media.ImageBrush();
-                imageBrush.ImageSource = (System.Windows.Media.ImageSource)writeableBitmap;
-                this.canvasDrawingArea.Background = (Brush)imageBrush;
-            }));
+                imageBrush.ImageSource = writeableBitmap;
+                this.canvasDrawingArea.Background = imageBrush;
+            });
         }
 
         /// <summary>
@@ -105,14 +105,14 @@ namespace UnifyTool.Module.BasicSetting.Views
         {
             if (this.ctrBasePlayerDoubleClickEvent == null)
                 return;
-            this.ctrBasePlayerDoubleClickEvent((object)this, e);
+            this.ctrBasePlayerDoubleClickEvent(this, e);
         }
 
         private void UserPlayerView_OnMouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
             if (this.ctrBasePlayerDoubleClickEvent == null)
                 return;
-            this.ctrBasePlayerDoubleClickEvent((object)this, (EventArgs)e);
+            this.ctrBasePlayerDoubleClickEvent(this, e);
         }
 
         /// <summary>
@@ -136,7 +136,7 @@ namespace UnifyTool.Module.BasicSetting.Views
             // the sender.
             if (this.ctrBasePlayerDoubleClickEvent == null)
                 return;
-            this.ctrBasePlayerDoubleClickEvent((object)this, e);
+            this.ctrBasePlayerDoubleClickEvent(this, e);
         }
 
         /// <summary>
@@ -169,10 +169,10 @@ namespace UnifyTool.Module.BasicSetting.Views
             // A new bitmap is allocated only when the frame size changes. Bgr32 is 4 bytes per
             // pixel, so a 640-wide frame has a 2560-byte stride, and RgbData must hold at least
             // stride × height bytes.
-            if (this._drawBitmap == null || this._drawBitmap.Width != (double)bitmapInfo.CurSize.Width || this._drawBitmap.Height != (double)bitmapInfo.CurSize.Height)
+            if (this._drawBitmap == null || this._drawBitmap.Width != bitmapInfo.CurSize.Width || this._drawBitmap.Height != bitmapInfo.CurSize.Height)
             {
                 newBitmap = true;
-                this._drawBitmap = new WriteableBitmap(bitmapInfo.CurSize.Width, bitmapInfo.CurSize.Height, 96.0, 96.0, PixelFormats.Bgr32, (BitmapPalette)null);
+                this._drawBitmap = new WriteableBitmap(bitmapInfo.CurSize.Width, bitmapInfo.CurSize.Height, 96.0, 96.0, PixelFormats.Bgr32, null);
                 this._drawBitmap.WritePixels(new Int32Rect(0, 0, bitmapInfo.CurSize.Width, bitmapInfo.CurSize.Height), bitmapInfo.RgbData, this._drawBitmap.BackBufferStride, 0);
                 return this._drawBitmap;
             }
@@ -198,10 +198,10 @@ namespace UnifyTool.Module.BasicSetting.Views
                 return null;
             }
 
-            if (this._drawBitmap == null || this._drawBitmap.Width != (double)width || this._drawBitmap.Height != (double)height)
+            if (this._drawBitmap == null || this._drawBitmap.Width != width || this._drawBitmap.Height != height)
             {
                 newBitmap = true;
-                this._drawBitmap = new WriteableBitmap(width, height, 96.0, 96.0, PixelFormats.Bgr32, (BitmapPalette)null);
+                this._drawBitmap = new WriteableBitmap(width, height, 96.0, 96.0, PixelFormats.Bgr32, null);
                 this._drawBitmap.WritePixels(new Int32Rect(0, 0, width, height), bitmapInfo, strind, 0);
                 return this._drawBitmap;
             }
@@ -243,7 +243,7 @@ namespace UnifyTool.Module.BasicSetting.Views
             {
                 // Invoke is synchronous, so the decoding thread waits for each frame to be drawn.
                 // Frames cannot queue up on the dispatcher faster than they are shown.
-                this.canvasDrawingArea.Dispatcher.Invoke((Action)(() =>
+                this.canvasDrawingArea.Dispatcher.Invoke(() =>
                 {
                     long ticks2 = DateTime.Now.Ticks;
                     WriteableBitmap writeableBitmap = this.GetWriteableBitmap(rgbImage, width, height, rawStride, out bnewimg);
@@ -251,9 +251,9 @@ namespace UnifyTool.Module.BasicSetting.Views
                         return;
                     long ticks3 = DateTime.Now.Ticks;
                     System.Windows.Media.ImageBrush imageBrush = new System.Windows.Media.ImageBrush();
-                    imageBrush.ImageSource = (System.Windows.Media.ImageSource)writeableBitmap;
-                    this.canvasDrawingArea.Background = (Brush)imageBrush;
-                }));
+                    imageBrush.ImageSource = writeableBitmap;
+                    this.canvasDrawingArea.Background = imageBrush;
+                });
             }
             catch (Exception ex)
             {
@@ -311,8 +311,8 @@ namespace UnifyTool.Module.BasicSetting.Views
                 // GetDC with a zero handle returns the screen DC. Every GetDC here is paired with
                 // ReleaseDC.
                 IntPtr hdc = GetDC(IntPtr.Zero);
-                Size size = new System.Windows.Size((double)GetDeviceCaps(hdc, HORZRES),
-                    (double)GetDeviceCaps(hdc, VERTRES));
+                Size size = new System.Windows.Size(GetDeviceCaps(hdc, HORZRES),
+                    GetDeviceCaps(hdc, VERTRES));
                 ReleaseDC(IntPtr.Zero, hdc);
                 return size;
             }

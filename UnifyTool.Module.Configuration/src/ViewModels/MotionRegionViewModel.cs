@@ -3960,7 +3960,7 @@ namespace UnifyTool.Module.Configuration.ViewModels
             // The int subtraction of TickCount values wraps, so the elapsed time stays correct
             // across a TickCount rollover. Before 1000 ms the tick is skipped and the timer keeps
             // running.
-            if (Environment.TickCount - _start < (uint)1000)
+            if (Environment.TickCount - _start < 1000)
                 return;
 
             chkPolyePt();

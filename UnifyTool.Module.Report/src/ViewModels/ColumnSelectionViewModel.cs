@@ -124,7 +124,7 @@ namespace UnifyTool.Module.Report.ViewModels
             LogDetail sLogDetail;
 
             // Only "Export" and "Copy" do work; any other value skips straight to the OK result.
-            if ((string)m_ColumnSelectionData.DataProcessingType == "Export")
+            if (m_ColumnSelectionData.DataProcessingType == "Export")
             {
                 Microsoft.Win32.SaveFileDialog openFileDialog = new Microsoft.Win32.SaveFileDialog();
                 openFileDialog.DefaultExt = ".csv";
@@ -182,7 +182,7 @@ namespace UnifyTool.Module.Report.ViewModels
                 // the end of the method.
                 SetDialogResult(DialogResult.Cancel);
             }
-            else if ((string)m_ColumnSelectionData.DataProcessingType == "Copy")
+            else if (m_ColumnSelectionData.DataProcessingType == "Copy")
             {
                 // Headers use the display names from DeviceValsDefault; a column with no entry
                 // there gets an empty header cell.
