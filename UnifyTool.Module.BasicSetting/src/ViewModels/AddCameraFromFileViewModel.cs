@@ -273,17 +273,17 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
 			// One log task groups every initialization below. Its Guid travels in the parameter
 			// string and is parsed back for each detail entry.
 			Guid guid = LogInterface.GetInstance().AddLogToSys(LogInterface.GetInstance().TASK_INFO_INITIALIZE_CHANGE_PASSWORD, LogInterface.GetInstance().RESULTE_SUCCESS, LogInterface.GetDynamicResByKey("LogInitializePSWDTipRes"));
-			bool flag = false;
-			bool flag2 = true;
-			bool flag3 = flag2;
-			if (flag3)
+			bool isHTTPSOnly = false;
+			bool isChkOneDt = true;
+			bool setHTTPSOnly = isChkOneDt;
+			if (setHTTPSOnly)
 			{
-				flag = true;
+				isHTTPSOnly = true;
 			}
-			List<Device> list = Enumerable.ToList<Device>(Enumerable.Where<Device>(Discover.GetInstance(false).devList, (Device s) => s.IsFactoryDefault.Equals(true)));
-			if (list != null && list.Count > 0)
+			List<Device> listInitDevc = Enumerable.ToList<Device>(Enumerable.Where<Device>(Discover.GetInstance(false).devList, (Device s) => s.IsFactoryDefault.Equals(true)));
+			if (listInitDevc != null && listInitDevc.Count > 0)
 			{
-				foreach (Device current in list)
+				foreach (Device current in listInitDevc)
 				{
 					if (current.IsSelected && !current.Logined)
 					{
@@ -295,8 +295,8 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
 							DeviceList.InitializeUser,
 							guid.ToString(),
 							DeviceList.InitializePassWord,
-							flag.ToString(),
-							flag2.ToString()
+							isHTTPSOnly.ToString(),
+							isChkOneDt.ToString()
 						});
 					}
 				}
@@ -311,18 +311,18 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
 			{
 				string userName = DeviceList.InitializeUser;
 				string pwd = DeviceList.InitializePassWord;
-				bool flag = device.InitializeDevice(userName, pwd) == 0;
-				if (flag)
+				bool isInitialized = device.InitializeDevice(userName, pwd) == 0;
+				if (isInitialized)
 				{
 					LogDetail item = new LogDetail(device, LogInterface.GetInstance().RESULTE_SUCCESS, LogInterface.GetDynamicResByKey("LogDeviceInitializeSuccessRes"));
-					List<LogDetail> list = new List<LogDetail>();
-					list.Add(item);
-					LogInterface.GetInstance().AddLogDetails(Guid.Parse(param[2]), list);
+					List<LogDetail> detail = new List<LogDetail>();
+					detail.Add(item);
+					LogInterface.GetInstance().AddLogDetails(Guid.Parse(param[2]), detail);
 					device.ProgressStatus = "Success";
 					device.IsInitializeSuccess = true;
 					device.IsFactoryDefault = false;
-					long ret3 = device.Login(userName, pwd, false);
-					if (ret3 == 0L)
+					long loginResult = device.Login(userName, pwd, false);
+					if (loginResult == 0L)
 					{
 						device.LoginName = param[1];
 						// The stored password is encrypted with the camera's MAC and IP, so a
@@ -337,30 +337,30 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
 							// against "True" exactly.
 							httpsMode.onvifMode = (param[4].Equals("True") ? 1 : 0);
 							httpsMode.streamMode = (param[4].Equals("True") ? 1 : 0);
-							bool flag2 = device.SetHttpsSettings(httpsMode, device.MacAddr) == 0;
-							if (flag2)
+							bool isHttpsSet = device.SetHttpsSettings(httpsMode, device.MacAddr) == 0;
+							if (isHttpsSet)
 							{
-								LogDetail item2 = new LogDetail(device, LogInterface.GetInstance().RESULTE_SUCCESS, LogInterface.GetDynamicResByKey("LogHTTPSSuccessRes"));
-								List<LogDetail> list2 = new List<LogDetail>();
-								list2.Add(item2);
-								LogInterface.GetInstance().AddLogDetails(Guid.Parse(param[2]), list2);
+								LogDetail httpsItem = new LogDetail(device, LogInterface.GetInstance().RESULTE_SUCCESS, LogInterface.GetDynamicResByKey("LogHTTPSSuccessRes"));
+								List<LogDetail> httpsDetail = new List<LogDetail>();
+								httpsDetail.Add(httpsItem);
+								LogInterface.GetInstance().AddLogDetails(Guid.Parse(param[2]), httpsDetail);
 								device.ProgressStatus = "Success";
 								device.IsHttpsSuceess = true;
 							}
 							else
 							{
-								LogDetail item3 = new LogDetail(device, LogInterface.GetInstance().RESULTE_FAIL, LogInterface.GetDynamicResByKey("LogHTTPSFailRes"));
-								List<LogDetail> list3 = new List<LogDetail>();
-								list3.Add(item3);
-								LogInterface.GetInstance().AddLogDetails(Guid.Parse(param[2]), list3);
+								LogDetail httpsItem = new LogDetail(device, LogInterface.GetInstance().RESULTE_FAIL, LogInterface.GetDynamicResByKey("LogHTTPSFailRes"));
+								List<LogDetail> httpsDetail = new List<LogDetail>();
+								httpsDetail.Add(httpsItem);
+								LogInterface.GetInstance().AddLogDetails(Guid.Parse(param[2]), httpsDetail);
 								device.ProgressStatus = "Failed";
 								device.IsHttpsSuceess = false;
 							}
 						}
-						LogDetail item4 = new LogDetail(device, LogInterface.GetInstance().RESULTE_SUCCESS, LogInterface.GetDynamicResByKey("LogDeviceLoginSuccessRes"));
-						List<LogDetail> list4 = new List<LogDetail>();
-						list4.Add(item4);
-						LogInterface.GetInstance().AddLogDetails(Guid.Parse(param[2]), list4);
+						LogDetail loginItem = new LogDetail(device, LogInterface.GetInstance().RESULTE_SUCCESS, LogInterface.GetDynamicResByKey("LogDeviceLoginSuccessRes"));
+						List<LogDetail> loginDetail = new List<LogDetail>();
+						loginDetail.Add(loginItem);
+						LogInterface.GetInstance().AddLogDetails(Guid.Parse(param[2]), loginDetail);
 						device.RefreshDevice();
 						device.ProgressStatus = device.ProgressStatus == "Failed" ? "Failed" : "Success";
 						device.IsAuthenticateSuccess = true;
@@ -374,10 +374,10 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
 					}
 					else
 					{
-						LogDetail item5 = new LogDetail(device, LogInterface.GetInstance().RESULTE_FAIL, LogInterface.GetDynamicResByKey("LogDeviceLoginFailRes"));
-						List<LogDetail> list5 = new List<LogDetail>();
-						list5.Add(item5);
-						LogInterface.GetInstance().AddLogDetails(Guid.Parse(param[2]), list5);
+						LogDetail loginItem = new LogDetail(device, LogInterface.GetInstance().RESULTE_FAIL, LogInterface.GetDynamicResByKey("LogDeviceLoginFailRes"));
+						List<LogDetail> loginDetail = new List<LogDetail>();
+						loginDetail.Add(loginItem);
+						LogInterface.GetInstance().AddLogDetails(Guid.Parse(param[2]), loginDetail);
 						device.IsAuthenticateSuccess = false;
 						device.IsInitializeSuccess = false;
 						device.ProgressStatus = "Failed";
@@ -385,10 +385,10 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
 				}
 				else
 				{
-					LogDetail item6 = new LogDetail(device, LogInterface.GetInstance().RESULTE_FAIL, LogInterface.GetDynamicResByKey("LogDeviceInitializeFailRes"));
-					List<LogDetail> list6 = new List<LogDetail>();
-					list6.Add(item6);
-					LogInterface.GetInstance().AddLogDetails(Guid.Parse(param[2]), list6);
+					LogDetail item = new LogDetail(device, LogInterface.GetInstance().RESULTE_FAIL, LogInterface.GetDynamicResByKey("LogDeviceInitializeFailRes"));
+					List<LogDetail> detail = new List<LogDetail>();
+					detail.Add(item);
+					LogInterface.GetInstance().AddLogDetails(Guid.Parse(param[2]), detail);
 					device.ProgressStatus = "Failed";
 					device.IsInitializeSuccess = false;
 					// A failed initialization leaves the camera marked as factory default, so it
@@ -405,11 +405,11 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
 
 		private void FilterAllDevice()
 		{
-			int num = 0;
-			int num2 = 0;
-			int num3 = 0;
-			int num4 = 0;
-			int num5 = 0;
+			int existCount = 0;
+			int conflictCount = 0;
+			int networkFailCount = 0;
+			int unauthenticatedCount = 0;
+			int uninitializedCount = 0;
 			// The list is rebuilt as a new object rather than cleared, so the binding sees a new
 			// reference when it is assigned to ListDevices.
 			this.mydevices = new List<MyDevice>();
@@ -420,8 +420,8 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
 				{
 					// Entries the user dropped in the conflict dialog stay hidden on every
 					// rebuild, because the list is regenerated from the discovery list each time.
-					bool flag = this.Removedevices == null || this.Removedevices.Count == 0 || !this.Removedevices.Contains(current.Guid);
-					if (flag)
+					bool isKept = this.Removedevices == null || this.Removedevices.Count == 0 || !this.Removedevices.Contains(current.Guid);
+					if (isKept)
 					{
 						MyDevice myDevice = new MyDevice();
 						myDevice.ID = current.ID;
@@ -450,91 +450,91 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
 						myDevice.XAddr = current.XAddr;
 						myDevice.PublicDevice = current.PublicDevice;
 						myDevice.VAPackage = current.VAPackage;
-						List<string> list = new List<string>();
-						bool flag2 = this.mydevices != null && this.mydevices.Count > 0;
-						if (flag2)
+						List<string> conflictIds = new List<string>();
+						bool hasFileDevices = this.mydevices != null && this.mydevices.Count > 0;
+						if (hasFileDevices)
 						{
 							// A camera that shares a MAC address or IP address with one already
 							// listed earlier from the file is locked out of selection and records
 							// those earlier entries as conflicts. The MAC test needs a non-empty
 							// address, so blank MACs never match each other, but the IP test has
 							// no such guard.
-							List<MyDevice> list2 = this.mydevices.FindAll((MyDevice x) => x.MacAddrUpper.Length > 0 && x.MacAddrUpper.Equals(current.MacAddrUpper) || x.IpAddr.Equals(current.IpAddr));
-							bool flag3 = list2 != null && list2.Count > 0;
-							if (flag3)
+							List<MyDevice> fileMatches = this.mydevices.FindAll((MyDevice x) => x.MacAddrUpper.Length > 0 && x.MacAddrUpper.Equals(current.MacAddrUpper) || x.IpAddr.Equals(current.IpAddr));
+							bool hasFileMatches = fileMatches != null && fileMatches.Count > 0;
+							if (hasFileMatches)
 							{
 								myDevice.IsAllowCheck = false;
 								myDevice.IsSelected = false;
-								foreach (MyDevice current2 in list2)
+								foreach (MyDevice fileDevice in fileMatches)
 								{
-									list.Add(current2.Guid);
+									conflictIds.Add(fileDevice.Guid);
 								}
 							}
 						}
-						bool flag4 = DeviceList.devList != null && DeviceList.devList.Count > 0;
-						if (flag4)
+						bool hasManagedDevices = DeviceList.devList != null && DeviceList.devList.Count > 0;
+						if (hasManagedDevices)
 						{
 							// Any managed camera sharing the MAC or the IP blocks selection of
 							// this entry, even when it turns out to be the same camera.
-							List<Device> list3 = DeviceList.devList.FindAll((Device x) => x.MacAddrUpper.Equals(current.MacAddrUpper) || x.IpAddr.Equals(current.IpAddr));
-							bool flag5 = list3 != null && list3.Count > 0;
-							if (flag5)
+							List<Device> managedMatches = DeviceList.devList.FindAll((Device x) => x.MacAddrUpper.Equals(current.MacAddrUpper) || x.IpAddr.Equals(current.IpAddr));
+							bool hasManagedMatches = managedMatches != null && managedMatches.Count > 0;
+							if (hasManagedMatches)
 							{
 								myDevice.IsAllowCheck = false;
 								myDevice.IsSelected = false;
-								foreach (Device current3 in list3)
+								foreach (Device managedDevice in managedMatches)
 								{
 									// An entry that matches an already managed camera on model,
 									// MAC and IP counts as existing rather than conflicting. The
 									// loop stops at that match, so conflicts added before it stay
 									// in the list and those after it are not collected.
-									bool flag6 = current3.Model.Equals(current.Model) && current3.MacAddrUpper.Equals(current.MacAddrUpper) && current3.IpAddr.Equals(current.IpAddr);
-									if (flag6)
+									bool isExisting = managedDevice.Model.Equals(current.Model) && managedDevice.MacAddrUpper.Equals(current.MacAddrUpper) && managedDevice.IpAddr.Equals(current.IpAddr);
+									if (isExisting)
 									{
 										myDevice.IsExists = true;
-										num++;
+										existCount++;
 										break;
 									}
-									list.Add(current3.Guid);
+									conflictIds.Add(managedDevice.Guid);
 								}
 							}
 						}
-						bool flag7 = list != null && list.Count > 0;
-						if (flag7)
+						bool hasConflictIds = conflictIds != null && conflictIds.Count > 0;
+						if (hasConflictIds)
 						{
-							myDevice.ConflictIds = list;
-							bool flag8 = list != null && list.Count > 0;
-							if (flag8)
+							myDevice.ConflictIds = conflictIds;
+							bool isConflict = conflictIds != null && conflictIds.Count > 0;
+							if (isConflict)
 							{
 								myDevice.IsConflict = true;
-								num2++;
+								conflictCount++;
 							}
 						}
 						this.mydevices.Add(myDevice);
-						bool flag9 = !current.IsSameSubnet && !current.IsFactoryDefault;
-						if (flag9)
+						bool isNetworkFailed = !current.IsSameSubnet && !current.IsFactoryDefault;
+						if (isNetworkFailed)
 						{
-							num3++;
+							networkFailCount++;
 						}
 						bool isFactoryDefault = current.IsFactoryDefault;
 						if (isFactoryDefault)
 						{
-							num5++;
+							uninitializedCount++;
 						}
-						bool flag10 = !current.Logined && !current.IsFactoryDefault;
-						if (flag10)
+						bool isUnauthenticated = !current.Logined && !current.IsFactoryDefault;
+						if (isUnauthenticated)
 						{
-							num4++;
+							unauthenticatedCount++;
 						}
 					}
 				}
 			}
 			this.m_AddCameraFromFileData.ListDevices = this.mydevices;
-			this.m_AddCameraFromFileData.ExitCount = num;
-			this.m_AddCameraFromFileData.ConflictCount = num2;
-			this.m_AddCameraFromFileData.UninitializedCount = num5;
-			this.m_AddCameraFromFileData.UnauthenticatedCount = num4;
-			this.m_AddCameraFromFileData.NetWorkFaileCount = num3;
+			this.m_AddCameraFromFileData.ExitCount = existCount;
+			this.m_AddCameraFromFileData.ConflictCount = conflictCount;
+			this.m_AddCameraFromFileData.UninitializedCount = uninitializedCount;
+			this.m_AddCameraFromFileData.UnauthenticatedCount = unauthenticatedCount;
+			this.m_AddCameraFromFileData.NetWorkFaileCount = networkFailCount;
 			this.UpdateSelected();
 		}
 
@@ -576,48 +576,48 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
 					// Every online camera that is not logged in, every online logged-in camera on
 					// the local subnet, and every factory-default camera is selected. All others
 					// are unselected, so the user's earlier selection is replaced.
-					bool flag = current.Status.Equals(true) && current.Logined.Equals(false);
-					bool flag2 = current.Status.Equals(true) && current.Logined.Equals(true) && current.IsSameSubnet.Equals(true);
-					bool flag3 = current.Status.Equals(true) && current.Logined.Equals(false) && current.IsSameSubnet.Equals(false);
-					bool flag4 = current.IsFactoryDefault.Equals(true);
-					bool flag5 = flag || flag2 || flag3 || flag4;
-					if (flag5)
+					bool isNoLogin = current.Status.Equals(true) && current.Logined.Equals(false);
+					bool isLoginAndInSameSubnet = current.Status.Equals(true) && current.Logined.Equals(true) && current.IsSameSubnet.Equals(true);
+					bool isNoLoginAndInDifferentSubnet = current.Status.Equals(true) && current.Logined.Equals(false) && current.IsSameSubnet.Equals(false);
+					bool isFactoryDefault = current.IsFactoryDefault.Equals(true);
+					bool shouldSelect = isNoLogin || isLoginAndInSameSubnet || isNoLoginAndInDifferentSubnet || isFactoryDefault;
+					if (shouldSelect)
 					{
 						if (!current.IsSelected)
 						{
 							current.IsSelected = true;
 						}
-						bool isMultipleDevsAuthenticate2 = Discover.GetInstance(false).IsMultipleDevsAuthenticate;
-						if (!isMultipleDevsAuthenticate2)
+						bool isMultipleSet = Discover.GetInstance(false).IsMultipleDevsAuthenticate;
+						if (!isMultipleSet)
 						{
 							Discover.GetInstance(false).IsMultipleDevsAuthenticate = true;
 						}
 					}
 					else
 					{
-						bool isSelected2 = current.IsSelected;
-						if (isSelected2)
+						bool isSelected = current.IsSelected;
+						if (isSelected)
 						{
 							current.IsSelected = false;
 						}
 					}
 				}
 			}
-			bool isMultipleDevsAuthenticate3 = Discover.GetInstance(false).IsMultipleDevsAuthenticate;
-			if (isMultipleDevsAuthenticate3)
+			bool isMultipleDevsAuthenticate = Discover.GetInstance(false).IsMultipleDevsAuthenticate;
+			if (isMultipleDevsAuthenticate)
 			{
-				IEnumerable<Device> source = Enumerable.Where<Device>(Discover.GetInstance(false).devList, delegate(Device s)
+				IEnumerable<Device> noLoginDevs = Enumerable.Where<Device>(Discover.GetInstance(false).devList, delegate(Device s)
 				{
 					if (s.IsSelected)
 					{
-						bool flag6 = s.Status.Equals(true);
-						if (flag6)
+						bool isOnline = s.Status.Equals(true);
+						if (isOnline)
 						{
-							bool flag7 = s.Logined.Equals(false);
-							if (flag7)
+							bool isNotLogined = s.Logined.Equals(false);
+							if (isNotLogined)
 							{
-								bool flag8 = s.IsSameSubnet.Equals(true);
-								if (flag8)
+								bool isSameSubnet = s.IsSameSubnet.Equals(true);
+								if (isSameSubnet)
 								{
 									return true;
 								}
@@ -626,18 +626,18 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
 					}
 					return false;
 				});
-				IEnumerable<Device> source2 = Enumerable.Where<Device>(Discover.GetInstance(false).devList, delegate(Device s)
+				IEnumerable<Device> loginDevs = Enumerable.Where<Device>(Discover.GetInstance(false).devList, delegate(Device s)
 				{
 					if (s.IsSelected)
 					{
-						bool flag6 = s.Status.Equals(true);
-						if (flag6)
+						bool isOnline = s.Status.Equals(true);
+						if (isOnline)
 						{
-							bool flag7 = s.Logined.Equals(true);
-							if (flag7)
+							bool isLogined = s.Logined.Equals(true);
+							if (isLogined)
 							{
-								bool flag8 = s.IsSameSubnet.Equals(true);
-								if (flag8)
+								bool isSameSubnet = s.IsSameSubnet.Equals(true);
+								if (isSameSubnet)
 								{
 									return true;
 								}
@@ -646,18 +646,18 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
 					}
 					return false;
 				});
-				IEnumerable<Device> source3 = Enumerable.Where<Device>(Discover.GetInstance(false).devList, delegate(Device s)
+				IEnumerable<Device> noSubnetDevcs = Enumerable.Where<Device>(Discover.GetInstance(false).devList, delegate(Device s)
 				{
 					if (s.IsSelected)
 					{
-						bool flag6 = s.Status.Equals(true);
-						if (flag6)
+						bool isOnline = s.Status.Equals(true);
+						if (isOnline)
 						{
-							bool flag7 = s.Logined.Equals(false);
-							if (flag7)
+							bool isNotLogined = s.Logined.Equals(false);
+							if (isNotLogined)
 							{
-								bool flag8 = s.IsSameSubnet.Equals(false);
-								if (flag8)
+								bool isDifferentSubnet = s.IsSameSubnet.Equals(false);
+								if (isDifferentSubnet)
 								{
 									return true;
 								}
@@ -669,12 +669,12 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
 				// Only selected online cameras are authenticated. The three groups do not overlap,
 				// so no camera is logged in twice. Factory-default cameras selected above are not
 				// logged in unless they also fall into a group.
-				bool flag9 = Enumerable.Count<Device>(source) > 0 || Enumerable.Count<Device>(source2) > 0 || Enumerable.Count<Device>(source3) > 0;
-				if (flag9)
+				bool hasLoginDevs = Enumerable.Count<Device>(noLoginDevs) > 0 || Enumerable.Count<Device>(loginDevs) > 0 || Enumerable.Count<Device>(noSubnetDevcs) > 0;
+				if (hasLoginDevs)
 				{
-					foreach (Device current2 in source.Concat(source2).Concat(source3))
+					foreach (Device current in noLoginDevs.Concat(loginDevs).Concat(noSubnetDevcs))
 					{
-						this.ChangeAuthenticateThread(guid, loginUserName, loginPassword, current2);
+						this.ChangeAuthenticateThread(guid, loginUserName, loginPassword, current);
 					}
 				}
 				// The multi-authenticate flag is reset only when it was set above. With no
@@ -697,15 +697,15 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
 			if (device != null)
 			{
 				long ret = device.Login(param[1], param[2], true);
-				bool flag = ret == 0L;
-				if (flag)
+				bool isLoggedIn = ret == 0L;
+				if (isLoggedIn)
 				{
 					device.LoginName = param[1];
 					device.LoginPSWD = Device.Encrypt(param[2], device.MacAddrUpper, device.IpAddr);
 					// The factory-default-password flag reflects whether the accepted password
 					// equals this literal.
-					bool flag2 = param[2].Equals("1234");
-					if (flag2)
+					bool isDefaultPassword = param[2].Equals("1234");
+					if (isDefaultPassword)
 					{
 						device.IsFactoryDefaultPassword = true;
 					}
@@ -714,9 +714,9 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
 						device.IsFactoryDefaultPassword = false;
 					}
 					LogDetail item = new LogDetail(device, LogInterface.GetInstance().RESULTE_SUCCESS, LogInterface.GetDynamicResByKey("LogDeviceLoginSuccessRes"));
-					List<LogDetail> list = new List<LogDetail>();
-					list.Add(item);
-					LogInterface.GetInstance().AddLogDetails(Guid.Parse(param[3]), list);
+					List<LogDetail> detail = new List<LogDetail>();
+					detail.Add(item);
+					LogInterface.GetInstance().AddLogDetails(Guid.Parse(param[3]), detail);
 					device.RefreshDevice();
 					device.ProgressStatus = "Success";
 					device.IsAuthenticateSuccess = true;
@@ -728,10 +728,10 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
 				}
 				else
 				{
-					LogDetail item2 = new LogDetail(device, LogInterface.GetInstance().RESULTE_FAIL, LogInterface.GetDynamicResByKey("LogDeviceLoginFailRes"));
-					List<LogDetail> list2 = new List<LogDetail>();
-					list2.Add(item2);
-					LogInterface.GetInstance().AddLogDetails(Guid.Parse(param[3]), list2);
+					LogDetail item = new LogDetail(device, LogInterface.GetInstance().RESULTE_FAIL, LogInterface.GetDynamicResByKey("LogDeviceLoginFailRes"));
+					List<LogDetail> detail = new List<LogDetail>();
+					detail.Add(item);
+					LogInterface.GetInstance().AddLogDetails(Guid.Parse(param[3]), detail);
 					device.IsAuthenticateSuccess = false;
 					device.ProgressStatus = "Failed";
 				}
@@ -746,14 +746,14 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
 			MyDevice selectedDevice = image.DataContext as MyDevice;
 			// A row that is not ticked is selected for the duration of the follow-up dialog, so
 			// that dialog acts on it. It is unselected again afterwards through issel.
-			bool flag = !selectedDevice.IsSelected;
-			if (flag)
+			bool isUnselected = !selectedDevice.IsSelected;
+			if (isUnselected)
 			{
-				IEnumerable<Device> enumerable = Enumerable.Where<Device>(Discover.GetInstance(false).devList, (Device s) => s.Guid.Equals(selectedDevice.Guid));
-				bool flag2 = enumerable != null;
-				if (flag2)
+				IEnumerable<Device> sameGuidDevices = Enumerable.Where<Device>(Discover.GetInstance(false).devList, (Device s) => s.Guid.Equals(selectedDevice.Guid));
+				bool hasSameGuidDevices = sameGuidDevices != null;
+				if (hasSameGuidDevices)
 				{
-					foreach (Device current in enumerable)
+					foreach (Device current in sameGuidDevices)
 					{
 						current.IsSelected = true;
 					}
@@ -761,64 +761,64 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
 				selectedDevice.IsSelected = true;
 				issel = true;
 			}
-			bool flag3 = image != null && image.Source != null;
-			if (flag3)
+			bool hasIcon = image != null && image.Source != null;
+			if (hasIcon)
 			{
 				// The action is chosen by the status icon's source path, so these strings must
 				// match the resource file names used by the view.
-				bool flag4 = image.Source.ToString().Contains("/Resource/Uninitialized.png");
-				bool flag5 = image.Source.ToString().Contains("/Resource/network failure.png");
-				bool flag6 = image.Source.ToString().Contains("/Resource/Unauthenticated.png");
-				bool flag7 = image.Source.ToString().Contains("/Resource/Ready.png");
+				bool isUninitialized = image.Source.ToString().Contains("/Resource/Uninitialized.png");
+				bool isNetworkFailed = image.Source.ToString().Contains("/Resource/network failure.png");
+				bool isUnauthenticated = image.Source.ToString().Contains("/Resource/Unauthenticated.png");
+				bool isReady = image.Source.ToString().Contains("/Resource/Ready.png");
 				bool isSelected = selectedDevice.IsSelected;
 				if (isSelected)
 				{
-					bool flag9 = flag4;
-					if (flag9)
+					bool showInitialize = isUninitialized;
+					if (showInitialize)
 					{
 						Device.EventName = "InitializeNew";
 						IDialogManager dialogManager = IoC.Get<IDialogManager>(null);
 						dialogManager.ShowCustomDialog<InitializeViewModel>(LogInterface.GetDynamicResByKey("InitializeTitleinfoRes"));
 					}
-					bool flag10 = flag5;
-					if (flag10)
+					bool showIpAssignment = isNetworkFailed;
+					if (showIpAssignment)
 					{
 						Device.EventName = "IPAssignmentNew";
-						IDialogManager dialogManager3 = IoC.Get<IDialogManager>(null);
-						dialogManager3.ShowCustomDialog<IpAssignmentViewModel>(LogInterface.GetDynamicResByKey("IpassignRes"));
+						IDialogManager dialogManager = IoC.Get<IDialogManager>(null);
+						dialogManager.ShowCustomDialog<IpAssignmentViewModel>(LogInterface.GetDynamicResByKey("IpassignRes"));
 					}
-					bool flag11 = flag7 | flag6;
-					if (flag11)
+					bool showAuthenticate = isReady | isUnauthenticated;
+					if (showAuthenticate)
 					{
 						// A Ready icon whose Tag is "Ready" needs no action. Returning here also
 						// skips the unselect step and the conflict dialog.
-						bool flag12 = image != null && image.Tag != null && image.Tag.Equals("Ready");
-						if (flag12)
+						bool isReadyTag = image != null && image.Tag != null && image.Tag.Equals("Ready");
+						if (isReadyTag)
 						{
 							return;
 						}
 						Device.EventName = "AuthenticateNew";
-						IDialogManager dialogManager4 = IoC.Get<IDialogManager>(null);
-						dialogManager4.ShowCustomDialog<AuthenticateViewModel>(LogInterface.GetDynamicResByKey("AuthenticateRes"));
+						IDialogManager dialogManager = IoC.Get<IDialogManager>(null);
+						dialogManager.ShowCustomDialog<AuthenticateViewModel>(LogInterface.GetDynamicResByKey("AuthenticateRes"));
 					}
 				}
-				bool flag13 = issel;
-				if (flag13)
+				bool unselectAgain = issel;
+				if (unselectAgain)
 				{
-					IEnumerable<Device> enumerable2 = Enumerable.Where<Device>(Discover.GetInstance(false).devList, (Device s) => s.Guid.Equals(selectedDevice.Guid));
-					bool flag14 = enumerable2 != null;
-					if (flag14)
+					IEnumerable<Device> sameGuidDevices = Enumerable.Where<Device>(Discover.GetInstance(false).devList, (Device s) => s.Guid.Equals(selectedDevice.Guid));
+					bool hasSameGuidDevices = sameGuidDevices != null;
+					if (hasSameGuidDevices)
 					{
-						foreach (Device current2 in enumerable2)
+						foreach (Device current in sameGuidDevices)
 						{
-							current2.IsSelected = false;
+							current.IsSelected = false;
 						}
 					}
 					selectedDevice.IsSelected = false;
 				}
 			}
-			bool flag15 = selectedDevice != null && selectedDevice.ConflictIds != null && selectedDevice.ConflictIds.Count > 0;
-			if (flag15)
+			bool hasConflicts = selectedDevice != null && selectedDevice.ConflictIds != null && selectedDevice.ConflictIds.Count > 0;
+			if (hasConflicts)
 			{
 				// ResolvedevList is shared with the conflict dialog. It holds the clicked camera
 				// first, then each conflicting managed camera, marked IndataBase, and each
@@ -830,8 +830,8 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
 				foreach (string Guid in selectedDevice.ConflictIds)
 				{
 					Device device = Enumerable.FirstOrDefault<Device>(DeviceList.devList, (Device x) => x.Guid.Equals(Guid));
-					bool flag16 = device != null;
-					if (flag16)
+					bool isManaged = device != null;
+					if (isManaged)
 					{
 						MyDevice myDevice = new MyDevice();
 						myDevice.ID = device.ID;
@@ -844,34 +844,34 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
 						myDevice.IsConflict = true;
 						DeviceList.ResolvedevList.Add(myDevice);
 					}
-					MyDevice myDevice2 = Enumerable.FirstOrDefault<MyDevice>(this.mydevices, (MyDevice x) => x.Guid.Equals(Guid));
-					bool flag17 = myDevice2 != null;
-					if (flag17)
+					MyDevice fileDevice = Enumerable.FirstOrDefault<MyDevice>(this.mydevices, (MyDevice x) => x.Guid.Equals(Guid));
+					bool isFileEntry = fileDevice != null;
+					if (isFileEntry)
 					{
-						MyDevice myDevice3 = new MyDevice();
-						myDevice3.ID = myDevice2.ID;
-						myDevice3.Guid = myDevice2.Guid;
-						myDevice3.Model = myDevice2.Model;
-						myDevice3.IpAddr = myDevice2.IpAddr;
-						myDevice3.MacAddr = myDevice2.MacAddr;
-						myDevice3.Status = true;
-						myDevice3.IndataBase = false;
-						myDevice3.IsConflict = true;
-						DeviceList.ResolvedevList.Add(myDevice3);
+						MyDevice myDevice = new MyDevice();
+						myDevice.ID = fileDevice.ID;
+						myDevice.Guid = fileDevice.Guid;
+						myDevice.Model = fileDevice.Model;
+						myDevice.IpAddr = fileDevice.IpAddr;
+						myDevice.MacAddr = fileDevice.MacAddr;
+						myDevice.Status = true;
+						myDevice.IndataBase = false;
+						myDevice.IsConflict = true;
+						DeviceList.ResolvedevList.Add(myDevice);
 					}
 				}
-				IDialogManager dialogManager5 = IoC.Get<IDialogManager>(null);
-				bool flag18 = dialogManager5.ShowCustomDialog<ConflictingCameraViewModel>(LogInterface.GetDynamicResByKey("AddCameraFileDiscoverTip")).Result.Equals(DialogResult.OK);
-				if (flag18)
+				IDialogManager dialogManager = IoC.Get<IDialogManager>(null);
+				bool isConfirmed = dialogManager.ShowCustomDialog<ConflictingCameraViewModel>(LogInterface.GetDynamicResByKey("AddCameraFileDiscoverTip")).Result.Equals(DialogResult.OK);
+				if (isConfirmed)
 				{
-					foreach (MyDevice current3 in DeviceList.ResolvedevList)
+					foreach (MyDevice current in DeviceList.ResolvedevList)
 					{
 						// Only file entries the user unticked in the conflict dialog are dropped.
 						// Managed cameras (IndataBase) are never removed here.
-						bool flag19 = !current3.IndataBase && !current3.Status;
-						if (flag19)
+						bool isDropped = !current.IndataBase && !current.Status;
+						if (isDropped)
 						{
-							this.Removedevices.Add(current3.Guid);
+							this.Removedevices.Add(current.Guid);
 						}
 					}
 					this.FilterAllDevice();
@@ -904,10 +904,10 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
 			// Each selected entry is copied into a new Device, so later changes in this dialog do
 			// not reach the managed list.
 			List<MyDevice> list = this.mydevices.FindAll((MyDevice x) => x.IsSelected);
-			List<Device> list2 = new List<Device>();
+			List<Device> managedDevices = new List<Device>();
 			// This is the same list object, not a copy. Adding to it changes DeviceList.devList
 			// directly, and the reassignment below only restores the reference.
-			list2 = DeviceList.devList;
+			managedDevices = DeviceList.devList;
 			string msg = string.Format("{0}{1}", list.Count, LogInterface.GetDynamicResByKey("LogCamerasAddRes"));
 			// The summary log records the selected count as successful before any camera is added.
 			Guid gid = LogInterface.GetInstance().AddLogToSys(LogInterface.GetInstance().TASK_INFO_ADDDEVICEFILE, "Success", msg);
@@ -940,16 +940,16 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
 				device.XAddr = current.XAddr;
 				device.PublicDevice = current.PublicDevice;
 				device.VAPackage = current.VAPackage;
-				list2.Add(device);
+				managedDevices.Add(device);
 				LogDetail item = new LogDetail(device, LogInterface.GetInstance().RESULTE_SUCCESS, LogInterface.GetDynamicResByKey("LogAddDeviceSuccessRes"));
-				List<LogDetail> list3 = new List<LogDetail>();
-				list3.Add(item);
-				LogInterface.GetInstance().AddLogDetails(gid, list3);
+				List<LogDetail> detail = new List<LogDetail>();
+				detail.Add(item);
+				LogInterface.GetInstance().AddLogDetails(gid, detail);
 			}
-			bool flag = list2 != null && list2.Count > 0;
-			if (flag)
+			bool hasDevices = managedDevices != null && managedDevices.Count > 0;
+			if (hasDevices)
 			{
-				DeviceList.devList = list2;
+				DeviceList.devList = managedDevices;
 			}
 			this.SetDialogResult(DialogResult.OK);
 		}
