@@ -1329,16 +1329,16 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
                 AuthorEnable = false;
                 ChgPSWDEnable = false;
 
-                var au1 = DeviceList.devList.Any(s => s.IsSelected && s.Logined.Equals(false) && s.IsSameSubnet.Equals(true) && s.IsFactoryDefault.Equals(false));
+                var anyNoLoginInSameSubnet = DeviceList.devList.Any(s => s.IsSelected && s.Logined.Equals(false) && s.IsSameSubnet.Equals(true) && s.IsFactoryDefault.Equals(false));
 
-                var au2 = DeviceList.devList.Any(s => s.IsSelected && s.IsSameSubnet.Equals(false));
+                var anyInDifferentSubnet = DeviceList.devList.Any(s => s.IsSelected && s.IsSameSubnet.Equals(false));
 
-                var auChg3 = DeviceList.devList.Any(s => s.IsSelected && s.Logined.Equals(true) && s.IsSameSubnet.Equals(true) && s.IsFactoryDefault.Equals(false));
+                var anyLoginInSameSubnet = DeviceList.devList.Any(s => s.IsSelected && s.Logined.Equals(true) && s.IsSameSubnet.Equals(true) && s.IsFactoryDefault.Equals(false));
 
-                var au4 = DeviceList.devList.Any(s => s.IsSelected && s.IsFactoryDefault.Equals(true));
+                var anyFactoryDefault = DeviceList.devList.Any(s => s.IsSelected && s.IsFactoryDefault.Equals(true));
 
-                InitializeEnable = au4;
-                if (au1)
+                InitializeEnable = anyFactoryDefault;
+                if (anyNoLoginInSameSubnet)
                 {
                     if (Device.DeviceCount > 1)
                     {
@@ -1355,13 +1355,13 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
                         AuthorEnable = true;
                     }
                 }
-                else if (auChg3)
+                else if (anyLoginInSameSubnet)
                 {
                     AuthorEnable = false;
                     ChgPSWDEnable = true;
                 }
 
-                if (au2)
+                if (anyInDifferentSubnet)
                 {
                     AuthorEnable = false;
                     ChgPSWDEnable = false;
@@ -2440,7 +2440,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
 
         /// <summary>
         /// Keeps selected only the devices that pass one of the flags, and raises the shared
-        /// multi-device sign-in flag when at least one passes. flag4 keeps factory-default devices
+        /// multi-device sign-in flag when at least one passes. isFactoryDefault keeps factory-default devices
         /// regardless of status or login.
         /// </summary>
         public void MultipleDeviceAuthenticate()
@@ -2449,16 +2449,16 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
             {
                 foreach (var dev in DeviceList.devList.Where(s => s.IsSelected))
                 {
-                    bool flag1 = dev.IsSelected.Equals(true) && dev.Status.Equals(true) && dev.Logined.Equals(false);
-                    bool flag2 = dev.IsSelected.Equals(true) && dev.Status.Equals(true) &&
+                    bool isNoLogin = dev.IsSelected.Equals(true) && dev.Status.Equals(true) && dev.Logined.Equals(false);
+                    bool isLoginAndInSameSubnet = dev.IsSelected.Equals(true) && dev.Status.Equals(true) &&
                                  dev.Logined.Equals(true) && dev.IsSameSubnet.Equals(true);
 
-                    bool flag3 = dev.IsSelected.Equals(true) && dev.Status.Equals(true) && dev.Logined.Equals(false) &&
+                    bool isNoLoginAndInDifferentSubnet = dev.IsSelected.Equals(true) && dev.Status.Equals(true) && dev.Logined.Equals(false) &&
                                dev.IsSameSubnet.Equals(false);
 
-                    bool flag4 = dev.IsFactoryDefault.Equals(true);
+                    bool isFactoryDefault = dev.IsFactoryDefault.Equals(true);
 
-                    if (flag1 || flag2 || flag3 || flag4)
+                    if (isNoLogin || isLoginAndInSameSubnet || isNoLoginAndInDifferentSubnet || isFactoryDefault)
                     {
                         if (!dev.IsSelected)
                         {
@@ -2489,16 +2489,16 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
                 {
                     foreach (var dev in ListDevices.Where(a => a.IsSelected))
                     {
-                        bool flag2 = dev.IsSelected.Equals(true) && dev.Status.Equals(true) &&
+                        bool isLoginAndInSameSubnet = dev.IsSelected.Equals(true) && dev.Status.Equals(true) &&
                                      dev.Logined.Equals(true) && dev.IsSameSubnet.Equals(true);
 
-                        bool flag3 = dev.IsSelected.Equals(true) && dev.Status.Equals(true) && dev.Logined.Equals(false) &&
+                        bool isNoLoginAndInDifferentSubnet = dev.IsSelected.Equals(true) && dev.Status.Equals(true) && dev.Logined.Equals(false) &&
                                      dev.IsSameSubnet.Equals(false);
 
-                        bool flag4 = dev.IsSelected.Equals(true) && dev.Status.Equals(true) && dev.Logined.Equals(false) &&
+                        bool isNoLoginAndInSameSubnet = dev.IsSelected.Equals(true) && dev.Status.Equals(true) && dev.Logined.Equals(false) &&
                                      dev.IsSameSubnet.Equals(true);
 
-                        if (flag2 || flag3 || flag4)
+                        if (isLoginAndInSameSubnet || isNoLoginAndInDifferentSubnet || isNoLoginAndInSameSubnet)
                         {
                             if (!dev.IsSelected)
                             {
@@ -2532,16 +2532,16 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
             {
                 foreach (var dev in DeviceList.devList.Where(s => s.IsSelected))
                 {
-                    bool flag2 = dev.IsSelected.Equals(true) && dev.Status.Equals(true) &&
+                    bool isLoginAndInSameSubnet = dev.IsSelected.Equals(true) && dev.Status.Equals(true) &&
                                  dev.Logined.Equals(true) && dev.IsSameSubnet.Equals(true);
 
-                    bool flag3 = dev.IsSelected.Equals(true) && dev.Status.Equals(true) && dev.Logined.Equals(false) &&
+                    bool isNoLoginAndInDifferentSubnet = dev.IsSelected.Equals(true) && dev.Status.Equals(true) && dev.Logined.Equals(false) &&
                                  dev.IsSameSubnet.Equals(false);
 
-                    bool flag4 = dev.IsSelected.Equals(true) && dev.Status.Equals(true) && dev.Logined.Equals(false) &&
+                    bool isNoLoginAndInSameSubnet = dev.IsSelected.Equals(true) && dev.Status.Equals(true) && dev.Logined.Equals(false) &&
                                  dev.IsSameSubnet.Equals(true);
 
-                    if (flag2 || flag3 || flag4)
+                    if (isLoginAndInSameSubnet || isNoLoginAndInDifferentSubnet || isNoLoginAndInSameSubnet)
                     {
                         if (!dev.IsSelected)
                         {
@@ -2573,16 +2573,16 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
             {
                 foreach (var dev in DeviceList.devList.Where(s => s.IsSelected))
                 {
-                    bool flag2 = dev.IsSelected.Equals(true) && dev.Status.Equals(true) &&
+                    bool isLoginAndInSameSubnet = dev.IsSelected.Equals(true) && dev.Status.Equals(true) &&
                                  dev.Logined.Equals(true) && dev.IsSameSubnet.Equals(true);
 
-                    bool flag3 = dev.IsSelected.Equals(true) && dev.Status.Equals(true) && dev.Logined.Equals(false) &&
+                    bool isNoLoginAndInDifferentSubnet = dev.IsSelected.Equals(true) && dev.Status.Equals(true) && dev.Logined.Equals(false) &&
                                  dev.IsSameSubnet.Equals(false);
 
-                    bool flag4 = dev.IsSelected.Equals(true) && dev.Status.Equals(true) && dev.Logined.Equals(false) &&
+                    bool isNoLoginAndInSameSubnet = dev.IsSelected.Equals(true) && dev.Status.Equals(true) && dev.Logined.Equals(false) &&
                                  dev.IsSameSubnet.Equals(true);
 
-                    if (flag2 || flag3 || flag4)
+                    if (isLoginAndInSameSubnet || isNoLoginAndInDifferentSubnet || isNoLoginAndInSameSubnet)
                     {
                         if (!dev.IsSelected)
                         {
@@ -2614,16 +2614,16 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
             {
                 foreach (var dev in DeviceList.devList.Where(s => s.IsSelected))
                 {
-                    bool flag2 = dev.IsSelected.Equals(true) && dev.Status.Equals(true) &&
+                    bool isLoginAndInSameSubnet = dev.IsSelected.Equals(true) && dev.Status.Equals(true) &&
                                  dev.Logined.Equals(true) && dev.IsSameSubnet.Equals(true);
 
-                    bool flag3 = dev.IsSelected.Equals(true) && dev.Status.Equals(true) && dev.Logined.Equals(false) &&
+                    bool isNoLoginAndInDifferentSubnet = dev.IsSelected.Equals(true) && dev.Status.Equals(true) && dev.Logined.Equals(false) &&
                                  dev.IsSameSubnet.Equals(false);
 
-                    bool flag4 = dev.IsSelected.Equals(true) && dev.Status.Equals(true) && dev.Logined.Equals(false) &&
+                    bool isNoLoginAndInSameSubnet = dev.IsSelected.Equals(true) && dev.Status.Equals(true) && dev.Logined.Equals(false) &&
                                  dev.IsSameSubnet.Equals(true);
 
-                    if (flag2 || flag3 || flag4)
+                    if (isLoginAndInSameSubnet || isNoLoginAndInDifferentSubnet || isNoLoginAndInSameSubnet)
                     {
                         if (!dev.IsSelected)
                         {
@@ -2723,10 +2723,10 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
             {
                 foreach (var dev in DeviceList.devList.Where(s => s.IsSelected))
                 {
-                    bool flag2 = dev.Status.Equals(true) && dev.Logined.Equals(true) && dev.IsSameSubnet.Equals(true);
-                    bool flag3 = dev.Status.Equals(true) && dev.Logined.Equals(false) && dev.IsSameSubnet.Equals(false);
+                    bool isLoginAndInSameSubnet = dev.Status.Equals(true) && dev.Logined.Equals(true) && dev.IsSameSubnet.Equals(true);
+                    bool isNoLoginAndInDifferentSubnet = dev.Status.Equals(true) && dev.Logined.Equals(false) && dev.IsSameSubnet.Equals(false);
 
-                    if (flag2 || flag3)
+                    if (isLoginAndInSameSubnet || isNoLoginAndInDifferentSubnet)
                     {
                         if (!dev.IsSelected)
                         {
@@ -2758,10 +2758,10 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
             {
                 foreach (var dev in DeviceList.devList.Where(s => s.IsSelected))
                 {
-                    bool flag2 = dev.Status.Equals(true) && dev.Logined.Equals(true) &&
+                    bool isLoginAndInSameSubnet = dev.Status.Equals(true) && dev.Logined.Equals(true) &&
                                  dev.IsSameSubnet.Equals(true);
 
-                    if (flag2)
+                    if (isLoginAndInSameSubnet)
                     {
                         if (!dev.IsSelected)
                         {
@@ -2793,8 +2793,8 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
             {
                 foreach (var dev in DeviceList.devList.Where(s => s.IsSelected))
                 {
-                    bool flag2 = dev.Status.Equals(true) && dev.Logined.Equals(true) && dev.IsSameSubnet.Equals(true);
-                    if (flag2)
+                    bool isLoginAndInSameSubnet = dev.Status.Equals(true) && dev.Logined.Equals(true) && dev.IsSameSubnet.Equals(true);
+                    if (isLoginAndInSameSubnet)
                     {
                         if (!dev.IsSelected)
                         {
@@ -2831,10 +2831,10 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
                 {
                     foreach (var dev in dvList)
                     {
-                        bool flag2 = dev.Status.Equals(true) && dev.Logined.Equals(true) &&
+                        bool isLoginAndInSameSubnet = dev.Status.Equals(true) && dev.Logined.Equals(true) &&
                                      dev.IsSameSubnet.Equals(true);
 
-                        if (flag2)
+                        if (isLoginAndInSameSubnet)
                         {
                             if (!dev.IsSelected)
                             {
@@ -2859,10 +2859,10 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
                 {
                     foreach (var dev in DeviceList.devList.Where(s => s.Guid.Equals(Guid)))
                     {
-                        bool flag2 = dev.Status.Equals(true) && dev.Logined.Equals(true) &&
+                        bool isLoginAndInSameSubnet = dev.Status.Equals(true) && dev.Logined.Equals(true) &&
                                      dev.IsSameSubnet.Equals(true);
 
-                        if (flag2)
+                        if (isLoginAndInSameSubnet)
                         {
                             if (!Discover.GetInstance().IsSingleDevsHttps)
                             {
