@@ -186,7 +186,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
         /// </summary>
         public bool? IsValidCSVFile(string csvPath)
         {
-            bool? flag = null;
+            bool? csvstatus = null;
             try
             {
                 using (TextFieldParser textFieldParser = new TextFieldParser(csvPath))
@@ -199,10 +199,10 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
                     textFieldParser.HasFieldsEnclosedInQuotes = true;
                     while (!textFieldParser.EndOfData)
                     {
-                        string[] array = textFieldParser.ReadFields();
-                        if (array.Contains("MODEL") && array.Contains("IP ADDRESS") && array.Contains("MAC ADDRESS"))
+                        string[] fields = textFieldParser.ReadFields();
+                        if (fields.Contains("MODEL") && fields.Contains("IP ADDRESS") && fields.Contains("MAC ADDRESS"))
                         {
-                            flag = true;
+                            csvstatus = true;
                             break;
                         }
                     }
@@ -210,9 +210,9 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
             }
             catch (Exception)
             {
-                flag = null;
+                csvstatus = null;
             }
-            return flag;
+            return csvstatus;
         }
  
         public int CountLicense { get; set; }
@@ -222,7 +222,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
         /// </summary>
         public void GetCSVInfo(string csvPath, string fileName)
         {
-            bool flag = false;
+            bool isRecord = false;
             using (TextFieldParser textFieldParser = new TextFieldParser(csvPath))
             {
                 textFieldParser.CommentTokens = new string[]
@@ -236,16 +236,16 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
                 textFieldParser.ReadLine();
                 while (!textFieldParser.EndOfData)
                 {
-                    flag = true;
-                    string[] array = textFieldParser.ReadFields();
+                    isRecord = true;
+                    string[] fields = textFieldParser.ReadFields();
                     // Only dashes are stripped from the MAC, so AA-BB-CC-DD-EE-FF becomes
                     // AABBCCDDEEFF; the ONVIF device service address is built from the listed IP.
                     DiscoverCLR.DeviceItem deviceItem = new DiscoverCLR.DeviceItem
                     {
-                        _model = array[1].ToString(),
-                        _Mac = array[3].ToString().Replace("-", ""),
-                        _IP = array[2].ToString(),
-                        _xAddr = string.Format("http://{0}/onvif/device_service", array[2]),
+                        _model = fields[1].ToString(),
+                        _Mac = fields[3].ToString().Replace("-", ""),
+                        _IP = fields[2].ToString(),
+                        _xAddr = string.Format("http://{0}/onvif/device_service", fields[2]),
                         _port = 0,
                         _IsHoneywell = true,
                         _IsSameSubnet = false,
@@ -254,7 +254,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
                     };
                     devList.Add(deviceItem);
                 }
-                if (textFieldParser.EndOfData && !flag)
+                if (textFieldParser.EndOfData && !isRecord)
                 {
                     textFieldParser.ReadFields();
                 }
