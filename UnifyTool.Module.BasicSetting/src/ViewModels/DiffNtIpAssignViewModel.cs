@@ -501,7 +501,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
         private void CheckIPConflict()
         {
             IPAddress ipStart;
-            var flag = true;
+            var isOk = true;
             foreach (Device dvc in ListDevices)
             {
                 dvc.IpConflict = false;
@@ -511,7 +511,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
                     if (deviceIpTemp != null && deviceIpTemp.MacAddrUpper != dvc.MacAddrUpper)
                     {
                         dvc.IpConflict = true;
-                        flag = false;
+                        isOk = false;
                     }
                     else
                     {
@@ -526,7 +526,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
                             if (dvc.IpAddr == dv.IpAddr)
                             {
                                 dvc.IpConflict = true;
-                                flag = false;
+                                isOk = false;
                             }
                         }
                     }
@@ -535,10 +535,10 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
                 }
 
                 dvc.IpConflict = true;
-                flag = false;
+                isOk = false;
             }
 
-            if (flag)
+            if (isOk)
             {
                 viewT.ExInfo.Visibility = Visibility.Hidden;
                 viewT.OKInfo.Visibility = Visibility.Visible;
