@@ -767,16 +767,16 @@ where T : Visual
                 return DependencyProperty.UnsetValue;
             }
             string stauts = (value as Device).ProgressStatus;
-            Visibility flag = Visibility.Collapsed;
+            Visibility vis = Visibility.Collapsed;
             if (stauts.Equals("Running"))
             {
-                flag = Visibility.Visible;
+                vis = Visibility.Visible;
             }
             else
             {
-                flag = Visibility.Collapsed;
+                vis = Visibility.Collapsed;
             }
-            return flag;
+            return vis;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
