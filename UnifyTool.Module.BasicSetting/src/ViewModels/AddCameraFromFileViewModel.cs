@@ -271,12 +271,11 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
 		private void Init()
 		{
 			// One log task groups every initialization below. Its Guid travels in the parameter
-			// string and is parsed back for each detail entry.
+			// array and is parsed back for each detail entry.
 			Guid guid = LogInterface.GetInstance().AddLogToSys(LogInterface.GetInstance().TASK_INFO_INITIALIZE_CHANGE_PASSWORD, LogInterface.GetInstance().RESULTE_SUCCESS, LogInterface.GetDynamicResByKey("LogInitializePSWDTipRes"));
 			bool isHTTPSOnly = false;
 			bool isChkOneDt = true;
-			bool setHTTPSOnly = isChkOneDt;
-			if (setHTTPSOnly)
+			if (isChkOneDt)
 			{
 				isHTTPSOnly = true;
 			}
