@@ -29,16 +29,22 @@ namespace DeviceCLR
         /// </summary>
         public static byte[] GenerateCA(string password)
         {
-            using (var key = new RSACryptoServiceProvider(2048))
+            // Mono cannot open about one such export in a hundred again; that CA is made anew.
+            byte[] pkcs = null;
+            while (Open(pkcs, password) == null)
             {
-                byte[] name = Name("UnifyTool CA");
-                byte[] extensions = Extensions(true);
-                byte[] der = Sign(Tbs(name, name, key.ExportParameters(false), DateTime.UtcNow.AddDays(-1), DateTime.UtcNow.AddYears(10), extensions), key);
-                using (X509Certificate2 cert = new X509Certificate2(der).CopyWithPrivateKey(key))
+                using (var key = new RSACryptoServiceProvider(2048))
                 {
-                    return cert.Export(X509ContentType.Pkcs12, password);
+                    byte[] name = Name("UnifyTool CA");
+                    byte[] extensions = Extensions(true);
+                    byte[] der = Sign(Tbs(name, name, key.ExportParameters(false), DateTime.UtcNow.AddDays(-1), DateTime.UtcNow.AddYears(10), extensions), key);
+                    using (X509Certificate2 cert = new X509Certificate2(der).CopyWithPrivateKey(key))
+                    {
+                        pkcs = cert.Export(X509ContentType.Pkcs12, password);
+                    }
                 }
             }
+            return pkcs;
         }
 
         /// <summary>
