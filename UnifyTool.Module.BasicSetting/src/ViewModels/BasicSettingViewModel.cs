@@ -285,7 +285,6 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
             {
                 if (dev != null)
                 {
-                    dev.ProgressStatusChanged -= Devc_ProgressStatusChanged;
                     BingProgressStatusChanged(dev.Guid);
                 }
             }
@@ -2918,6 +2917,7 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
 
                 if (dev != null)
                 {
+                    dev.ProgressStatusChanged -= Devc_ProgressStatusChanged;
                     dev.ProgressStatusChanged += Devc_ProgressStatusChanged;
                 }
             }

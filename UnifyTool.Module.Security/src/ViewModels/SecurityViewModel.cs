@@ -122,7 +122,6 @@ namespace UnifyTool.Module.Security.ViewModels
             {
                 if (dev == null)
                     continue;
-                dev.ProgressStatusChanged -= new Module.BasicSetting.Device.ProgressStatusChangedHandler(Devc_ProgressStatusChanged);
                 BingProgressStatusChanged(dev.Guid);
             }
             FilterAllDevice();
@@ -138,8 +137,8 @@ namespace UnifyTool.Module.Security.ViewModels
 
         /// <summary>
         /// A null Guid subscribes every device. Otherwise First is used, which throws if no device
-        /// has that Guid. Each call adds another handler, so a device subscribed twice refilters
-        /// twice per change.
+        /// has that Guid. A single device drops its handler before it is added again, so it
+        /// refilters once per change.
         /// </summary>
         private void BingProgressStatusChanged(string Guid)
         {
@@ -161,6 +160,7 @@ namespace UnifyTool.Module.Security.ViewModels
             }
             if (devCur != null)
             {
+                devCur.ProgressStatusChanged -= new Module.BasicSetting.Device.ProgressStatusChangedHandler(Devc_ProgressStatusChanged);
                 devCur.ProgressStatusChanged += new Module.BasicSetting.Device.ProgressStatusChangedHandler(Devc_ProgressStatusChanged);
             }
         }
