@@ -137,15 +137,13 @@ namespace Honeywell.Application.Modules
 
         private void ScanForModules()
         {            
-            var files = (from info in _moduleFolders
-                         from pattern in info.Patterns
-                         from @file in Directory.EnumerateFiles(info.Location, pattern)
-                         select @file).Distinct(StringComparer.OrdinalIgnoreCase).ToList();
-
-            // Cleared before loading so the scan result reflects only the current folders and patterns.
+            // Cleared first so the scan result reflects only the current folders and patterns.
             _assemblies.Clear();
             
-            foreach (var file in files)
+            foreach (var file in from info in _moduleFolders
+                                 from pattern in info.Patterns
+                                 from @file in Directory.EnumerateFiles(info.Location, pattern)
+                                 select @file)
             {
                 LoadModuleAssembly(file);
             }
