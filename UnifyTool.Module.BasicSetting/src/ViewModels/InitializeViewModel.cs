@@ -282,11 +282,10 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
                         loginSucessList.Add(logLoginSucessDetail);
 
                         LogInterface.GetInstance().AddLogDetails(Guid.Parse(str[2]), loginSucessList);
-                        string configStatus = dvc.ProgressStatus;
                         dvc.RefreshDevice();
 
                         // A "Failed" set by the HTTPS step above is kept.
-                        dvc.ProgressStatus = configStatus == "Failed" ? "Failed" : "Success";
+                        dvc.ProgressStatus = dvc.ProgressStatus == "Failed" ? "Failed" : "Success";
                         dvc.IsAuthenticateSuccess = true;
                         // After full success the initialize flag is cleared and
                         // IsAuthenticateSuccess carries the result.
