@@ -323,7 +323,7 @@ namespace UnifyTool.Module.Security.Views
             else
             {
                 RemoveSpecificResource("StatusToolTipText2");
-                Resources["StatusToolTipText2"] = LogInterface.GetDynamicResByKey("LogUploadFirmwareSuccessRes");
+                Resources["StatusToolTipText2"] = LogInterface.GetDynamicResByKey("LogUploadFirmwareFailRes");
             }
         }
         private void IsDownloadLogs(Device dvc)
