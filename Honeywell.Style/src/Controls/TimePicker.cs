@@ -410,10 +410,10 @@ namespace Honeywell.Style.Controls
             var items = Enumerable.Range(-2, 5).Select(h => Modulo(hour + h, 24)).ToList();
             _hourListBox.Items.Clear();
             items.ForEach(h => { _hourListBox.Items.Add(h); });
+            Timespan = new TimeSpan(items[2], Timespan.Minutes, Timespan.Seconds);
             // Setting the selection raises HourChanged. The hour already matches, so that handler
             // only closes the popup.
             _hourListBox.SelectedValue = _hourListBox.Items[2];
-            Timespan = new TimeSpan(items[2], Timespan.Minutes, Timespan.Seconds);
         }
 
         /// <summary>
@@ -426,8 +426,8 @@ namespace Honeywell.Style.Controls
             var items = Enumerable.Range(-2, 5).Select(m => Modulo(minute + m, 60)).ToList();
             _minuteListBox.Items.Clear();
             items.ForEach(m => { _minuteListBox.Items.Add(m); });
-            _minuteListBox.SelectedValue = _minuteListBox.Items[2];
             Timespan = new TimeSpan(Timespan.Hours, items[2], Timespan.Seconds);
+            _minuteListBox.SelectedValue = _minuteListBox.Items[2];
         }
 
         private void UpdateSecondCollection(int minute)
@@ -437,8 +437,8 @@ namespace Honeywell.Style.Controls
             var items = Enumerable.Range(-2, 5).Select(m => Modulo(minute + m, 60)).ToList();
             _secondListBox.Items.Clear();
             items.ForEach(m => { _secondListBox.Items.Add(m); });
-            _secondListBox.SelectedValue = _secondListBox.Items[2];
             Timespan = new TimeSpan(Timespan.Hours, Timespan.Minutes, items[2]);
+            _secondListBox.SelectedValue = _secondListBox.Items[2];
         }
     }
 }
