@@ -543,6 +543,14 @@ namespace UnifyTool.Module.Report.ViewModels
                     if (m_ReportData.IsIPStatus)
                     {
                         #region IP过滤处理
+                        // The chosen subnet (same or different) comes first, as on the camera
+                        // page.
+                        if (m_ReportData.IsSmSubnet != item.IsSameSubnet)
+                        {
+                            if (item.IsSelected)
+                                item.IsSelected = false;
+                            continue;
+                        }
                         if (!m_ReportData.CheckAllIp)
                         {
                             uint uintIpStr = BitConverter.ToUInt32(System.Net.IPAddress.Parse(item.IpAddr).GetAddressBytes().Reverse().ToArray(), 0);
