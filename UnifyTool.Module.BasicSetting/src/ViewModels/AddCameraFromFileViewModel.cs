@@ -556,9 +556,9 @@ namespace UnifyTool.Module.BasicSetting.ViewModels
 					}
 				}
 			}
-			// The format puts the selected count first, for example 3 selected of 10 listed gives
-			// "3 / 10". The total is the visible list, while the selected count covers the whole
-			// discovery list, including hidden entries.
+			// The format puts the row total first, as in the other add dialogs: 3 selected of 10
+			// listed gives "10 / 3". The total is the visible list, while the selected count covers
+			// the whole discovery list, including hidden entries.
 			this.m_AddCameraFromFileData.SelectedCount = string.Format("{1} / {0}", this.m_AddCameraFromFileData.CountSelected, this.m_AddCameraFromFileData.ListDevices.Count);
 		}
 
